@@ -1,0 +1,145 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+namespace SequenceSystem
+{
+	/*
+	 * A Sequence is a constructor of
+	 * 1. SequenceCondition - Post-Condition
+	 * 2. List<Action>
+	 */
+	[RequireComponent(typeof(BossActionList))]
+	public class Sequence : GarnoviaMonoBehaviour {
+
+		public bool checkConditionEveryStep;
+		public System.EventHandler OnEndSequenceEvent = null;
+		public SequenceCondition sequenceCondition;
+
+        /// <summary>
+        /// Index of the running action, used by Pause and Resume.
+        /// </summary>
+        private int actionIndex = 0;
+
+		private List<BossAction> Actions = new List<BossAction> ();
+
+		public void InitSequence ()
+		{
+            actionIndex = 0;
+			// This shares the component's list, so the Clear in UnInitSequence also empties the
+			// BossActionList.
+			Actions = GetComponent<BossActionList> ().BossActions;
+
+			if (Actions.Count == 0) {
+				LogError ("Error Actions.Count == 0 " + (Actions.Count == 0));
+				if (OnEndSequenceEvent != null) {
+					OnEndSequenceEvent (this, null);
+				}
+				return;
+			}
+
+			for (int i = 0; i < Actions.Count; i++) {
+
+                // Copies i so each lambda captures its own index rather than the loop variable.
+                int index = i;
+
+				if (i == Actions.Count - 1) {
+					// Only the last action ends the sequence. It is never given the step check.
+					Actions [i].OnEndActionEvent += OnEndSequent;
+					break;
+				}
+
+                Actions[i].OnEndActionEvent += (object sender, System.EventArgs args) =>
+                {
+                    actionIndex = index + 1;
+                    Actions[actionIndex].StartAction(sender, args);
+                };
+					
+				// The step check runs after the lambda that already started the next action, so
+				// both can fire.
+				if (checkConditionEveryStep) {
+                    Actions[i].OnEndActionEvent += (object sender, System.EventArgs args) =>
+                    {
+                        sequenceCondition.UpgradeProgression();
+                        if (sequenceCondition.IsValid())
+                        {
+                            OnEndSequent(sender, args);
+                        }
+                    };
+				}
+			}
+		}
+
+		public void UnInitSequence()
+		{
+			if (Actions.Count == 0) {
+				LogError ("Error Actions.Count == 0 " + (Actions.Count == 0));
+				if (OnEndSequenceEvent != null) {
+					OnEndSequenceEvent (this, null);
+				}
+				return;
+			}
+				
+			for (int i = 0; i < Actions.Count; i++) {
+				if (i == Actions.Count - 1) {
+					Actions [i].OnEndActionEvent -= OnEndSequent;
+					break;
+				}
+                // These removals do not match the lambdas subscribed in InitSequence, so those
+                // handlers stay attached.
+                Actions[i].OnEndActionEvent -= Actions[i + 1].StartAction;
+			}
+			Actions.Clear();
+		}
+			
+		protected virtual void OnEndSequent (object sender, System.EventArgs _args) {
+            
+			if (OnEndSequenceEvent != null) {
+				bool isValid = true;
+				if (sequenceCondition != null) {
+					// Only the two loop conditions are advanced here. Any other condition is
+					// evaluated as it stands.
+					if (sequenceCondition is LoopForCertainTimes || sequenceCondition is LoopUntilHPReach) {
+						sequenceCondition.UpgradeProgression ();
+					}
+					isValid = sequenceCondition.IsValid ();
+				}
+
+				// Valid means the loop is done; otherwise the sequence restarts from its first
+				// action. With no subscriber nothing happens at all.
+				if (isValid) {
+					StopSequence();
+					OnEndSequenceEvent(sender, _args);
+				} else {
+					StartSequence (this, null);
+				}
+			}
+		}
+
+		public void StartSequence (object sender, System.EventArgs _args)
+		{
+            if (Actions.Count > 0)
+            {
+                Actions[0].StartAction(this, null);
+            }
+		}
+
+        public void Pause()
+        {
+            // Throws if InitSequence never filled Actions.
+            Actions[actionIndex].BreakAction();
+        }
+
+        public void Resume(object sender)
+        {
+            Actions[actionIndex].StartAction(sender, null);
+        }
+
+        public void StopSequence()
+        {
+            foreach(BossAction action in Actions)
+            {
+                action.BreakAction();
+            }
+        }
+	}	
+}
