@@ -1,10 +1,89 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
 namespace Host
 {
+    /// <summary>
+    /// The start: plays the engine's part. It starts the server stand-in (unless GAME_SERVER_URL points
+    /// elsewhere), builds the scenes, runs the frames on a simulated clock and hands on typed input.
+    /// </summary>
     public static class Program
     {
         public static int Main(string[] args)
         {
+            Boot();
+            Console.WriteLine("Type a command (help lists them).");
+            string previous = Screen();
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0) continue;
+                if (line == "quit") break;
+                string answer = Commands.Run(line);
+                if (answer != null) Console.WriteLine(answer);
+                string now = Screen();
+                if (line != "show") PrintChanges(previous, now);
+                previous = now;
+            }
+            Shutdown();
             return 0;
+        }
+
+        /// <summary>Starts the server stand-in if needed, registers the scenes and runs the boot scene.</summary>
+        public static void Boot()
+        {
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
+            {
+                Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.Server.Start());
+            }
+            Scenes.RegisterAll();
+            EngineHost.LoadFirstScene(Scenes.Boot);
+            EngineHost.Run(0.1f);
+        }
+
+        public static void Shutdown()
+        {
+            PlayerPrefs.Save();
+            GameServer.Server.Stop();
+        }
+
+        /// <summary>What the screen shows: the active objects that hold a label, with its text.</summary>
+        public static string Screen()
+        {
+            List<string> lines = new List<string> { "scene: " + Application.loadedLevelName };
+            foreach (GameObject go in EngineHost.AllObjects())
+            {
+                if (go == null || !go.activeInHierarchy) continue;
+                UILabel label = go.GetComponent<UILabel>();
+                if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
+                {
+                    lines.Add(Path(go.transform) + ": \"" + label.text.Replace("\n", "\\n") + "\"");
+                }
+                else if (go.GetComponent<Collider>() != null && go.GetComponent<Collider>().enabled)
+                {
+                    lines.Add(Path(go.transform) + " [button]");
+                }
+            }
+            return string.Join("\n", lines);
+        }
+
+        public static string Path(Transform t)
+        {
+            string path = t.name;
+            for (Transform p = t.parent; p != null; p = p.parent) path = p.name + "/" + path;
+            return path;
+        }
+
+        private static void PrintChanges(string before, string after)
+        {
+            HashSet<string> old = new HashSet<string>(before.Split('\n'));
+            HashSet<string> now = new HashSet<string>(after.Split('\n'));
+            foreach (string l in before.Split('\n').Where(l => !now.Contains(l))) Console.WriteLine("- " + l);
+            foreach (string l in after.Split('\n').Where(l => !old.Contains(l))) Console.WriteLine("+ " + l);
         }
     }
 }

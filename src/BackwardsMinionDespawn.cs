@@ -1,5 +1,4 @@
 using UnityEngine;
-using MEC;
 
 public class BackwardsMinionDespawn : MonoBehaviour {
 	public BackwardsMinionDespawn () {

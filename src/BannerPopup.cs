@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Popup that shows one world's high score, team power, hero evolution and companion slots.
 /// Instance points at the most recently awakened popup.
 /// </summary>
-public class BannerPopup : JalratraUI_PopupContent
+public class BannerPopup : BonUI_PopupContent
 {
     static private string PARAM_KEY = "Banner Popup";
     static private int PARAM_DEPTH = 100;
@@ -47,7 +47,7 @@ public class BannerPopup : JalratraUI_PopupContent
     {
         // The base Show returns the shared popup content for PARAM_KEY at PARAM_DEPTH, so the cast
         // assumes that prefab carries a BannerPopup.
-        BannerPopup bannerPopup = (BannerPopup)JalratraUI_PopupContent.Show(PARAM_DEPTH, 5, PARAM_KEY, true, TransitionType.VerticalMove);
+        BannerPopup bannerPopup = (BannerPopup)BonUI_PopupContent.Show(PARAM_DEPTH, 5, PARAM_KEY, true, TransitionType.VerticalMove);
         bannerPopup.transform.localPosition = new Vector3(0, 49, -70);
 
         if (onCloseButtonClicked != null)
@@ -85,7 +85,7 @@ public class BannerPopup : JalratraUI_PopupContent
         NGUI_Button.ButtonClickedDelegate onCloseButtonClicked = null
         )
     {
-        BannerPopup bannerPopup = (BannerPopup)JalratraUI_PopupContent.Show(PARAM_DEPTH, 5, PARAM_KEY, true, TransitionType.VerticalMove);
+        BannerPopup bannerPopup = (BannerPopup)BonUI_PopupContent.Show(PARAM_DEPTH, 5, PARAM_KEY, true, TransitionType.VerticalMove);
         bannerPopup.transform.localPosition = new Vector3(0, 49, -70);
 
         if (onCloseButtonClicked != null)
@@ -109,7 +109,7 @@ public class BannerPopup : JalratraUI_PopupContent
 
     static public void Hide()
     {
-        JalratraUI_PopupContent.Hide(PARAM_DEPTH, true, TransitionType.VerticalMove);
+        BonUI_PopupContent.Hide(PARAM_DEPTH, true, TransitionType.VerticalMove);
     }
 
     /// <summary>

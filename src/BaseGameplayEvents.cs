@@ -310,7 +310,7 @@ public sealed class BaseGameplayEvents : MonoBehaviour  {
 	 	FlurryController.instance.LogEvent("RUN_EVENT_DIEWORLD" + world, DieEvent.GetParameterDictionary(
                                                                     PatternManager.GetInstance().GetCurrentPattern(GamePlayMapManager.instance.currentDistance),
                                                                     Mathf.CeilToInt(Time.time - startTime),
-                                                                    (isBackToMap) ? DieEvent.DeathReason.BackToMap : PlayerController.instance.deathCause));
+                                                                    (isBackToMap) ? DieEvent.DeathReason.BackToMainMenu : PlayerController.instance.deathCause));
 
 		 BonSinglatonTemplate<PlayerData>.instance.SaveHighScore(_bossScore + _minionScore + _stageScore,
             (SwitchWorld.instance.worldStage.Equals(SwitchWorld.WorldStage.Forest)) ? 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class BonUI_PopupContent : MonoBehaviour 
+public partial class BonUI_PopupContent : MonoBehaviour 
 {	
 	[HideInInspector]
 	public BonUI_StandardPopup standardPopup;

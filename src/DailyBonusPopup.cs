@@ -100,7 +100,7 @@ public class DailyBonusPopup : BonUI_PopupContent {
 	{
 		if(TeamPreviewPopup.instance != null) TeamPreviewPopup.instance.ShowSpriteWarriors();
 		Flurry.FlurryController.instance.LogEvent("DAILYLOGIN_CLICK_CLOSE");
-		base.Hide(PARAM_DEPTH, true, TransitionType.VerticalMove);
+		BonUI_PopupContent.Hide(PARAM_DEPTH, true, TransitionType.VerticalMove);
 	}
 	
 	void OnDestroy()

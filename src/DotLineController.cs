@@ -54,7 +54,7 @@ public class DotLineController : MonoBehaviour
 		int distance = 0;
 		int length = GlobalData.WORLD_LENGTH[zone] ;
 		for(int i = 0 ; i < length ; i++)
-			distance += JalratraSinglatonTemplate<Jalratra_LevelDataCenter>.instance.WorldLevelDatas[zone].length[i];
+			distance += BonSinglatonTemplate<Bon_LevelDataCenter>.instance.WorldLevelDatas[zone].length[i];
 
 		return distance;
 	}
@@ -70,7 +70,7 @@ public class DotLineController : MonoBehaviour
 		node %= 10;
 		if(node > GlobalData.WORLD_LENGTH[zone])node = GlobalData.WORLD_LENGTH[zone];
 		for(int i = 0 ; i < node ; i++)
-			distance += JalratraSinglatonTemplate<Jalratra_LevelDataCenter>.instance.WorldLevelDatas[zone].length[i];	
+			distance += BonSinglatonTemplate<Bon_LevelDataCenter>.instance.WorldLevelDatas[zone].length[i];	
 
 		return distance;
 	}
@@ -132,13 +132,13 @@ public class DotLineController : MonoBehaviour
 				currentChestIndex ++;
 				// Chest ids use the same tens-digit zone scheme as node numbers.
 				int chest = currentChestIndex + (currentZone*10);
-				if(MapSceneController.instance.CheckingChestCriteria(chest-1 ,GlobalData.WORLD_LENGTH[currentZone] + (currentZone*10) == chest) && JalratraSinglatonTemplate<PlayerData>.instance.GetStageStatus(chest-1) == Stage.EntityStatus.Complete ){
+				if(MapSceneController.instance.CheckingChestCriteria(chest-1 ,GlobalData.WORLD_LENGTH[currentZone] + (currentZone*10) == chest) && BonSinglatonTemplate<PlayerData>.instance.GetStageStatus(chest-1) == Stage.EntityStatus.Complete ){
 					MapSelectContent.instance.SetUnlockChest(chest-1);
-					JalratraSinglatonTemplate<PlayerData>.instance.SetChestStatus(chest-1, Stage.ChestStatus.Unlock);
+					BonSinglatonTemplate<PlayerData>.instance.SetChestStatus(chest-1, Stage.ChestStatus.Unlock);
 				}
 				if(currentChestIndex == GlobalData.WORLD_LENGTH[currentZone] 
 				    && MapSceneController.instance.CheckingChestCriteria( chest ,GlobalData.WORLD_LENGTH[currentZone] == chest) 
-				   && JalratraSinglatonTemplate<PlayerData>.instance.GetStageStatus(chest) == Stage.EntityStatus.Complete){
+				   && BonSinglatonTemplate<PlayerData>.instance.GetStageStatus(chest) == Stage.EntityStatus.Complete){
 					MapSelectContent.instance.SetUnlockChest(chest);
 				}
 
@@ -266,7 +266,7 @@ public class DotLineController : MonoBehaviour
 	}
 
 	int GetCurrentMapIndex(int index){
-		return Mathf.FloorToInt(JalratraSinglatonTemplate<PlayerData>.instance.GetLastReachStageIndex() / 10 ) * 10;
+		return Mathf.FloorToInt(BonSinglatonTemplate<PlayerData>.instance.GetLastReachStageIndex() / 10 ) * 10;
 	}
 
 	public void SetFlag(int lastNode){

@@ -20,11 +20,11 @@ public class DotLineController2 : MonoBehaviour
 
 	void Initialize(){
 		// Child order defines dot order, so the children must be sorted to match the table.
-		Transform[] childs = JalratraExtensionMethods.GetSortedChildsTransformArray(transform);
+		Transform[] childs = BonExtensionMethods.GetSortedChildsTransformArray(transform);
 		dots = new NGUI_Node[childs.Length];
 
 		for(int i = 0; i < childs.Length ; i ++){
-			dots[i] = JalratraExtensionMethods.GetOrAddComponent<NGUI_Node>(childs[i]);
+			dots[i] = BonExtensionMethods.GetOrAddComponent<NGUI_Node>(childs[i]);
 			dots[i].Alpha = 0f;
 		}
 	}

@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class EnergyBarUI : MonoBehaviour {
 
-	public Jalratra_UIGrid grid;
+	public Bon_UIGrid grid;
 
 	public GameObject dnaPrefab;
 
-	public Jalratra_SimplePoolManager pool;
+	public Bon_SimplePoolManager pool;
 
 	public float length = 200;
 
@@ -14,7 +14,7 @@ public class EnergyBarUI : MonoBehaviour {
 	void Awake () {
 		// The pool is built in Awake before the first SetBar, which despawns and respawns every
 		// cell.
-		pool = new Jalratra_SimplePoolManager(dnaPrefab, grid.transform, 0);
+		pool = new Bon_SimplePoolManager(dnaPrefab, grid.transform, 0);
 
 		dnaPrefab.SetActive(false);
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using MiniJSON;
-using UnityEngine.UI;
 
 public class FusionDataLoader : MonoBehaviour {
     public TextAsset[] dataEvoStage;

@@ -1,11 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Holoville.HOTween;
-using Holoville.HOTween.Core;
-using Holoville.HOTween.Plugins;
-using RestAPI.Response;
-using DG.Tweening;
 using Tutorial;
 using Tutorial.UI;
 using Flurry;
@@ -466,7 +461,7 @@ public class FusionPopup : BonUI_PopupContent
 
                         int sellingCost = FusionManager.GetSellingCost(unit.level, unit.type);
 
-                        (virtualPurseDict ["VirtualPurse"] as Dictionary<string, object>)["SoftCash"] = VirtualPurse.instance.currencyDict["SoftCash"].cash - sellingCost;
+                        (virtualPurseDict ["VirtualPurse"] as Dictionary<string, object>)["SoftCash"] = VirtualPurse.instance.currencyDict["SoftCash"].cash + sellingCost;
 
                         RestAPI.Module.RestAPIController.instance.UploadDataWithUI(() =>
                         {

@@ -22,6 +22,8 @@ public sealed class GamePlayMapManager : GarnoviaMonoBehaviour
 
     public static GamePlayMapManager instance;
 
+    public enum STATE_FADE_INT { NONE, FADEIN, FADEOUT }
+
     public static bool GAME_PAUSED;
     public static bool _isCutScene = true;
     public static bool _ReadyToSpawn = true;

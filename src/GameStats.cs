@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
-using DICTIONARY;
 
 /// <summary>
 /// Loads every balance table once in Start and keeps them in static dictionaries for the whole

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BonUI_StandardPopup;
 
 public class GenericPopup : BonUI_PopupContent {
 

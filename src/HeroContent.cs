@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using BonUI_StandardPopup;
-using RichTextProject;
-using Asset;
 
 public class HeroContent : UIContent {
 

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
-using DICTIONARY;
 
 /// <summary>
 /// Both arrays are sized by the same entry count. Index i holds the gold and gem price of the same

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BonBon;
 
 /// <summary>
 /// Popup content for picking English or Thai; the highlight marks whichever language is active.

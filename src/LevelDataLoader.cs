@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DICTIONARY;
 using MiniJSON;
 using System.Linq;
 using System;

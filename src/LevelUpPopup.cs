@@ -2,7 +2,7 @@ using System.Collections;
 using DarkTonic.MasterAudio;
 using UnityEngine;
 
-public class LevelUpPopup : JalratraUI_PopupContent {
+public class LevelUpPopup : BonUI_PopupContent {
     private const string STRING_KEY = "Levelup Popup";
     private const int DEPTH = 110;
     private const int CHANNEL_KEY = 14;
@@ -34,7 +34,7 @@ Instance = this;
     /// </summary>
     public static LevelUpPopup Show(int beingLevel, int endLevel, float beginXpPercent, float endXpPercent, string[] rewardCodes, NGUI_Button.ButtonClickedDelegate backButtonDelegate) {
 
-        LevelUpPopup popup = (LevelUpPopup)Show(DEPTH, CHANNEL_KEY, STRING_KEY, isStack: true, transType: TransitionType.None);
+        LevelUpPopup popup = (LevelUpPopup)Show(DEPTH, CHANNEL_KEY, STRING_KEY, useVignette: true, transitionType: TransitionType.None);
         
         popup.vignette = popup.standardPopup.GetVignette();
         popup.standardPopup.SetAlphaVignette();
@@ -141,7 +141,7 @@ nodeReward.scaleAction.Easing(Vector3.zero, scaleRewardpopup, 0.25f, EasingType.
     public void CheckUnlockWarrior(int beginLevel, int endLevel) {
         // A team slot counts as unlocked when the slot code differs between the starting and
         // ending level.
-        if (JalratraSinglatonTemplate<PlayerData>.instance.playerXpData.GetCodeOfTeamSlotAvailable(beginLevel) != JalratraSinglatonTemplate<PlayerData>.instance.playerXpData.GetCodeOfTeamSlotAvailable(endLevel)) {
+        if (BonSinglatonTemplate<PlayerData>.instance.playerXpData.GetCodeOfTeamSlotAvailable(beginLevel) != BonSinglatonTemplate<PlayerData>.instance.playerXpData.GetCodeOfTeamSlotAvailable(endLevel)) {
             
             MasterAudio.PlaySound("SFX-Slot Unlock FX-01");
 nodeUnlockWarrior = groupUnlockWarrior.transform.GetComponent<NGUI_Node>();
@@ -235,7 +235,7 @@ nodeUnlockWarrior.scaleAction.Easing(Vector3.zero, scaleRewardpopup, 0.25f, Easi
         levelBarLabel.text = (_levelIndex + 1).ToString();
     }
     public void SetLevel() {
-        int level = JalratraSinglatonTemplate<PlayerData>.instance.playerXpData.GetLevel();
+        int level = BonSinglatonTemplate<PlayerData>.instance.playerXpData.GetLevel();
         levelBarLabel.text = (level + 1).ToString();
     }
 
@@ -269,7 +269,7 @@ nodeUnlockWarrior.scaleAction.Easing(Vector3.zero, scaleRewardpopup, 0.25f, Easi
     public NGUI_Node[] itemImages;
     public UILabel[] itemAmounts;
     public NGUI_Button closeButton;
-    public Jalratra_UIGrid grid;
+    public Bon_UIGrid grid;
     public NGUI_Node levelLabel;
     public NGUI_Node rewardHeader;
     public Transform groupLevelBar;

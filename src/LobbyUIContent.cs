@@ -1,6 +1,4 @@
 using System;
-using Arkanoid.Lobby;
-using Arkanoid.Lobby.BattleCard;
 using UnityEngine;
 
 public class LobbyUIContent : UIContent

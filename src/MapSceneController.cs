@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Stage;
-using DBConnect.Realtime;
 
 public class MapSceneController : GarnoviaMonoBehaviour
 {	
@@ -489,7 +488,7 @@ public class MapSceneController : GarnoviaMonoBehaviour
 				
 				
 				
-			});
+			}, false);
 		}
 
 		else
@@ -768,7 +767,7 @@ public class MapSceneController : GarnoviaMonoBehaviour
 			                     );
 			
 			
-			SyleNo<UIHistoryStack>.instance.AddHistory(() => {
+			BonMonoSinglaton<UIHistoryStack>.instance.AddHistory(() => {
 			});
 			
 		}

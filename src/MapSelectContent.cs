@@ -131,7 +131,7 @@ public class MapSelectContent : UIContent {
 		// value leaves the line unchanged.
 		if (cacheLastReachStageIndex == -1) {
 			cacheLastReachStageIndex = lastNode;
-			DotLineController.instance.SetDotPerLevel(firstNode, lastNode, 0.5f);
+			DotLineController.instance.SetDotPerLevel(firstNode, lastNode, 0.5f, null);
 		}
 		else if (cacheLastReachStageIndex == lastNode) {
 			DotLineController.instance.SetDotbyLevel(lastNode, true);
@@ -216,7 +216,7 @@ public class MapSelectContent : UIContent {
                     Dictionary<string, object> prefDataWarrior = CombatDataCenter.GetPrefWarriorDataWithReplace(storedCompanionList);
                     storedCompanionList.Remove(companionUnit);
 
-                    (prefVirtualPurse["VirtualPurse"] as Dictionary<string, object>)["SoftCash"] = VirtualPurse.instance.currencyDict["SoftCash"].cash - price;
+                    (prefVirtualPurse["VirtualPurse"] as Dictionary<string, object>)["SoftCash"] = VirtualPurse.instance.currencyDict["SoftCash"].cash + price;
                     // Cash and the stored list change only in the success callback, so a failed
                     // upload leaves local state as it was.
                     RestAPIController.instance.UploadDataWithUI(delegate {

@@ -66,7 +66,7 @@ public class NG_InputAndroidBackButton : MonoBehaviour {
 	void Awake(){		
 		// OnEnable and OnDisable keep this object's membership in the list taken from
 		// ObjectRegisteringManager.
-		_instanceList = JalratraMonoSinglaton<ObjectRegisteringManager>.instance.GetObjectList<NG_InputAndroidBackButton>();
+		_instanceList = BonMonoSinglaton<ObjectRegisteringManager>.instance.GetObjectList<NG_InputAndroidBackButton>();
 
 		UpdateInstanceList();
 	}

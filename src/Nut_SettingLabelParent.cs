@@ -8,6 +8,6 @@ public class Nut_SettingLabelParent : MonoBehaviour
 	{
 		// Cached in Awake so every subclass's Start can use it; Unity runs all Awake calls before
 		// any Start, so the singleton must exist by then.
-		localSys = JalratraMonoSinglaton<Nut_StringLocalize>.instance;
+		localSys = BonMonoSinglaton<Nut_StringLocalize>.instance;
 	}
 }

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using RamaRun.Pattern;
 using RamaRun;
-using MEC;
 using SequenceSystem;
 using Pattern = BitmapPatternLoader.Pattern;
 using PatternDirection = BitmapPatternLoader.PatternDirection;

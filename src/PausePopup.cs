@@ -241,9 +241,9 @@ public class PausePopup : BonUI_PopupContent
             }
             else
             {
-                NotEnoughCoinsPopup.NotEnoughHeart(delegate(ShopManager.CenteringShopPoint centeringShopPoint){
+                NotEnoughCoinsPopup.NotEnoughHeart(delegate(CenteringShopPoint centeringShopPoint){
 					
-					ShopContent.ShowShop(ShopManager.CenteringShopPoint.Heart
+					ShopContent.ShowShop(CenteringShopPoint.Heart
 					                     , null, delegate{
 						ShopContent.Hide();
 						PausePopup.Show();

@@ -14,7 +14,7 @@ public class PlayerData : BonSinglatonTemplate<PlayerData>
 {
 		private const string PARAM_PLAYER_WORLD_UNLOCK = "PREF_PLAYER_WORLD_UNLOCK";
 		private const string PARAM_PLAYER_NEXT_FREE_SUMMON = "PREF_NEXT_FREE_SUMMON";
-		private const string PARAM_PLAYER_DAILY_BONUS = "PREF_NEXT_DAILY_BONUS";
+		private const string PARAM_PLAYER_DAILY_BONUS = "PREF_NEXT_FREE_DAILY";
 		private const string PARAM_PLAYER_NEXT_MASTER_TEAM_BONUS = "PREF_NEXT_MASTER_TEAM";
 		private const string PARAM_PLAYER_SPECIAL_WARRIOR_UNLOCK = "PREF_PLAYER__SPECIAL_WARRIOR_UNLOCK";
 		private const string PARAM_PLAYER_STATUS_DATA = "PREF_PLAYER_STATUS_DATA";

@@ -10,7 +10,7 @@ public class QuestPopup : BonUI_PopupContent
     public static void Show()
     {
         // instance must be set before the loop, which reads the slots through it.
-        instance = BonUI_PopupContent.Show(PARAM_DEPTH, 5, "Widget - Quest Popup", altAddToUIListMethod: TransitionType.VerticalMove) as QuestPopup;
+        instance = BonUI_PopupContent.Show(PARAM_DEPTH, 5, "Widget - Quest Popup", transitionType: TransitionType.VerticalMove) as QuestPopup;
 
         #region Flurry log
 
@@ -43,7 +43,7 @@ public class QuestPopup : BonUI_PopupContent
         #endregion
 
         QuestManager.instance.CheckNotification(true);
-        BonUI_PopupContent.Hide(PARAM_DEPTH, altRemoveFromUIListMethod: TransitionType.VerticalMove);
+        BonUI_PopupContent.Hide(PARAM_DEPTH, transitionType: TransitionType.VerticalMove);
     }
 
     private void OnDestroy()

@@ -1,6 +1,4 @@
 using UnityEngine;
-using AlvaVia.BonUtils;
-using IHandlers;
 using DarkTonic.MasterAudio;
 /// <summary>
 /// Pooled bullet for the Rama power-up; flies straight up and despawns on the first hit or on

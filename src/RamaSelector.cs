@@ -1,5 +1,4 @@
 using UnityEngine;
-using AlvaVia;
 /// <summary>
 /// Loads the Rama model matching the hero's evolution stage and drives its main and shadow
 /// animators.

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using BonBase;
 
 /// <summary>
 /// Result screen shown after a won level; one shared instance, reached through the static

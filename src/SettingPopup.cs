@@ -50,7 +50,7 @@ public class SettingPopup : BonUI_PopupContent
 
     public static void Show()
     {
-	    var popup = (SettingPopup)BonUI_PopupContent.Show(PARAM_DEPTH, 5, "Setting Popup", true, BonUI_PopupContent.TransitionType.VerticalMove, null);
+	    var popup = (SettingPopup)BonUI_PopupContent.Show(PARAM_DEPTH, 5, "Setting Popup", true, TransitionType.VerticalMove, null);
         if (Language.CurrentLanguage() == LanguageCode.EN)
         {
             popup.gameObject.GetComponent<SettingPopupLabel>().title.bitmapFont = popup.defaultfont;

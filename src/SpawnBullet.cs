@@ -133,13 +133,12 @@ public class SpawnBullet : BossAction {
     }
 
     /// <summary>
-    /// Undoes rotation, animation speed and the shot handler. The coroutine started here is
-    /// ShootingBullets, not the one named below.
+    /// Undoes rotation, animation speed and the shot handler, and stops the shooting loop.
     /// </summary>
     public override void BreakAction () {
         BossController.GetInstance ().spriteHolder.ResetRotation ();
         BossController.GetInstance ().spriteHolder.ResetAnimationSpeed ();
         BossController.GetInstance ().spriteHolder.OnShoot -= onShootEvent;
-        StopCoroutine ("RotatingBoss");
+        StopCoroutine ("ShootingBullets");
     }
 }

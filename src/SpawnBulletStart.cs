@@ -85,6 +85,6 @@ public class SpawnBulletStart : SpawnBullet {
         BossController.GetInstance ().spriteHolder.ResetRotation ();
         BossController.GetInstance ().spriteHolder.ResetAnimationSpeed ();
         BossController.GetInstance ().spriteHolder.OnShoot -= onShootEvent;
-        StopCoroutine ("RotatingBoss");
+        StopCoroutine ("ShootingBullets");
     }
 }

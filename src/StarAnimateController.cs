@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using UI;
 
 /// <summary>
 /// Singleton reward star effect; the last Awake wins instance.

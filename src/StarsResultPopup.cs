@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Code.TwoPointFive;
 
 /// <summary>
 /// This popup appear after player finish each zone.

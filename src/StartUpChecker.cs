@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using MiniJSON;
 
 using RestAPI.Module;
-using RestAPI.Data;
-using RestAPI.JSON;
 
 using System;
 using Flurry;

@@ -1,4 +1,3 @@
-using Nut.UI;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Nut.Augment;
 using UnityEngine;
 
 public class SummonProbabilityPopup : BonUI_PopupContent

@@ -1,11 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Garnovia.Unity.UI;
-using GarnoviaMobileSDK.Common;
-using GarnoviaMobileSDK.Core;
-using GarnoviaMobileSDK.Data;
-using GarnoviaMobileSDK.UI;
 using Facebook.MiniJSON;
 using Flurry;
 using RestAPI.Module;
@@ -534,8 +529,8 @@ public class SummonWarriorPopup : BonUI_PopupContent
             }
 
             FlurryController.instance.LogEvent("SUMMON_CLICK_SUMMONWARRIOR",
-                SummonEvent.GetParameterDictionary(cashType.Equals("SoftCash") ? (summonAmount.Equals(1) ? SummonEvent.SummonType.ONE_GOLD : SummonEvent.SummonType.TEN_GOLD)
-                                                                                                            : (summonAmount.Equals(1) ? SummonEvent.SummonType.ONE_GEM : SummonEvent.SummonType.TEN_GEM)
+                SummonEvent.GetParameterDictionary(cashType.Equals("SoftCash") ? (summonAmount.Equals(1) ? SummonEvent.SummonType.coin_1_warrior : SummonEvent.SummonType.coin_5_warrior)
+                                                                                                            : (summonAmount.Equals(1) ? SummonEvent.SummonType.gem_1_warrior : SummonEvent.SummonType.gem_5_warrior)
                                                     , isEnough));
 
         }

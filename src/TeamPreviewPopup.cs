@@ -354,7 +354,7 @@ public class TeamPreviewPopup : BonUI_PopupContent {
                     // only once the fade completes.
                     FadeScreenUIContent.Show(95).Fade(Color.black, 0f, 1f, 2f, delegate ()
                     {
-                        HeartController.instance.StartPlaying();
+                        HeartController.instance.StartPlaying(true);
                         MapSceneController.lastStagePlayed = PlayerData.GetCurrentLevel();
                         SendingWarriorSettingTracking();
 						Flurry.FlurryController.instance.LogEvent("MAP_CLICK_STARTWORLD" + (PlayerData.GetCurrentWorld() + 1), Flurry.StartPlayEvent.GetParameterDictionary(CompanionManager.GetTeamAttackPower(), PlayerData.instance.playerXpData.GetLevel(), CompanionManager.GetBackTeamWarriorAmount(), Nut_CharmSlotSimulated.instance.CheckCharmActivate(CharmType.Fire), Nut_CharmSlotSimulated.instance.CheckCharmActivate(CharmType.Wind), Nut_CharmSlotSimulated.instance.CheckCharmActivate(CharmType.Earth), CombatDataCenter.instance.isUsingMasterTeam));

@@ -118,6 +118,15 @@ public class TeamSettingPopup : BonUI_PopupContent
         // null and throws here.
         _subWarriorHolderController.transform.parent = warriorHolderPanel.transform;
 
+        // Both holders carry the expand-slot button shown on the last page.
+        foreach (TeamSettingWarriorHolderController holder in new[] { warriorHolderController, _subWarriorHolderController })
+        {
+            if (holder.slotExpander != null && holder.slotExpander.slotExpanderButton != null)
+            {
+                holder.slotExpander.slotExpanderButton.onButtonclicked = OnSlotExpanderClicked;
+            }
+        }
+
         // The sub holder is parked to the right, filled with the next page, and both holders slide
         // left together.
         rightButton.buttonClickedDelegate = delegate
@@ -190,6 +199,34 @@ public class TeamSettingPopup : BonUI_PopupContent
                 UpdateFavoriteIcon(_mPage);
             };
         };
+    }
+
+    /// <summary>
+    /// Buys one more storage slot for one gem; slots and purse change once the server has them.
+    /// </summary>
+    private void OnSlotExpanderClicked(bool isExpandable)
+    {
+        ExpandingSpacePopup.Show(1, !isExpandable, delegate
+        {
+            VirtualPurse.Currency gems = VirtualPurse.instance.currencyDict["HardCash"];
+            if (!gems.CheckIfEnough(1))
+            {
+                MapSceneController.ShowNotEnoughCashPopup(gems.keyID);
+                return;
+            }
+            if (!CombatDataCenter.instance.IsWarriorSlotsExpandable(1))
+            {
+                return;
+            }
+            Dictionary<string, object> purseData = VirtualPurse.instance.GetPrefData();
+            (purseData["VirtualPurse"] as Dictionary<string, object>)["HardCash"] = gems.cash - 1;
+            RestAPI.Module.RestAPIController.instance.UploadDataWithUI(delegate
+            {
+                CombatDataCenter.instance.ExpandingMoreSlots(1);
+                gems.Spend(1);
+                UpdateAllUIs();
+            }, purseData, CombatDataCenter.GetPrefWarriorSlot(1));
+        });
     }
 
     private void UpdateWarriorAmountText()
@@ -447,7 +484,7 @@ public class TeamSettingPopup : BonUI_PopupContent
                                 var purse_Data = BonSinglatonTemplate<VirtualPurse>.instance.GetPrefData();
                                 int sellingCost = FusionManager.GetSellingCost(unit.level, unit.type);
                                 (purse_Data["VirtualPurse"] as Dictionary<string, object>)["SoftCash"] =
-                                    BonSinglatonTemplate<VirtualPurse>.instance.currencyDict["SoftCash"].cash - sellingCost;
+                                    BonSinglatonTemplate<VirtualPurse>.instance.currencyDict["SoftCash"].cash + sellingCost;
 
                                 var companionUnitData = CombatDataCenter.GetPrefWarriorDataWithReplace(tempList);
                                 var summonSoulCount = CombatDataCenter.GetPrefWarriorNumber(-1);
@@ -517,7 +554,7 @@ public class TeamSettingPopup : BonUI_PopupContent
                 _upperDragableWarriorUIs[realTeamIndex].elementLabel.text = string.Empty;
             }
         };
-        _dragAndDropUIController.onDropFinishDelegate = delegate(int dragIndex, int dropIndex, BonUI_DragableItem obj, GameObject locator)
+        _dragAndDropUIController.onDropFinishDelegate = delegate(int dragIndex, int dropIndex, JalratraUI_DragableItem obj, GameObject locator)
         {
             int realStoreIndex = -1;
 

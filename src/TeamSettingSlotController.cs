@@ -6,6 +6,9 @@ using UnityEngine;
 /// </summary>
 public class TeamSettingSlotController : MonoBehaviour
 {
+    /// <summary>Fusion slot of the base warrior; the material slots come before it.</summary>
+    public const int BASE_WARRIOR = 6;
+
     public WidgetTeamWarriorSlot[] locators;
     public UISprite[] locatorSprites;
     public NGUI_Node[] locatorNodes;

@@ -242,12 +242,12 @@ public class WarriorDescriptionLabel
 		}
 
 		// value2 is always false here.
-		JalratraMonoSinglaton<Nut_StringLocalize>.instance.LocalizingText(label, id, value1, value2);
+		BonMonoSinglaton<Nut_StringLocalize>.instance.LocalizingText(label, id, value1, value2);
 	}
 	
 	public static void GetHeroDescriptionSetLabel (UILabel label, HeroData.Hero hero)
 	{
-		JalratraMonoSinglaton<Nut_StringLocalize>.instance.LocalizingText (label, GetHeroStringID(hero.level, hero.type), string.Empty, false);
+		BonMonoSinglaton<Nut_StringLocalize>.instance.LocalizingText (label, GetHeroStringID(hero.level, hero.type), string.Empty, false);
 	}
 	
 

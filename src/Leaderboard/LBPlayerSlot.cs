@@ -3,8 +3,6 @@
 using System.Collections.Generic;
 using System.Globalization;
 using RestAPI.Module;
-using SkillData;
-using UI;
 using UnityEngine;
 
 #endregion

@@ -1,11 +1,10 @@
 #region Using Directives
 
-using SkillData;
-using SwitchWorld;
-using UI;
 using UnityEngine;
 using System.Collections.Generic;
-using HeroData;
+using RestAPI.Module;
+using WorldStage = SwitchWorld.WorldStage;
+using Hero = HeroData.Hero;
 
 #endregion
 

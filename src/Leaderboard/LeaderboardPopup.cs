@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
-using Welvetix.TransitionController;
 
 namespace Leaderboard {
 	public class LeaderboardPopup : BonUI_PopupContent {

@@ -135,7 +135,7 @@ namespace SequenceSystem
 			
 			animator.SetBool("IsPunchDown", isAttack);
 			animator.SetTrigger("JumpUp");
-			animator.SetInteger("AnimationState", (int)(SpriteHolder.AnimationState.Jump));
+			animator.SetInteger("AnimationState", (int)(SpriteHolder.AnimationState.JumpUp));
 			
 			bossController.ShowShadow(true);
 			bossController.ToggleAirCollider(true);
@@ -200,7 +200,7 @@ namespace SequenceSystem
 			shadowTransform.localScale = Vector3.one;
 			shadowTransform.localPosition = Vector3.zero;
 			
-			animator.SetInteger("AnimationState", (int)(isAttack ? (SpriteHolder.AnimationState.Attack) : (SpriteHolder.AnimationState.Landing)));
+			animator.SetInteger("AnimationState", (int)(isAttack ? (SpriteHolder.AnimationState.PunchDown) : (SpriteHolder.AnimationState.JumpDown)));
 
 			while(true)
 			{

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Xml.Serialization;
-using Constants;
 
 
 namespace SequenceSystem

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using Constants;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 

@@ -1,7 +1,6 @@
 using System.Xml.Serialization;
 using UnityEngine;
 using RestAPI.Module;
-using LitJson;
 
 namespace Stage
 {

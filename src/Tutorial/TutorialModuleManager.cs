@@ -223,7 +223,7 @@ namespace Tutorial
                     LobbyUIContent.instance.RefreshFreeSummonNotification();
                 }
 
-                RestAPIController.instance.UploadDataWithUI();
+                RestAPIController.instance.UploadDataWithUI(null);
             }
 
             return isEndTutorial;

@@ -1,5 +1,4 @@
 using Tutorial.UI;
-using UI;
 using UnityEngine;
 
 namespace Tutorial.Modules
@@ -44,7 +43,7 @@ namespace Tutorial.Modules
 		{
 			if (currentStep.Equals(STEP_PLAY_BUTTON))
 			{
-				TutorialClickPlayContent.Show();
+				TutorialClickPlayContent.Show(true);
 				TutorialClickPlayContent.ShowPlayPhase();
 			}
 			else if (currentStep.Equals(STEP_CHEST))

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Nut_Spine;
 
 namespace Tutorial.UI
 {

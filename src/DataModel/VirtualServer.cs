@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Keeps the heroes' data (which are available, their XP and level, the hero in use) in
+/// GarnoviaPrefs under PREF_HERO_DATA, the key the server upload and restore use, as
+/// {"available": [..], "exp": [..], "level": [..], "current": n}.
+/// </summary>
+public class VirtualServer : BonSinglatonTemplate<VirtualServer>
+{
+	public const string PREF_HERO_DATA = "PREF_HERO_DATA";
+
+	private const string KEY_AVAILABLE = "available";
+	private const string KEY_EXP = "exp";
+	private const string KEY_LEVEL = "level";
+	private const string KEY_CURRENT = "current";
+	private const int DEFAULT_HERO_LEVEL = 1;
+
+	public void SaveHeroData(bool[] heroAvailable, int[] heroExp, int[] heroLevel, int currentHeroIndex)
+	{
+		GarnoviaPrefs.SetString(PREF_HERO_DATA, MiniJSON.Json.Serialize(BuildHeroData(heroAvailable, heroExp, heroLevel, currentHeroIndex)));
+	}
+
+	/// <summary>Hands the saved heroes to target.Load; a new player has only the first hero.</summary>
+	public void LoadHeroData(HeroData target)
+	{
+		Dictionary<string, object> saved = MiniJSON.Json.Deserialize(GarnoviaPrefs.GetString(PREF_HERO_DATA, "{}")) as Dictionary<string, object>;
+		if (saved == null)
+		{
+			saved = new Dictionary<string, object>();
+		}
+
+		bool[] available = new bool[HeroData.MAX_HERO_TYPE];
+		int[] exp = new int[HeroData.MAX_HERO_TYPE];
+		int[] level = new int[HeroData.MAX_HERO_TYPE];
+		List<object> savedAvailable = Read(saved, KEY_AVAILABLE) as List<object>;
+		List<object> savedExp = Read(saved, KEY_EXP) as List<object>;
+		List<object> savedLevel = Read(saved, KEY_LEVEL) as List<object>;
+		for (int i = 0; i < HeroData.MAX_HERO_TYPE; i++)
+		{
+			available[i] = savedAvailable != null && i < savedAvailable.Count ? Convert.ToBoolean(savedAvailable[i]) : i == 0;
+			exp[i] = savedExp != null && i < savedExp.Count ? Convert.ToInt32(savedExp[i]) : 0;
+			level[i] = savedLevel != null && i < savedLevel.Count ? Convert.ToInt32(savedLevel[i]) : DEFAULT_HERO_LEVEL;
+		}
+		object current = Read(saved, KEY_CURRENT);
+		target.Load(available, exp, level, current != null ? Convert.ToInt32(current) : (int)MainCharacterType.Rama);
+	}
+
+	/// <summary>Upload overlay {"PREF_HERO_DATA": {...}} with the given levels; XP stays as saved.</summary>
+	public Dictionary<string, object> GetHeroPrefData(bool[] heroAvailable, int[] heroLevel, int currentHeroIndex)
+	{
+		Dictionary<string, object> saved = MiniJSON.Json.Deserialize(GarnoviaPrefs.GetString(PREF_HERO_DATA, "{}")) as Dictionary<string, object>;
+		List<object> savedExp = saved != null ? Read(saved, KEY_EXP) as List<object> : null;
+		int[] exp = new int[heroLevel.Length];
+		for (int i = 0; i < exp.Length; i++)
+		{
+			exp[i] = savedExp != null && i < savedExp.Count ? Convert.ToInt32(savedExp[i]) : 0;
+		}
+		return new Dictionary<string, object> { { PREF_HERO_DATA, BuildHeroData(heroAvailable, exp, heroLevel, currentHeroIndex) } };
+	}
+
+	private static Dictionary<string, object> BuildHeroData(bool[] heroAvailable, int[] heroExp, int[] heroLevel, int currentHeroIndex)
+	{
+		return new Dictionary<string, object> {
+			{ KEY_AVAILABLE, ToList(heroAvailable) },
+			{ KEY_EXP, ToList(heroExp) },
+			{ KEY_LEVEL, ToList(heroLevel) },
+			{ KEY_CURRENT, currentHeroIndex }
+		};
+	}
+
+	private static List<object> ToList<T>(T[] values)
+	{
+		List<object> list = new List<object>();
+		for (int i = 0; i < values.Length; i++)
+		{
+			list.Add(values[i]);
+		}
+		return list;
+	}
+
+	private static object Read(Dictionary<string, object> data, string key)
+	{
+		object value;
+		return data.TryGetValue(key, out value) ? value : null;
+	}
+}
