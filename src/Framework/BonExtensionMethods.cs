@@ -69,6 +69,12 @@ public static class BonExtensionMethods
 		trans.position = Vector3.MoveTowards(trans.position, target, speed * Time.deltaTime);
 	}
 
+	/// <summary>The topmost transform of the hierarchy.</summary>
+	public static Transform GetRoot(this Transform trans)
+	{
+		return trans.root;
+	}
+
 	/// <summary>The same vector with x replaced.</summary>
 	public static Vector2 WithX(this Vector2 vector, float x)
 	{

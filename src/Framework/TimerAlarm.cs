@@ -18,9 +18,9 @@ public static class TimerAlarm
 	}
 
 	/// <summary>Calls the callback every interval until the timer is stopped.</summary>
-	public static TimerObj LazyScheduleTimer(float interval, TimerObj.FinishTimerDelegate callback)
+	public static TimerObj LazyScheduleTimer(float interval, TimerObj.FinishTimerDelegate callback, bool isIgnoreTimeScale = false)
 	{
-		return AddTimer(new TimerObj(interval, callback, true, false));
+		return AddTimer(new TimerObj(interval, callback, true, isIgnoreTimeScale));
 	}
 
 	private static TimerObj AddTimer(TimerObj timer)

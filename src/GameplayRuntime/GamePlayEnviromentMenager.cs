@@ -34,7 +34,7 @@ public class GamePlayEnviromentMenager : MonoBehaviour {
 
 	public void SetEnviroment(WorldTheme theme) {
 		ThemeData data = null;
-		for (int i = 0; i < themes.Length; i++) {
+		for (int i = 0; themes != null && i < themes.Length; i++) {
 			if (themes[i].theme == theme) {
 				data = themes[i];
 				break;

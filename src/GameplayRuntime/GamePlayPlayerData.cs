@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Stats of one run: coins, the score parts, kills, pickups, the zone's star conditions and the
-/// loot. It is kept over the load of the Map scene (which reads the result and the kill count)
-/// and replaced by the next run's instance.
+/// loot. The static instance and result outlive the Gameplay scene, so the Map scene can read the
+/// result and the kill count; the next run's instance replaces them.
 /// </summary>
 public class GamePlayPlayerData : MonoBehaviour {
 
@@ -45,13 +45,9 @@ public class GamePlayPlayerData : MonoBehaviour {
 	private int _lastShownScore = -1;
 
 	void Awake() {
-		// The previous run's data stayed alive for the map; this run takes over.
-		if (instance != null && instance != this) {
-			Destroy(instance.gameObject);
-		}
+		// The previous run's data stayed readable for the map; this run takes over.
 		instance = this;
 		gameplayResultData = null;
-		DontDestroyOnLoad(gameObject);
 	}
 
 	void Update() {

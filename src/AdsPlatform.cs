@@ -1,0 +1,6 @@
+/// <summary>The ad networks AdsController shows ads from.</summary>
+public enum AdsPlatform
+{
+	AdMob,
+	Chartboost,
+}
