@@ -24,7 +24,7 @@ namespace Host
             foreach (string component in components)
             {
                 System.Type type = FindType(component);
-                if (type != null && go.GetComponent(type) == null) go.AddComponent(type);
+                if (type != null && typeof(Component).IsAssignableFrom(type) && go.GetComponent(type) == null) go.AddComponent(type);
             }
             Wire(go);
             EngineHost.RegisterResource(path, go);

@@ -51,7 +51,7 @@ namespace Host
             GameServer.Server.Stop();
         }
 
-        /// <summary>What the screen shows: the active objects that hold a label, with its text.</summary>
+        /// <summary>What the screen shows: the active objects, with the text of their labels.</summary>
         public static string Screen()
         {
             List<string> lines = new List<string> { "scene: " + Application.loadedLevelName };
@@ -59,14 +59,9 @@ namespace Host
             {
                 if (go == null || !go.activeInHierarchy) continue;
                 UILabel label = go.GetComponent<UILabel>();
-                if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
-                {
-                    lines.Add(Path(go.transform) + ": \"" + label.text.Replace("\n", "\\n") + "\"");
-                }
-                else if (go.GetComponent<Collider>() != null && go.GetComponent<Collider>().enabled)
-                {
-                    lines.Add(Path(go.transform) + " [button]");
-                }
+                string line = Path(go.transform);
+                if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) line += ": \"" + label.text.Replace("\n", "\\n") + "\"";
+                lines.Add(line);
             }
             return string.Join("\n", lines);
         }

@@ -8,9 +8,9 @@ namespace Host
     /// The scenes as the engine would load them: what each holds (only the components that are in
     /// the build), with the inspector values the code reads. No art: plain objects stand where art would.
     /// </summary>
-    public static class Scenes
+    public static partial class Scenes
     {
-        public const string Boot = "Boot";
+        public const string Boot = "Preload";
 
         public static void RegisterAll()
         {
@@ -29,11 +29,11 @@ namespace Host
         /// </summary>
         private static void BuildBoot()
         {
-            GameObject stats = Obj("GameStats", null, "GameStats", "DoOnMainThread", "RestAPI.Module.RestAPIController",
-                "FacebookController", "ShopDataLoader", "SummoningDataLoader", "ReviveDataLoader", "LootDataLoader",
-                "FusionDataLoader", "FireballDataLoader", "InventoryDataLoader", "LevelDataLoader", "TreasureChestData",
-                "WarriorPossiblity", "DailyBonusData", "QuestManager", "HeartController", "PlayerLevelAndXP",
-                "Flurry.FlurryController", "PowerUpData", "GarnoviaAndroidPluginAdaptor");
+            // The loaders come first: the others read their tables from Start on.
+            GameObject stats = Obj("GameStats", null, "LevelDataLoader", "PlayerLevelAndXP", "ShopDataLoader", "SummoningDataLoader",
+                "ReviveDataLoader", "LootDataLoader", "FusionDataLoader", "FireballDataLoader", "InventoryDataLoader",
+                "TreasureChestData", "WarriorPossiblity", "DailyBonusData", "PowerUpData", "GameStats", "DoOnMainThread",
+                "RestAPI.Module.RestAPIController", "FacebookController", "QuestManager", "HeartController", "Flurry.FlurryController");
             Set(stats, "HeartController", "maxHeart", 5);
             Set(stats, "HeartController", "hearts", 5);
             Set(stats, "HeartController", "regenerateTime", 1800f);
@@ -47,11 +47,19 @@ namespace Host
             Animations.AddCloudClips(clouds);
             Activate(cloudCamera);
 
-            Activate(Obj("HintOnLoadLevel", null, "HintOnLoadLevel"));
+            // The loading hint: one hint key drawn at random into the description label.
+            GameObject hint = Obj("HintOnLoadLevel", null, "HintOnLoadLevel");
+            GameObject hintLabel = Obj("hintDescription", hint.transform, "UILabel", "NGUI_Node");
+            Set(hint, "HintOnLoadLevel", "hintDescription", Comp(hintLabel, "NGUI_Node"));
+            Set(hint, "HintOnLoadLevel", "keyLocalize", new[] { "LoadingScene_Hint_1", "LoadingScene_Hint_2" });
+            Set(hint, "HintOnLoadLevel", "labels", new[] { hintLabel.GetComponent<UILabel>() });
+            Activate(hint);
             Activate(Obj("AdsController", null, "AdsController"));
-            Activate(Obj("Nut_VolumeAdjust", null, "Nut_VolumeAdjust"));
-            GameObject tutorial = Obj("TutorialModuleManager", null, "Tutorial.TutorialModuleManager", "Tutorial.ModuleList",
-                "Tutorial.TutorialGameplayModule", "Tutorial.TutorialSummonModule", "Tutorial.TutorialTeamSettingModule");
+            // The guided first session: play a run, then summon, set the team and fuse, in that order.
+            string[] modules = { "Tutorial.Modules.TutorialGameplayModule", "Tutorial.Modules.TutorialSummonModule", "Tutorial.Modules.TutorialTeamSettingModule", "Tutorial.UI.TutorialFusionModule" };
+            GameObject tutorial = Obj("TutorialModuleManager", null, "Tutorial.TutorialModuleManager", "Tutorial.ModuleList");
+            System.Collections.IList list = (System.Collections.IList)Get(tutorial, "Tutorial.ModuleList", "moduleControllers");
+            foreach (string module in modules) list.Add(Obj(module, tutorial.transform, module).GetComponent(FindType(module)));
             Activate(tutorial);
         }
 
@@ -62,7 +70,16 @@ namespace Host
             GameObject checker = Obj("StartUpChecker", root.transform, "StartUpChecker");
             Set(checker, "StartUpChecker", "isTestParse", false);
             Set(checker, "StartUpChecker", "isTestFlurry", false);
-            Button(Obj("NoInternetRetry", Obj("noInternetPopup", checker.transform).transform, "GuiButton"), "Retry");
+            GameObject noInternet = Obj("noInternetPopup", checker.transform);
+            noInternet.SetActive(false);
+            GameObject retry = Button(Obj("NoInternetRetry", noInternet.transform, "GuiButton"), "Retry");
+            GameObject skip = Button(Obj("NoInternetSkip", noInternet.transform, "GuiButton"), "Skip");
+            Set(skip, "GuiButton", "buttonType", GuiButton.ButtonType.NoInternetSkip);
+            Set(checker, "StartUpChecker", "noInternetPopup", noInternet.transform);
+            Set(checker, "StartUpChecker", "checkInternetButton", retry.transform);
+            Set(checker, "StartUpChecker", "retryLabel", retry.GetComponentInChildren<UILabel>());
+            Set(checker, "StartUpChecker", "checkInternetLoader", Obj("checkInternetLoader", noInternet.transform).transform);
+            Set(checker, "StartUpChecker", "checkInternetLabel", Obj("checkInternetLabel", noInternet.transform, "UILabel").GetComponent<UILabel>());
 
             GameObject fb = Obj("FBmanager", root.transform, "FBmanager");
             GameObject fbLogin = Button(Obj("FBloginButton", fb.transform, "GuiButton"), "Facebook");
@@ -73,29 +90,18 @@ namespace Host
             Set(fb, "FBmanager", "LoadingText", loading.transform);
             Set(fb, "FBmanager", "loadingTextLabel", loading.GetComponent<UILabel>());
 
-            GameObject title = Obj("TitleSceneController", root.transform, "TitleSceneController", "FPSSetup", "Nut_ScreenNoSleep", "InitSceneAudio");
+            Music(root.transform);
+            Activate(Obj("Nut_VolumeAdjust", null, "Nut_VolumeAdjust"));
+            GameObject title = Obj("TitleSceneController", root.transform, "TitleSceneController", "FPSSetup", "Nut_ScreenNoSleep");
             Set(title, "TitleSceneController", "guestLoginButton", Comp(guest, "NGUI_Button"));
             Panels(root.transform);
             Activate(root);
         }
 
-        private static void BuildMap()
+        /// <summary>The scene's music player, found by name.</summary>
+        public static void Music(Transform parent)
         {
-            GameObject root = Obj("UI Root", null, "UIRoot", "UIPanel");
-            Obj("MapSceneController", root.transform, "MapSceneController", "MapSceneSoundController");
-            Panels(root.transform);
-            Activate(root);
-        }
-
-        private static void BuildGameplay()
-        {
-            GameObject root = Obj("GamePlay", null, "GamePlayMapManager", "BaseGameplayEvents", "PowerUpManager", "PatternManager",
-                "PoolManager", "IntroCutSceneManager", "CompanionManager", "GamePlayPlayerData", "GameplaySoundController");
-            GameObject ui = Obj("UI Root", null, "UIRoot", "UIPanel", "GameplayHUDController");
-            Obj("Player", root.transform, "PlayerController", "BoxCollider", "Rigidbody");
-            Panels(ui.transform);
-            Activate(ui);
-            Activate(root);
+            Obj("PlaylistController", parent, "PlaylistController", "AudioSource", "InitSceneAudio");
         }
 
         /// <summary>A clickable object with a collider and a label child, as an NGUI button is built.</summary>

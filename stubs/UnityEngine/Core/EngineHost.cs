@@ -36,7 +36,7 @@ namespace UnityEngine
         {
             int i = Engine.SceneIndex(name);
             if (i < 0) throw new ArgumentException("Scene not registered: " + name);
-            Engine.LoadNow(i, false);
+            Engine.LoadNow(i, false, false);
         }
 
         // One frame of 1/30 s simulated time.

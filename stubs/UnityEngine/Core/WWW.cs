@@ -17,6 +17,7 @@ namespace UnityEngine
         public WWW(string url)
         {
             string target = Redirect(url);
+            Network.Begin();
             task = Task.Run(async () =>
             {
                 try
@@ -28,6 +29,7 @@ namespace UnityEngine
                     }
                 }
                 catch (Exception e) { err = e.GetBaseException().Message; data = new byte[0]; }
+                finally { Network.End(); }
             });
         }
 

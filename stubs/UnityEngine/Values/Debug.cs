@@ -15,7 +15,10 @@ namespace UnityEngine
 
         public static void LogException(Exception exception)
         {
-            Emit(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
+            // The message with the first frame that has a source line, as the console's first line shows it.
+            string stack = exception.StackTrace ?? "";
+            string frame = System.Array.Find(stack.Split('\n'), l => l.Contains(" in ")) ?? stack.Split('\n')[0];
+            Emit(LogType.Exception, exception.GetType().Name + ": " + exception.Message + " " + frame.Trim(), stack);
         }
 
         public static void DrawLine(Vector3 start, Vector3 end) { }
