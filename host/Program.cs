@@ -36,6 +36,9 @@ namespace Host
         /// <summary>Starts the server stand-in if needed, registers the scenes and runs the boot scene.</summary>
         public static void Boot()
         {
+            // A device's number format: the data tables write decimals with a point.
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+            System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
             if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
             {
                 Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.Server.Start());

@@ -16,7 +16,7 @@ namespace Host
         {
             EngineHost.RegisterScene(Boot, BuildBoot);
             EngineHost.RegisterScene("Title", BuildTitle);
-            EngineHost.RegisterScene("SceneTranslator", delegate { });
+            EngineHost.RegisterScene("SceneTranslator", delegate { Activate(MusicRoot("SceneTranslator")); });
             EngineHost.RegisterScene("MapScene", BuildMap);
             EngineHost.RegisterScene("GamePlay", BuildGameplay);
             Prefabs.RegisterAll();
@@ -96,6 +96,14 @@ namespace Host
             Set(title, "TitleSceneController", "guestLoginButton", Comp(guest, "NGUI_Button"));
             Panels(root.transform);
             Activate(root);
+        }
+
+        /// <summary>A scene that only holds its music player.</summary>
+        private static GameObject MusicRoot(string name)
+        {
+            GameObject root = Obj(name, null);
+            Music(root.transform);
+            return root;
         }
 
         /// <summary>The scene's music player, found by name.</summary>

@@ -74,6 +74,7 @@ namespace UnityEngine
                     Type t = ps[0].ParameterType;
                     if (t == typeof(string)) arg = ev.stringParameter;
                     else if (t == typeof(int)) arg = ev.intParameter;
+                    else if (t.IsEnum) arg = Enum.ToObject(t, ev.intParameter);
                     else if (t == typeof(float)) arg = ev.floatParameter;
                     else if (t.IsInstanceOfType(ev.objectReferenceParameter)) arg = ev.objectReferenceParameter;
                 }

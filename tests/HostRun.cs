@@ -1,0 +1,55 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace Tests
+{
+    /// <summary>
+    /// Runs the start (host) as the user would, in its own process with its own preferences file and
+    /// server stand-in, types the commands and gives back what it printed.
+    /// </summary>
+    public sealed class HostRun : IDisposable
+    {
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+        private readonly string serverUrl;
+
+        /// <summary>serverUrl: a server the runs share (else each run starts its own stand-in).</summary>
+        public HostRun(string serverUrl = null)
+        {
+            this.serverUrl = serverUrl;
+            Directory.CreateDirectory(Folder);
+        }
+
+        public string Run(params string[] commands)
+        {
+            ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "host.dll") + "\"")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                WorkingDirectory = Folder,
+                UseShellExecute = false,
+            };
+            start.Environment["GAME_PREFS_PATH"] = Path.Combine(Folder, "playerprefs.json");
+            start.Environment["GAME_DATA_PATH"] = Path.Combine(Folder, "data");
+            if (serverUrl == null) start.Environment.Remove("GAME_SERVER_URL");
+            else start.Environment["GAME_SERVER_URL"] = serverUrl;
+            using (Process process = Process.Start(start))
+            {
+                foreach (string command in commands) process.StandardInput.WriteLine(command);
+                process.StandardInput.WriteLine("quit");
+                process.StandardInput.Close();
+                System.Threading.Tasks.Task<string> error = process.StandardError.ReadToEndAsync();
+                System.Threading.Tasks.Task<string> output = process.StandardOutput.ReadToEndAsync();
+                process.WaitForExit();
+                return output.Result + error.Result;
+            }
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(Folder, true); } catch (IOException) { }
+        }
+    }
+}

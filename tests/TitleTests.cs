@@ -1,0 +1,70 @@
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+    public class TitleTests
+    {
+        private const string Login = "click GuestLoginButton";
+
+        [Fact]
+        public void UpdateCheckPassesAndGuestLoginReachesTheMap()
+        {
+            using (HostRun host = new HostRun())
+            {
+                string output = host.Run("wait 3", "show", Login, "wait 15", "show");
+                Assert.Contains("GET /game/version_android.txt -> 200", output);
+                Assert.Contains("GuestLoginButton/Label: \"Guest\"", output);
+                Assert.Contains("POST /users -> 201", output);
+                Assert.Contains("scene: MapScene", output);
+            }
+        }
+
+        [Fact]
+        public void FacebookLoginCreatesTheFacebookRowAndReachesTheMap()
+        {
+            using (HostRun host = new HostRun())
+            {
+                string output = host.Run("wait 3", "click FBloginButton", "wait 15", "show");
+                Assert.Contains("logged in as Test User (100001)", output);
+                Assert.Contains("POST /classes/Facebook -> 201", output);
+                Assert.Contains("scene: MapScene", output);
+            }
+        }
+
+        [Fact]
+        public void SecondRunOnAnotherInstallLogsTheSameGuestBackIn()
+        {
+            string url = GameServer.Server.Start();
+            using (HostRun first = new HostRun(url))
+            using (HostRun second = new HostRun(url))
+            {
+                first.Run("wait 3", Login, "wait 15");
+                Assert.Contains("scene: MapScene", second.Run("wait 3", Login, "wait 15", "show"));
+                Assert.Equal(ObjectId(first), ObjectId(second));
+            }
+        }
+
+        /// <summary>The server user id the game saved in its preferences.</summary>
+        private static string ObjectId(HostRun host)
+        {
+            string prefs = File.ReadAllText(Path.Combine(host.Folder, "playerprefs.json"));
+            Match id = Regex.Match(prefs, "objectId[^A-Za-z0-9]+([A-Za-z0-9]+)");
+            Assert.True(id.Success, prefs);
+            return id.Groups[1].Value;
+        }
+
+        [Fact]
+        public void NoServerShowsTheNoInternetPopupAndTheLoginWaits()
+        {
+            using (HostRun host = new HostRun("http://127.0.0.1:9"))
+            {
+                string output = host.Run("wait 8", "show");
+                Assert.Contains("checkInternetLabel: \"No Internet Available\"", output);
+                Assert.DoesNotContain("GuestLoginButton/Label", output);
+                Assert.DoesNotContain("scene: MapScene", output);
+            }
+        }
+    }
+}
