@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using SequenceSystem;
 using UnityEngine;
 using static Host.SceneBuilder;
 
@@ -5,17 +7,214 @@ namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>The GamePlay scene: the run, its HUD and the popups shown over it.</summary>
+        /// <summary>
+        /// The GamePlay scene: the run's managers, the player pivot (camera, hero, team slots, the
+        /// triggers that run ahead of the player), the boss with its behaviour sequence, and the HUD
+        /// and popups shown over the run. The world is a vertical scroller: the pivot runs up +y.
+        /// </summary>
         private static void BuildGameplay()
         {
-            GameObject root = Obj("GamePlay", null, "GamePlayMapManager", "BaseGameplayEvents", "PowerUpManager", "PatternManager",
-                "PoolManager", "IntroCutSceneManager", "CompanionManager", "GamePlayPlayerData", "GameplaySoundController");
+            GameObject root = Obj("GamePlay", null, "GamePlayMapManager", "BaseGameplayEvents", "GamePlayPlayerData", "GameplaySoundController",
+                "GamePlayFxManager", "FireballManager", "GamePlayEnviromentMenager", "ComboFx", "AnimatorFreezer", "AssetGPULoader",
+                "CompanionManager", "PowerUpManager", "Animation");
+            GameObject patterns = Obj("PatternManager", root.transform, "PatternManager", "BitmapPatternLoader");
+            GameObject pool = Obj("PoolManager", root.transform, "PoolManager");
+            pool.GetComponent<PoolManager>().spawnAbleContents = GameplayPrefabs.Pool.ToArray();
+            PatternManager pm = patterns.GetComponent<PatternManager>();
+            pm.enemyPrefab = GameplayPrefabs.Enemy;
+            pm.coinPrefab = GameplayPrefabs.Coin;
+            pm.companionPrefab = GameplayPrefabs.Warrior;
+            pm.obstaclePrefab = GameplayPrefabs.Obstacle;
+            pm.pickupClonePrefab = GameplayPrefabs.Clone;
+
+            // The player pivot: camera, hero, both team rows and the triggers ahead of the player.
+            GameObject pivot = Obj("PlayerPivot", null, "Camera");
+            Obj("fx_fade", Obj("Fx", pivot.transform).transform, "Animator");
+            GameObject player = Obj("Player", pivot.transform, "PlayerController", "BoxCollider", "Rigidbody", "RamaSelector");
+            player.GetComponent<BoxCollider>().isTrigger = true;
+            player.GetComponent<BoxCollider>().size = new Vector3(0.6f, 0.6f, 10f);
+            player.transform.localPosition = new Vector3(0f, 0f, 0f);
+            player.GetComponent<RamaSelector>().mainCharacter = Obj("mainCharacter", player.transform);
+            CompanionManager team = root.GetComponent<CompanionManager>();
+            team.companionPrefabs = GameplayPrefabs.Companions.ToArray();
+            team.backParent = Obj("back", pivot.transform).transform;
+            team.frontParent = Obj("front", pivot.transform).transform;
+            team.backSlots = Slots(team.backParent, -1.2f);
+            team.frontSlots = Slots(team.frontParent, -0.6f);
+            GameObject bulletBox = Obj("BulletBox", pivot.transform, "BoxCollider");
+            bulletBox.tag = "BulletBox";
+            bulletBox.transform.localPosition = new Vector3(0f, 11f, 0f);
+            bulletBox.GetComponent<BoxCollider>().size = new Vector3(20f, 1f, 10f);
+            // The zone ahead of the player where minions wake and start to move.
+            GameObject activator = Obj("MinionActivator", pivot.transform, "MinionActivator", "BoxCollider");
+            activator.transform.localPosition = new Vector3(0f, 7f, 0f);
+            activator.GetComponent<BoxCollider>().size = new Vector3(20f, 1f, 10f);
+            activator.GetComponent<BoxCollider>().isTrigger = true;
+
+            // Managers' references.
+            GamePlayMapManager map = root.GetComponent<GamePlayMapManager>();
+            map.PlayerTeanFx_Animation = root.GetComponent<Animation>();
+            Animations.AddClips(map.PlayerTeanFx_Animation, "Host/TeamIntro");
+            map._playerObjectTransform = player.transform;
+            map.tmpGround = GameplayPrefabs.Ground;
+            map.groundParent = Obj("Ground", root.transform).transform;
+            map.bulletPool = Obj("BulletPool", root.transform).transform;
+            map.PreInstantiate = new GameObject[0];
+            PowerUpManager power = root.GetComponent<PowerUpManager>();
+            power.btn_boost = Obj("btn_boost", root.transform);
+            power.btn_shieldCharm = Charm("btn_shieldCharm", root, "TurnOnEarth");
+            power.btn_fireCharm = Charm("btn_fireCharm", root, "TurnOnFireCharm");
+            power.companiensSlots = new[] { team.backParent, team.frontParent };
+            power.pivot = pivot.transform;
+            GamePlayFxManager fx = root.GetComponent<GamePlayFxManager>();
+            fx.coinFx = GameplayPrefabs.HitFx;
+            fx.feverItemFx = GameplayPrefabs.HitFx;
+            fx.starLineItemFx = GameplayPrefabs.HitFx;
+            root.GetComponent<FireballManager>().fireballPrefab = GameplayPrefabs.Fireball;
+            PlayerController hero = player.GetComponent<PlayerController>();
+            hero.destroyObstacleFx = GameplayPrefabs.DestroyFx;
+            hero.shieldBreakFx = GameplayPrefabs.ShieldBreakFx;
+            GamePlayEnviromentMenager environment = root.GetComponent<GamePlayEnviromentMenager>();
+            List<GamePlayEnviromentMenager.ThemeData> themes = new List<GamePlayEnviromentMenager.ThemeData>();
+            foreach (WorldTheme theme in System.Enum.GetValues(typeof(WorldTheme)))
+            {
+                themes.Add(new GamePlayEnviromentMenager.ThemeData { theme = theme, groundSprites = new Sprite[0] });
+            }
+            environment.themes = themes.ToArray();
+
+            // The minion skins, one texture per Enemy.EnemyColour; its scale is the minions' scale.
+            CacheSpriteAnimator skins = Obj("CacheSpriteAnimator", root.transform, "CacheSpriteAnimator").GetComponent<CacheSpriteAnimator>();
+            skins.textures = new Texture[System.Enum.GetValues(typeof(Enemy.EnemyColour)).Length];
+            for (int i = 0; i < skins.textures.Length; i++) skins.textures[i] = new Texture2D(4, 4);
+            skins.transform.localScale = new Vector3(0.8f, 0.8f, 1f);
+            Obj("StarLineManager", root.transform, "StarLineManager");
+            Obj("GamePlayEventsUI", root.transform, "GamePlayEventsUI");
+            hero._camera = pivot.GetComponent<Camera>();
+            hero._companionManager = team;
+            hero.companionIconDetail = Obj("CompanionIconDetail", root.transform, "CompanionIconDetail").GetComponent<CompanionIconDetail>();
+            pm._gamePlayMapManager = map;
+            Obj("RamaDyingParticle", root.transform, "RamaDyingParticle");
+            Obj("BarrierController", root.transform, "BarrierController", "BoxCollider");
+            GameObject intro = Obj("IntroCutSceneManager", root.transform, "IntroCutSceneManager");
+            GameObject content = Obj("content", intro.transform);
+            content.transform.localPosition = new Vector3(0f, -5f, 0f);
+            intro.GetComponent<IntroCutSceneManager>().content = content.transform;
+            intro.GetComponent<IntroCutSceneManager>().bossMesh = Obj("bossMesh", content.transform).transform;
+
+            Boss(root, map);
+
+            // HUD and popups.
             GameObject ui = Obj("UI Root", null, "UIRoot", "UIPanel", "GameplayHUDController");
-            Obj("Player", root.transform, "PlayerController", "BoxCollider", "Rigidbody");
+            // The HUD contents are looked up by name when the HUD starts; until then the fields point at the prefabs.
+            GameplayHUDController hud = ui.GetComponent<GameplayHUDController>();
+            hud.uiCamera = Obj("Camera", ui.transform, "Camera").GetComponent<Camera>();
+            hud.coinsLabel = Content<CoinsLabelHUD>("CoinsLabel Content");
+            hud.scoreLabel = Content<ScoreLabelHUD>("ScoreLabel Content");
+            hud.pauseButton = Content<PauseButtonHUD>("PauseButton Content");
+            hud.bossNameManager = Content<BossNameManager>("BossName Content");
+            hud.skillButtonHUD = Content<SkillButttonHUD>("SkillButton Content");
+            hud.starLineContent = Content<StarLineGUIManager>("StarLineGui Content");
+            PopupLayer(ui.transform);
             Panels(ui.transform);
             Music(ui.transform);
+            GameplaySoundController sound = root.GetComponent<GameplaySoundController>();
+            sound.gameplayBGM = Track(ui, "GameplayBGM");
+            sound.bossBGM = Track(ui, "BossBGM");
+            sound.bigBossBGM = Track(ui, "BigBossBGM");
+            sound.mapSceneBGM = Track(ui, "MapSceneBGM");
             Activate(ui);
+            Activate(pivot);
             Activate(root);
+        }
+
+        /// <summary>The boss (2D sprite boss, controllers from Characters/Boss), its drop and one behaviour sequence.</summary>
+        private static void Boss(GameObject root, GamePlayMapManager map)
+        {
+            GameObject bossGo = Obj("BossController", root.transform, "BossController");
+            bossGo.transform.localPosition = new Vector3(0f, 0f, 0f);
+            BossController boss = bossGo.GetComponent<BossController>();
+            GameObject sprite = Obj("spriteHolder", bossGo.transform, "SpriteHolder", "Animator", "SpriteRenderer");
+            boss.spriteHolder = sprite.GetComponent<SpriteHolder>();
+            boss.spriteHolder.is3DBossList = new bool[11];
+            boss.bulletPrefabs = new[] { GameplayPrefabs.BossBullet, GameplayPrefabs.BossBulletSpread };
+            boss.poisonParticle = GameplayPrefabs.HitFx;
+            boss.fireballPrefab = GameplayPrefabs.Fireball;
+            boss.shootInterval = 1.2f;
+            boss.shootingSetupParticles = new GameObject[0];
+            boss.groundCollider = Hit(bossGo, "BossGroundCollider");
+            boss.airCollider = Hit(bossGo, "BossAirCollider");
+            map.bossController = boss;
+
+            GameObject drop = Obj("BossDropController", bossGo.transform, "BossDropController", "Animator");
+            BossDropController dropper = drop.GetComponent<BossDropController>();
+            dropper.coinPivotBag = (Coin)GameplayPrefabs.CoinBag;
+            dropper.listItemDrop = new[] { GameplayPrefabs.Coin };
+            dropper.transformDrop = Slots(drop.transform, 0.5f, 3);
+            dropper.soulForceDrop = new GameObject[3];
+
+            // Behaviour 0: walk in, idle, shoot three volleys, summon a pattern, idle; the round ends when it runs out.
+            GameObject manager = Obj("SequenceManager", root.transform, "SequenceManager");
+            GameObject controller = Obj("Behaviour0", manager.transform, "SequenceSystem.SequenceList", "SequenceSystem.SequenceController");
+            SequenceController sc = controller.GetComponent<SequenceController>();
+            sc.bossName = "BOSS";
+            sc.StartAction = Action<Idle>(controller, "Start");
+            sc.EndAction = Action<Idle>(controller, "End");
+            GameObject seq = Obj("Sequence0", controller.transform, "SequenceSystem.BossActionList", "SequenceSystem.Sequence");
+            controller.GetComponent<SequenceList>().SequenceControllers.Add(seq.GetComponent<Sequence>());
+            List<BossAction> actions = seq.GetComponent<BossActionList>().BossActions;
+            actions.Add(Action<Idle>(seq, "Idle"));
+            actions.Add(Action<ShootBullet>(seq, "Shoot"));
+            actions.Add(Action<Idle>(seq, "Idle2"));
+            actions.Add(Action<ShootBullet>(seq, "Shoot2"));
+            actions.Add(Action<Idle>(seq, "Idle3"));
+            manager.GetComponent<SequenceManager>().SequenceControllers = new[] { sc };
+            manager.GetComponent<SequenceManager>().ExtraSequenceControllers = new SequenceController[0];
+        }
+
+        private static T Action<T>(GameObject parent, string name) where T : BossAction
+        {
+            return Obj(name, parent.transform, typeof(T).FullName).GetComponent<T>();
+        }
+
+        private static Collider Hit(GameObject boss, string name)
+        {
+            GameObject go = Obj(name, boss.transform, "BoxCollider", "BossHitCollider");
+            go.GetComponent<BoxCollider>().isTrigger = true;
+            go.GetComponent<BoxCollider>().size = new Vector3(2f, 1.5f, 10f);
+            return go.GetComponent<BoxCollider>();
+        }
+
+        private static Transform[] Slots(Transform parent, float y, int count = 5)
+        {
+            Transform[] slots = new Transform[count];
+            for (int i = 0; i < count; i++)
+            {
+                slots[i] = Obj("slot" + i, parent).transform;
+                slots[i].localPosition = new Vector3((i - (count - 1) / 2f) * 0.8f, y, 0f);
+            }
+            return slots;
+        }
+
+        /// <summary>A charm button (hidden until the run shows it) wired in the inspector to the power-up manager.</summary>
+        private static GameObject Charm(string name, GameObject root, string method)
+        {
+            GameObject button = Button(Obj(name, root.transform, "BoxCollider"), name);
+            InspectorButton click = button.AddComponent<InspectorButton>();
+            click.target = root.GetComponent<PowerUpManager>();
+            click.method = method;
+            button.SetActive(false);
+            return button;
+        }
+
+        private static T Content<T>(string name) where T : Component
+        {
+            GameObject prefab = Resources.Load("UI/Content/" + name) as GameObject;
+            return prefab == null ? null : prefab.GetComponent<T>();
+        }
+
+        private static PlaylistController Track(GameObject ui, string name)
+        {
+            return Obj(name, ui.transform, "PlaylistController", "AudioSource").GetComponent<PlaylistController>();
         }
     }
 }

@@ -5,14 +5,22 @@ namespace Host
 {
     public static partial class Scenes
     {
-        /// <summary>The Map scene: the lobby, the world map and the popups shown over them.</summary>
+        /// <summary>
+        /// The Map scene: the controller that opens the lobby, status bars and world map (contents
+        /// loaded by name), the map's own helpers, and the panels and popup layer they are shown on.
+        /// </summary>
         private static void BuildMap()
         {
             GameObject root = Obj("UI Root", null, "UIRoot", "UIPanel");
+            PopupLayer(root.transform);
             Music(root.transform);
-            Obj("MapSceneController", root.transform, "MapSceneController", "MapSceneSoundController");
+            Obj("XPBar", root.transform, "XPBarManager");
+            Obj("CharmSlots", root.transform, "Nut_CharmSlotSimulated");
+            Obj("WarriorUnlock", root.transform, "Nut_WarriorUnlockController");
+            GameObject controller = Obj("MapSceneController", root.transform, "MapSceneController", "MapSceneSoundController");
             Panels(root.transform);
             Activate(root);
+            Set(controller, "MapSceneController", "ramaPrefabReference", null);
         }
     }
 }

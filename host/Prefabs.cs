@@ -15,6 +15,8 @@ namespace Host
             Prefab("UI/Misc/Vignette", "UI2DSprite", "BoxCollider");
             EngineHost.RegisterResource("UI/Textures/white16", new Texture2D(16, 16));
             EngineHost.RegisterResource("UI/Textures/white16Mat", new Material(Shader.Find("Unlit/Transparent Colored")));
+            UIPrefabs.RegisterAll();
+            GameplayPrefabs.RegisterAll();
         }
 
         /// <summary>A prefab at a Resources path holding the named components, its references filled.</summary>

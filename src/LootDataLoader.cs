@@ -211,7 +211,9 @@ public class LootDataLoader : MonoBehaviour
 
     public List<Entity> GetLoots(WorldData currentWorld, int currentZone)
     {
-        return _dropTableDictionary[currentWorld][currentZone].GetDropedEntity();
+        // The boss drop asks for zone+1 (up to 10); zones past a world's table use its last one.
+        DropTable[] tables = _dropTableDictionary[currentWorld];
+        return tables[Mathf.Min(currentZone, tables.Length - 1)].GetDropedEntity();
     }
 
     /// <summary>

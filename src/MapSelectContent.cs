@@ -194,11 +194,11 @@ public class MapSelectContent : UIContent {
         var companionUnit = new CombatDataCenter.CompanionUnit(warriorData.GetInternalLevel(), warriorData.type);
         int price = FusionManager.GetSellingCost(companionUnit.level, companionUnit.type);
 
-        // storedIndex is read before the companion is added. Both the popup and the sell path
-        // below use this value.
-        int storedIndex = CombatDataCenter.instance.storedCompanionList.Count - 1;
-
         CombatDataCenter.instance.AddStoredCompanion(companionUnit);
+
+        // storedIndex is the new companion's place at the end of the list. Both the popup and the
+        // sell path below use this value.
+        int storedIndex = CombatDataCenter.instance.storedCompanionList.Count - 1;
 
         NGUI_Button.ButtonClickedDelegate onSell = delegate {
             ConfirmSellPopup.Show(

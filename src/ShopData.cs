@@ -87,11 +87,13 @@ public class ShopData : BonSinglatonTemplate<ShopData> {
 						boughtAsset = Flurry.ShopEvent.Asset.Hearts;
 						earnedAmount = item.amount;
 						_price = PrimeIAPManager.GetProductPrice(6);
+						boughtKeys = "Hearts";
 					}
 					else if(p_message.Equals(PrimeIAPManager.GetProductID(7))){
 						boughtAsset = Flurry.ShopEvent.Asset.Hearts;
 						earnedAmount = item.amount;
 						_price = PrimeIAPManager.GetProductPrice(7);
+						boughtKeys = "Hearts";
 					}
 					else if(p_message.Equals(PrimeIAPManager.GetProductID(8))){
 						boughtAsset = Flurry.ShopEvent.Asset.UnlimitedHearts;

@@ -552,7 +552,7 @@ public class SummonWarriorPopup : BonUI_PopupContent
                             if (CombatDataCenter.instance.IsWarriorSlotsExpandable(neededSpace))
                             {
                                 var virtualPurseData = VirtualPurse.instance.GetPrefData();
-                                var slotData = CombatDataCenter.GetPrefWarriorSlot(8);
+                                var slotData = CombatDataCenter.GetPrefWarriorSlot(neededSpace);
 
                                 VirtualPurse.instance.currencyDict["HardCash"].Spend(neededSpace);
                                 (virtualPurseData["VirtualPurse"] as Dictionary<string, object>)["HardCash"] =
@@ -603,7 +603,7 @@ public class SummonWarriorPopup : BonUI_PopupContent
                             if (CombatDataCenter.instance.IsWarriorSlotsExpandable(neededSpace))
                             {
                                 var virtualPurseData = VirtualPurse.instance.GetPrefData();
-                                var slotData = CombatDataCenter.GetPrefWarriorSlot(8);
+                                var slotData = CombatDataCenter.GetPrefWarriorSlot(neededSpace);
 
                                 VirtualPurse.instance.currencyDict["HardCash"].Spend(neededSpace);
                                 (virtualPurseData["VirtualPurse"] as Dictionary<string, object>)["HardCash"] =

@@ -100,11 +100,13 @@ public enum EntityType
 	HanumanLevel,
 	PipekLevel,
 	AngadaLevel,
-	ForestStar,
-	DesertStar,
 	Zone,
 	World,
 	Stars,
+	/// <summary>Per-world star totals: GamePlayMapManager casts 21/22/23 for Forest/Desert/Tundra.</summary>
+	ForestStar = 21,
+	DesertStar = 22,
+	TundraStar = 23,
 	QuestState
 }
 

@@ -1,0 +1,172 @@
+using System.Collections.Generic;
+using UnityEngine;
+using static Host.SceneBuilder;
+
+namespace Host
+{
+    /// <summary>
+    /// The prefabs of the run (no art): the pooled objects the PoolManager preloads (each one's
+    /// PoolIndex is its place in the pool list, as the inspector held it), a companion per warrior
+    /// type, the hero models, the boss effects and the soulforce drops loaded by path.
+    /// </summary>
+    public static class GameplayPrefabs
+    {
+        /// <summary>The PoolManager's spawnAbleContents, in order (indexes the code names: 14 pickup fx, 15 boss bullet, 23 warrior pickup).</summary>
+        public static readonly List<PoolObject> Pool = new List<PoolObject>();
+        public static readonly List<Companion> Companions = new List<Companion>();
+        public static PoolObject Enemy, Coin, Obstacle, Clone, Warrior, Fever, CoinBag, HitFx, DestroyFx, ExplodeFx, PickupFx, Fireball;
+        public static BulletBehavior BossBullet, BossBulletSpread;
+        public static GameObject Ground, ShieldBreakFx;
+        public static readonly PoolObject[] RamaBullets = new PoolObject[5];
+
+        public static void RegisterAll()
+        {
+            Pool.Clear();
+            Companions.Clear();
+            DressHud();
+            Enemy = Pooled("enemy", 8, "Enemy", "BoxCollider", "Rigidbody", "SpriteRenderer");
+            Enemy.transform.localScale = new Vector3(0.8f, 0.8f, 1f);
+            Coin = Pooled("coinPivot", 10, "Coin", "BoxCollider");
+            Child(Coin, "coin", "SpriteRenderer", "Animator");
+            Obstacle = Pooled("obstacle", 4, "Collectable", "BoxCollider");
+            ((Collectable)Obstacle).isObstacle = true;
+            Clone = Pooled("pickup_clone", 1, "Collectable", "BoxCollider");
+            Fever = Pooled("FeverMode_pickUP", 2, "FeverModePickUpItem", "BoxCollider");
+            Child(Fever, "sprite", "SpriteRenderer");
+            CoinBag = Pooled("coinBag", 1, "CoinBag", "BoxCollider");
+            Child(CoinBag, "bag", "SpriteRenderer", "Animator");
+            for (int i = 0; i < 5; i++) RamaBullets[i] = Pooled("rama_bullet_e" + (i + 1), 6, "RamaBullet", "BoxCollider", "Rigidbody");
+            HitFx = Pooled("hit_fx", 4, "FxBullet");
+            ((FxBullet)HitFx).DespawnDelay = 0.5f;
+            DestroyFx = Pooled("destroy_fx", 2, "FxBullet");
+            ExplodeFx = Pooled("explode_fx", 1, "FxBullet");
+            while (Pool.Count < 14) Pooled("fx_" + Pool.Count, 1, "FxBullet");
+            PickupFx = Pooled("pickup_fx", 1, "FxBullet", "ParticleSystem");
+            BossBullet = (BulletBehavior)Pooled("bossBulet", 4, "BulletBehavior", "BoxCollider", "Rigidbody", "SpriteRenderer", "Animator");
+            BossBulletSpread = (BulletBehavior)Pooled("bossBuletSpread", 4, "BulletBehavior", "BoxCollider", "Rigidbody", "SpriteRenderer", "Animator");
+            // The falling fireball is named like a minion and tagged as a meteor (Summon loads it as Prefab/enemy).
+            Fireball = Pooled("enemy", 2, "FireballMover", "BoxCollider", "Animator", "SpriteRenderer");
+            Fireball.gameObject.tag = "Meteror";
+            EngineHost.RegisterResource("Prefab/enemy", Fireball.gameObject);
+            while (Pool.Count < 23) Pooled("fx_" + Pool.Count, 1, "FxBullet");
+            Warrior = Pooled("companion", 1, "PickupCompanion", "BoxCollider");
+            GameObject animator = Child(Warrior, "animator", "Animation");
+            foreach (string part in new[] { "Help_text", "monkey_friend", "LightEffect" }) Obj(part, animator.transform, "SpriteRenderer");
+
+            foreach (PoolObject bullet in RamaBullets) ((RamaBullet)bullet).hitFX = HitFx;
+            foreach (PoolObject o in new[] { Enemy, Coin, Obstacle, Clone, Fever, CoinBag, Warrior, Fireball, BossBullet, BossBulletSpread }) Box(o, 0.8f);
+            foreach (PoolObject o in RamaBullets) Box(o, 0.3f);
+            global::Enemy enemy = (global::Enemy)Enemy;
+            enemy.coin = Coin;
+            enemy.feverModeItem = Fever;
+            enemy.DESTROY_FX = DestroyFx;
+            enemy.EXPLODE_FX = ExplodeFx;
+            BossBullet.fx = HitFx;
+            BossBulletSpread.fx = HitFx;
+
+            // One companion per warrior type that runs in a team: its bullet is pooled too.
+            string[] kinds = { "Stone:Companion:CompanionBullet", "Poison:COPoison:CBPoison", "Bomb:COBomb:CBBomb", "Shaman:COShaman:CompanionBullet",
+                "Ice:COIce:CBIce", "Healer:COHealer:CompanionBullet", "Lightning:COLightning:CompanionBullet", "Wind:Companion:CompanionBullet",
+                "Fire:Companion:CompanionBullet", "Water:Companion:CompanionBullet" };
+            foreach (string kind in kinds)
+            {
+                string[] k = kind.Split(':');
+                CompanionBullet bullet = (CompanionBullet)Pooled("bullet_" + k[0].ToLower(), 4, k[2], "BoxCollider", "Rigidbody");
+                Box(bullet, 0.3f);
+                bullet.hitFX = HitFx;
+                bullet.bulletType = (WarriorType)System.Enum.Parse(typeof(WarriorType), k[0]);
+                if (bullet is CBBomb) ((CBBomb)bullet).groundHitEffect = ExplodeFx;
+                GameObject go = EngineHost.CreatePrefab("companion_" + k[0].ToLower());
+                Add(go, k[1], "CompanienController", "BoxCollider", "Rigidbody", "SpriteRenderer", "Animator");
+                go.GetComponent<BoxCollider>().isTrigger = true;
+                Companion companion = go.GetComponent<Companion>();
+                companion.warriorType = bullet.bulletType;
+                companion.bullet = bullet;
+                companion.slot = go.transform;
+                CompanienController controller = go.GetComponent<CompanienController>();
+                controller._monkeyDestroyFx = DestroyFx;
+                controller._monkeyResurrectFx = HitFx;
+                controller._destroyObstacleFx = DestroyFx;
+                if (companion is COLightning) ((COLightning)companion).lightningEffect = HitFx;
+                Wire(go);
+                Companions.Add(companion);
+            }
+            foreach (PoolObject o in Pool) Wire(o.gameObject);
+
+            // The hero model per evolution (rama_e1..5): shooter, animator, and a shadow animator as second Animator.
+            for (int e = 1; e <= 5; e++)
+            {
+                GameObject rama = EngineHost.CreatePrefab("rama_e" + e);
+                Add(rama, "Rama_Base", "Animator", "SpriteRenderer");
+                Obj("shadow", rama.transform, "Animator");
+                Rama_Base shooter = rama.GetComponent<Rama_Base>();
+                shooter.poolBullet_Evol_01 = RamaBullets[0];
+                shooter.poolBullet_Evol_02 = RamaBullets[1];
+                shooter.poolBullet_Evol_03 = RamaBullets[2];
+                shooter.poolBullet_Evol_04 = RamaBullets[3];
+                shooter.poolBullet_Evol_05 = RamaBullets[4];
+                rama.GetComponent<Animator>().runtimeAnimatorController = Resources.Load("Characters/Player/AnimControll/rama_1024_e" + e + "_0") as RuntimeAnimatorController;
+                Wire(rama);
+                EngineHost.RegisterResource("Characters/Player/Rama/rama_e" + e, rama);
+            }
+            // A ground tile: four sprite pieces the theme re-skins.
+            Ground = EngineHost.CreatePrefab("ground");
+            FloorBase floor = Ground.AddComponent<FloorBase>();
+            floor.s1w0 = Obj("s1w0", Ground.transform, "SpriteRenderer").transform;
+            floor.s1w1 = Obj("s1w1", Ground.transform, "SpriteRenderer").transform;
+            floor.s2w0 = Obj("s2w0", Ground.transform, "SpriteRenderer").transform;
+            floor.s2w1 = Obj("s2w1", Ground.transform, "SpriteRenderer").transform;
+            ShieldBreakFx = EngineHost.CreatePrefab("shieldBreakFx");
+            foreach (string fx in new[] { "Destroy_Mega_Boss_fx", "Destroy_Mini_Boss_fx", "Death_Mega_Boss_fx" }) Prefabs.Prefab("_Prefabs/Base/" + fx);
+            // Soulforce drops of the boss (SoulForceItems), by item id.
+            foreach (string id in new[] { "sf_a1", "sf_e1", "sf_e2", "sf_f1", "sf_f2", "sf_w1", "sf_w2" })
+            {
+                Prefabs.Prefab("_Prefabs/Soulforce/InGame/" + id, "SoulForceItems");
+            }
+        }
+
+        /// <summary>What the HUD contents (registered with the interface prefabs) need beyond their wiring: the score's two count labels.</summary>
+        private static void DressHud()
+        {
+            GameObject score = Resources.Load("UI/Content/ScoreLabel Content") as GameObject;
+            ScoreLabelHUD hud = score == null ? null : score.GetComponent<ScoreLabelHUD>();
+            if (hud != null && (hud.labels == null || hud.labels.Length < 2))
+            {
+                hud.labels = new[] { Obj("scoreCount", score.transform, "UILabel").GetComponent<UILabel>(), Obj("comboCount", score.transform, "UILabel").GetComponent<UILabel>() };
+            }
+        }
+
+        private static PoolObject Pooled(string name, int preload, params string[] components)
+        {
+            GameObject go = EngineHost.CreatePrefab(name);
+            Add(go, components);
+            PoolObject pooled = go.GetComponent<PoolObject>();
+            pooled.PreloadAmont = preload;
+            pooled.PoolIndex = Pool.Count;
+            Collider collider = go.GetComponent<Collider>();
+            if (collider != null) collider.isTrigger = true;
+            Pool.Add(pooled);
+            return pooled;
+        }
+
+        private static void Add(GameObject go, params string[] components)
+        {
+            foreach (string component in components)
+            {
+                System.Type type = FindType(component);
+                if (type != null && go.GetComponent(type) == null) go.AddComponent(type);
+            }
+        }
+
+        private static GameObject Child(Component parent, string name, params string[] components)
+        {
+            return Obj(name, parent.transform, components);
+        }
+
+        private static void Box(Component c, float size)
+        {
+            BoxCollider box = c.GetComponent<BoxCollider>();
+            if (box != null) box.size = new Vector3(size, size, 10f);
+        }
+    }
+}

@@ -1,0 +1,391 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using static Host.SceneBuilder;
+
+namespace Host
+{
+    /// <summary>
+    /// The interface prefabs the Map and GamePlay scenes load: the named contents (UI/Content), the popup
+    /// contents held by the scene's GUIPrefabHolder, and the small pieces the screens instantiate.
+    /// No art: plain objects; buttons get a collider and a label, nodes get their widgets.
+    /// </summary>
+    public static class UIPrefabs
+    {
+        /// <summary>The popup contents, in the order the GUIPrefabHolder lists them.</summary>
+        public static readonly List<UnityEngine.Object> Popups = new List<UnityEngine.Object>();
+
+        public static void RegisterAll()
+        {
+            Contents();
+            PopupContents();
+            Misc();
+        }
+
+        private static void Contents()
+        {
+            Content("CoinsAndCash Status Bar", "CoinsAndCashStatusBar", go =>
+            {
+                Arr(go, "CoinsAndCashStatusBar", "amountLabels", 2);
+                Arr(go, "CoinsAndCashStatusBar", "plusButtons", 2, "CoinsPlus", "GemsPlus");
+            });
+            Content("Lobby2 Content", "LobbyUIContent", go =>
+            {
+                GameObject tabs = Obj("tabButtonsGroup", go.transform);
+                string[] names = { "Tab0Summon", "Tab1Team", "Tab2Hero", "Tab3Shop", "Tab4Play" };
+                UILabel[] labels = names.Select(n => Scenes.Button(Obj(n, tabs.transform, "NGUI_Button"), n.Substring(4)).GetComponentInChildren<UILabel>()).ToArray();
+                Set(go, "LobbyUIContent", "tabButtonsGroup", tabs.transform);
+                Arr(go, "LobbyUIContent", "tabNodes", 5);
+                Btn(go, "LobbyUIContent", "quitButton", "Quit");
+                Set(go, "LobbyUIContent", "playNode", Obj("playNode", go.transform, "BoxCollider"));
+                go.AddComponent(FindType("Nut_LobbyContentLabel"));
+                string[] fields = { "summon", "team", "hero", "shop", "play" };
+                for (int i = 0; i < 5; i++) Set(go, "Nut_LobbyContentLabel", fields[i], labels[i]);
+            });
+            Content("HeartBar Content", "HeartBarContent", go =>
+            {
+                GameObject group = Obj("heartGroup", go.transform);
+                for (int i = 0; i < 5; i++) Obj("heart" + i, group.transform, "UISprite");
+                Set(go, "HeartBarContent", "heartGroup", group.transform);
+                Arr(go, "HeartBarContent", "notificationSprite", 3);
+                foreach (string b in new[] { "plusHeartButton", "mailButton", "gearButton", "questButton", "inviteFBFriendButton", "dailyBonusButton" }) Btn(go, "HeartBarContent", b);
+            });
+            Content("MapSelect Content", "MapSelectContent", MapSelect);
+            Content("Shop Content", "ShopContent");
+            Content("Warrior Content", "WarriorContent");
+            Content("Summon Anim Content", "SummonAnimContent");
+            Content("Fusion Anim Content", "FusionAnimContent", go => Arr(go, "FusionAnimContent", "bgs", 2));
+            Content("Coins Reward Content", "CoinsRewardContent");
+            Content("Hero Content", "HeroContent", go => Set(go, "HeroContent", "upgradeButton", Click(go, "upgradeButton", "HeroContent", "EvolveHero")));
+            Content("Debugger Content", "DebuggerContent");
+            Content("ScoreLabel Content", "ScoreLabelHUD", go => Arr(go, "ScoreLabelHUD", "labels", 2));
+            Content("CoinsLabel Content", "CoinsLabelHUD");
+            Content("PauseButton Content", "PauseButtonHUD");
+            Content("BossName Content", "BossNameManager");
+            Content("SkillButton Content", "SkillButttonHUD");
+            Content("StarLineGui Content", "StarLineGUIManager");
+            Content("Warning Content", "WarningContent", go => Arr(go, "WarningContent", "patternSprites", 2));
+            Content("FadeScreen Content", "FadeScreenUIContent");
+            Content("Confirm Sell Popup", "ConfirmSellPopup");
+            Content("HintLabel Content", "UIContent");
+            Content("BlackOut Content", "BlackOutContent");
+            Content("Widget - Tutorial Team Setting", "Tutorial.UI.TutorialTeamSettingContent");
+            Content("Widget - Tutorial Summoning", "Tutorial.UI.TutorialSummoningContent");
+            Content("Widget - Tutorial Swipe and Pickup", "Tutorial.UI.TutorialSwipeAndPickupContent");
+            Content("Widget - Tutorial Fusion", "Tutorial.UI.TutorialFusionContent");
+            Content("Widget - Tutorial Play Button", "Tutorial.UI.TutorialClickPlayContent",
+                go => Click(go, "SkipTutorialButton", "Tutorial.UI.TutorialClickPlayContent", "SkipTutorial"));
+        }
+
+        /// <summary>The world map: the stage locators with their chests and the map's controllers.</summary>
+        private static void MapSelect(GameObject go)
+        {
+            const string C = "MapSelectContent";
+            go.AddComponent(FindType("MapSelectLockStage"));
+            // The map scrolls under a fixed centre point; stage i sits 150 units above stage i-1 and
+            // the world borders lie between stages 9/10 and 19/20.
+            GameObject map = Obj("map", go.transform, "UIScrollView");
+            GameObject stages = Obj("stages", map.transform);
+            Set(go, C, "dnaPlaceStage", Obj("dnaPlaceStage", stages.transform).transform);
+            GameObject chest = Obj("dnaTreasureChest", go.transform, "NGUI_Node", "UI2DSprite", "NGUI_Button", "BoxCollider", "AdjustSpriteDimensionByScale");
+            Obj("aura", chest.transform);
+            Set(go, C, "dnaTreasureChest", chest.transform);
+            List<Transform> locators = new List<Transform>();
+            for (int i = 0; i < 30; i++)
+            {
+                GameObject locator = Obj("locator" + i, map.transform);
+                locator.transform.localPosition = new Vector3(0f, -650f + 150f * i, 0f);
+                Obj("point", locator.transform);
+                locators.Add(locator.transform);
+            }
+            Set(go, C, "allLocators", locators.ToArray());
+            Transform[] points = (Transform[])Arr(go, C, "treasurePoint", 6);
+            foreach (Transform point in points) point.SetParent(map.transform, false);
+            GameObject move = Obj("mapMoveAction", go.transform, "MapSelectMoveAction");
+            Set(go, C, "mapMoveAction", Comp(move, "MapSelectMoveAction"));
+            Set(move, "MapSelectMoveAction", "_dummyScroll", map.GetComponent<UIScrollView>());
+            Set(move, "MapSelectMoveAction", "dragCollider", Obj("dragCollider", go.transform, "BoxCollider").GetComponent<BoxCollider>());
+            GameObject centre = Obj("CenteringMap", go.transform, "CenteringMap");
+            Set(centre, "CenteringMap", "mapContent", Comp(go, C));
+            Set(centre, "CenteringMap", "scrollView", map.GetComponent<UIScrollView>());
+            Transform dummy = Obj("dummyPoint", go.transform).transform;
+            Set(centre, "CenteringMap", "dummyPoint", dummy);
+            GameObject world = Obj("SwitchWorld", go.transform, "SwitchWorld");
+            Set(world, "SwitchWorld", "dummyPoint", dummy);
+            Set(world, "SwitchWorld", "desertBorder", Obj("desertBorder", map.transform).transform);
+            Set(world, "SwitchWorld", "tundraBorder", Obj("tundraBorder", map.transform).transform);
+            map.transform.Find("desertBorder").localPosition = new Vector3(0f, 775f, 0f);
+            map.transform.Find("tundraBorder").localPosition = new Vector3(0f, 2275f, 0f);
+
+            GameObject mapSwitch = Obj("MapSwitch", go.transform, "MapSwitch");
+            foreach (string field in new[] { "mapZoneColliders", "cloudsBlockingZoneBorders", "staticPropsInTheScene" }) Arr(mapSwitch, "MapSwitch", field, 3);
+            Arr(mapSwitch, "MapSwitch", "mapBackgrounds", 2);
+            GameObject left = Obj("MapSwitchLeft", mapSwitch.transform, "MapSwitchButton", "BoxCollider");
+            GameObject right = Obj("MapSwitchRight", mapSwitch.transform, "MapSwitchButton", "BoxCollider");
+            Set(right, "MapSwitchButton", "isRightButton", true);
+            Set(mapSwitch, "MapSwitch", "leftButton", left);
+            Set(mapSwitch, "MapSwitch", "rightButton", right);
+            Obj("CloudOverLockWorld", go.transform, "CloudOverLockWorld");
+            Obj("DotLineController", go.transform, "DotLineController");
+            Obj("FlagButton", map.transform, "FlagButton", "BoxCollider", "Animator");
+        }
+
+        private static void PopupContents()
+        {
+            Popup("Result Popup", "ResultPopup");
+            Popup("Display Warrior Popup", "DisplayWarriorPopup", go =>
+            {
+                Arr(go, "DisplayWarriorPopup", "stars", 6);
+                Arr(go, "DisplayWarriorPopup", "iconSoulFoce", 3);
+            });
+            Popup("Widget - Leaderboard Popup", "Leaderboard.LeaderboardPopup");
+            Popup("Fusion Popup", "FusionPopup", go => Slots(go, 7));
+            Popup("Summoning Warrior Popup", "SummonWarriorPopup", go =>
+            {
+                const string C = "SummonWarriorPopup";
+                Arr(go, C, "imageViews", 2);
+                Set(go, C, "warriorDemos", Enumerable.Range(0, 7).Select(i => (Texture)new Texture2D(16, 16) { name = "warriorDemo" + i }).ToArray());
+                Arr(go, C, "summonButtons", 2, "SummonOne", "SummonMulti");
+                foreach (UISprite sprite in (UISprite[])Arr(go, C, "summonButtonSprites", 2)) sprite.gameObject.AddComponent(FindType("AdjustSpriteDimensionByScale"));
+                Arr(go, C, "summonButtonPriceLabels", 2);
+            });
+            Popup("Language Popup", "LanguagePopup");
+            Popup("Widget - Quest Popup", "QuestPopup", go => Arr(go, "QuestPopup", "questSlot", 3));
+            Popup("Cheats", "Cheats");
+            Popup("Generic Popup", "GenericPopup");
+            Popup("Developer Window Popup", "DeveloperWindowPopup");
+            Popup("Stars Result Popup", "StarsResultPopup");
+            Popup("Summon Probability Popup", "SummonProbabilityPopup", go => Arr(go, "SummonProbabilityPopup", "labels", 3));
+            Popup("Fusion Sacrifice Popup", "FusionSacrificePopup");
+            Popup("Mini Info Popup", "MiniInfoPopup");
+            Popup("Levelup Popup", "LevelUpPopup", go =>
+            {
+                Arr(go, "LevelUpPopup", "itemTrans", 3);
+                Arr(go, "LevelUpPopup", "itemImages", 3);
+                Arr(go, "LevelUpPopup", "itemAmounts", 3);
+            });
+            Popup("Widget - Expanding Slot Popup", "ConfirmExpandSlotPopup");
+            Popup("SummonWarriorTest Popup", "SummonWarriorTestPopup");
+            Popup("Widget - Heart Request Popup", "HeartRequestPopup");
+            Popup("Setting Popup", "SettingPopup", go =>
+            {
+                Arr(go, "SettingPopup", "sensitivityButtons", 3);
+                Arr(go, "SettingPopup", "sensitivityNodes", 3);
+            });
+            Popup("Team Setting Popup", "TeamSettingPopup", go => Slots(go, 5));
+            Popup("Not Enough Coins Popup", "NotEnoughCoinsPopup");
+            Popup("StagePreview Popup", "StagePreviewPopup");
+            Popup("UnlockReward Popup", "UnlockWarriorSlotPopup");
+            Popup("Widget - DailyBonus Popup", "DailyBonusPopup", go => Arr(go, "DailyBonusPopup", "slots", 12));
+            Popup("Widget - Vignette blocker", "VignetteBlocker");
+            Popup("RateApp - Popup", "RateAppPopup");
+            Popup("MasterTeamCounter - Popup", "MasterTeamCounterPopup");
+            Popup("Expanding Popup", "ExpandingSpacePopup");
+            Popup("TeamPreview Popup", "TeamPreviewPopup", go =>
+            {
+                const string C = "TeamPreviewPopup";
+                Slots(go, 5);
+                Arr(go, C, "border", 5);
+                Arr(go, C, "spawnPoints", 5);
+                Arr(go, C, "warriorSprites", 5);
+                Arr(go, C, "bgMoving", 2);
+                Arr(go, C, "slotReference", 5);
+                // Charm slots: each has an image, a check mark and an amount label, in name order.
+                GameObject charms = Obj("charmButtonGroup", go.transform, "CharmButtonGroup");
+                Set(go, C, "charmButtonGroup", Comp(charms, "CharmButtonGroup"));
+                for (int i = 0; i < 3; i++)
+                {
+                    GameObject slot = Obj("Charm" + i, charms.transform, "NGUI_Button");
+                    foreach (string part in new[] { "0image", "1check", "2amount" }) Obj(part, slot.transform, "NGUI_Node");
+                }
+            });
+            Popup("World Unlocked Popup", "StarGatingPopup");
+            Popup("Banner Popup", "BannerPopup", go => Slots(go, 5));
+            Popup("Pause Popup", "PausePopup");
+            Popup("Receive Warrior Popup", "ReceiveWarriorPopup");
+            Popup("Reward Popup", "RewardPopup");
+            Popup("Revive Popup", "Nut_RevivePopup");
+            Popup("Warrior Unlock Popup", "WarriorUnlockPopup");
+            Popup("Numpad Popup", "BonUI_NumpadPopup");
+        }
+
+        private static void Misc()
+        {
+            Make("UI/Misc/DragableWarrior", "DragableWarriorUI", go => Set(go, "DragableWarriorUI", "nodeChild", Obj("nodeChild", go.transform, "NGUI_Node").transform));
+            Make("UI/Misc/WarriorUINode", "NGUI_Node", WarriorNode);
+            Make("UI/Misc/WarriorUINodeTexture", "NGUI_Node", WarriorNode);
+            Make("PopupElements/Widget - PlayerSlot", "Leaderboard.LBPlayerSlot", null);
+            Make("PopupElements/Widget - TournamentPlayerSlot", "Leaderboard.LBTournamentSlot", null);
+            Make("PopupElements/Widget - HeartSlot", "HRPlayerSlot", null);
+            Make("PlayerFlag", "Transform", null);
+            Make("LevelFlag", "Nut_FlagBillboard", null);
+            foreach (string type in Enum.GetNames(FindType("WarriorType")))
+            {
+                for (int star = 0; star <= 6; star++) Make("_Prefabs/Warriors/" + type + "_" + star, "SpriteRenderer", null);
+            }
+            Make("_Prefabs/Warriors/Rama", "Animator", go => go.AddComponent<SpriteRenderer>());
+            Texture("Textures/Map/DesertFinal");
+            Texture("Textures/Map/tundraFinal");
+            foreach (int type in Enum.GetValues(FindType("WarriorType")))
+            {
+                for (int star = 1; star <= 6; star++) Texture("UI/WarriorsPose/warriorPose" + type + "e" + star);
+            }
+            foreach (string hero in Enum.GetNames(FindType("MainCharacterType")))
+            {
+                for (int evolution = 1; evolution <= 5; evolution++) Texture("UI/HerosPose/" + hero + evolution);
+            }
+        }
+
+        /// <summary>A warrior node: its reference holder with the star group.</summary>
+        private static void WarriorNode(GameObject go)
+        {
+            go.AddComponent(FindType("WarriorNodeRefHolder"));
+            Set(go, "WarriorNodeRefHolder", "StatParent", Obj("StatParent", go.transform, "WarriorNodeStarHolder").transform);
+        }
+
+        /// <summary>The team slot widgets a team/fusion screen reads: n locators with sprite, node and border tween.</summary>
+        private static void Slots(GameObject go, int n)
+        {
+            const string C = "TeamSettingSlotController";
+            go.AddComponent(FindType(C));
+            Arr(go, C, "locators", n);
+            Arr(go, C, "locatorSprites", n);
+            Arr(go, C, "locatorNodes", n);
+            Arr(go, C, "borderTweenScale", n);
+        }
+
+        private static Texture2D Texture(string path)
+        {
+            Texture2D texture = new Texture2D(16, 16) { name = path.Substring(path.LastIndexOf('/') + 1) };
+            EngineHost.RegisterResource(path, texture);
+            return texture;
+        }
+
+        private static GameObject Content(string name, string component, Action<GameObject> setup = null)
+        {
+            return Make("UI/Content/" + name, component, setup);
+        }
+
+        private static void Popup(string name, string component, Action<GameObject> setup = null)
+        {
+            Popups.Add(Make("UI/WidgetPopupContent/" + name, component, setup));
+        }
+
+        /// <summary>A prefab with the component, set up, wired and dressed, registered at path.</summary>
+        private static GameObject Make(string path, string component, Action<GameObject> setup)
+        {
+            GameObject go = EngineHost.CreatePrefab(path.Substring(path.LastIndexOf('/') + 1));
+            Type type = FindType(component);
+            if (type == null) Console.Error.WriteLine("[Host] no component " + component + " for " + path);
+            else if (go.GetComponent(type) == null) go.AddComponent(type);
+            if (setup != null) setup(go);
+            Wire(go);
+            Dress(go);
+            EngineHost.RegisterResource(path, go);
+            return go;
+        }
+
+        /// <summary>
+        /// What the art would supply: every button gets a collider and a label, every bare node the
+        /// widgets its callers read (label, sprite, texture).
+        /// </summary>
+        public static void Dress(GameObject root)
+        {
+            foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
+            {
+                Array stars = Get(t.gameObject, "WarriorNodeStarHolder", "stars") as Array;
+                if (Comp(t.gameObject, "WarriorNodeStarHolder") != null && (stars == null || stars.Length == 0)) Arr(t.gameObject, "WarriorNodeStarHolder", "stars", 6);
+                // A page indicator copies its first child as the page mark.
+                if (Comp(t.gameObject, "PageIndicatorUI") != null && t.childCount == 0) Obj("mark", t, "NGUI_Node");
+            }
+            foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
+            {
+                GameObject go = t.gameObject;
+                if (Comp(go, "NGUI_Button") != null && go.GetComponent<Collider>() == null) go.AddComponent<BoxCollider>();
+                if (Comp(go, "NGUI_Button") != null && go.GetComponentInChildren<UILabel>(true) == null) Scenes.Button(go, go.name);
+                if (Comp(go, "NGUI_Node") != null && go.GetComponent<UIWidget>() == null)
+                {
+                    go.AddComponent<UILabel>();
+                    go.AddComponent<UISprite>();
+                    go.AddComponent<UITexture>();
+                    go.AddComponent<UI2DSprite>();
+                    if (go.GetComponent<Collider>() == null) go.AddComponent<BoxCollider>();
+                }
+            }
+        }
+
+        /// <summary>A button child named after the field (or text), set into the field.</summary>
+        public static GameObject Btn(GameObject owner, string component, string field, string text = null)
+        {
+            GameObject b = Scenes.Button(Obj(field, owner.transform, "NGUI_Button"), text ?? field);
+            Set(owner, component, field, b.GetComponent(FindType("NGUI_Button")));
+            return b;
+        }
+
+        /// <summary>An inspector-wired button: a click calls the method on the owner's component.</summary>
+        public static GameObject Click(GameObject owner, string name, string component, string method)
+        {
+            GameObject b = Scenes.Button(Obj(name, owner.transform, "BoxCollider"), name);
+            InspectorButton click = b.AddComponent<InspectorButton>();
+            click.target = (MonoBehaviour)Comp(owner, component);
+            click.method = method;
+            return b;
+        }
+
+        /// <summary>An array field filled with n children (named by names, or field+index) of its element type.</summary>
+        public static Array Arr(GameObject owner, string component, string field, int n, params string[] names)
+        {
+            Component c = Comp(owner, component);
+            FieldInfo f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            Type element = f.FieldType.GetElementType();
+            Array array = Array.CreateInstance(element, n);
+            for (int i = 0; i < n; i++)
+            {
+                GameObject child = Obj(i < names.Length ? names[i] : field + i, owner.transform);
+                if (element == typeof(GameObject)) array.SetValue(child, i);
+                else if (element == typeof(Transform)) array.SetValue(child.transform, i);
+                else array.SetValue(child.AddComponent(element), i);
+            }
+            f.SetValue(c, array);
+            return array;
+        }
+    }
+
+    /// <summary>A button wired in the inspector: a click calls the named method of the target.</summary>
+    public class InspectorButton : MonoBehaviour
+    {
+        public MonoBehaviour target;
+        public string method;
+
+        private void OnClick()
+        {
+            if (target != null) target.GetType().GetMethod(method).Invoke(target, null);
+        }
+    }
+
+    public static partial class Scenes
+    {
+        private static readonly int[] ContentDepths = { 5, 6, 7, 15, 25, 45, 85, 105 };
+        private static readonly int[] PopupChannels = { 18, 20, 30, 40, 70, 80, 90, 100, 105, 110 };
+
+        /// <summary>
+        /// The popup layer a scene with popups needs: the holder of the popup prefabs, one standard
+        /// popup per channel (found by its panel depth), and the content panels Panels leaves out.
+        /// </summary>
+        public static void PopupLayer(Transform parent)
+        {
+            GameObject holder = Obj("GUIPrefabHolder", parent, "GUIPrefabHolder");
+            Set(holder, "GUIPrefabHolder", "guis", UIPrefabs.Popups.ToArray());
+            foreach (int depth in ContentDepths)
+            {
+                Obj("_" + depth + " Panel", parent, "UIPanel", "UIPanelManager").GetComponent<UIPanel>().depth = depth;
+            }
+            foreach (int channel in PopupChannels)
+            {
+                Obj("_" + channel + " Popup", parent, "UIPanel", "BonUI_StandardPopup").GetComponent<UIPanel>().depth = channel;
+            }
+        }
+    }
+}
