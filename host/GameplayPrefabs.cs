@@ -16,7 +16,7 @@ namespace Host
         public static readonly List<Companion> Companions = new List<Companion>();
         public static PoolObject Enemy, Coin, Obstacle, Clone, Warrior, Fever, CoinBag, HitFx, DestroyFx, ExplodeFx, PickupFx, Fireball;
         public static BulletBehavior BossBullet, BossBulletSpread;
-        public static GameObject Ground, ShieldBreakFx;
+        public static GameObject Ground, ShieldBreakFx, DyingFx;
         public static readonly PoolObject[] RamaBullets = new PoolObject[5];
 
         public static void RegisterAll()
@@ -24,6 +24,7 @@ namespace Host
             Pool.Clear();
             Companions.Clear();
             DressHud();
+            DressPause();
             Enemy = Pooled("enemy", 8, "Enemy", "BoxCollider", "Rigidbody", "SpriteRenderer");
             Enemy.transform.localScale = new Vector3(0.8f, 0.8f, 1f);
             Coin = Pooled("coinPivot", 10, "Coin", "BoxCollider");
@@ -61,7 +62,14 @@ namespace Host
             enemy.feverModeItem = Fever;
             enemy.DESTROY_FX = DestroyFx;
             enemy.EXPLODE_FX = ExplodeFx;
+            // The finishing-hit effects: companions by AttackerType value (0..9), the hero at entry 0.
+            enemy._lasthitCompanionData = new LastHitData[10];
+            enemy._lasthitHeroData = new LastHitData[1];
+            for (int i = 0; i < 10; i++) enemy._lasthitCompanionData[i] = new LastHitData { lastEffect = HitFx, IsEffectImmediate = true };
+            enemy._lasthitHeroData[0] = new LastHitData { lastEffect = HitFx, IsEffectImmediate = true };
             BossBullet.fx = HitFx;
+            BossBullet.bullets = new Sprite[4];
+            BossBulletSpread.bullets = new Sprite[4];
             BossBulletSpread.fx = HitFx;
 
             // One companion per warrior type that runs in a team: its bullet is pooled too.
@@ -98,7 +106,7 @@ namespace Host
             {
                 GameObject rama = EngineHost.CreatePrefab("rama_e" + e);
                 Add(rama, "Rama_Base", "Animator", "SpriteRenderer");
-                Obj("shadow", rama.transform, "Animator");
+                Obj("shadow", rama.transform, "Animator", "ShaderSwither");
                 Rama_Base shooter = rama.GetComponent<Rama_Base>();
                 shooter.poolBullet_Evol_01 = RamaBullets[0];
                 shooter.poolBullet_Evol_02 = RamaBullets[1];
@@ -117,6 +125,8 @@ namespace Host
             floor.s2w0 = Obj("s2w0", Ground.transform, "SpriteRenderer").transform;
             floor.s2w1 = Obj("s2w1", Ground.transform, "SpriteRenderer").transform;
             ShieldBreakFx = EngineHost.CreatePrefab("shieldBreakFx");
+            DyingFx = EngineHost.CreatePrefab("rama_dying_fx");
+            DyingFx.AddComponent<ParticleSystem>();
             foreach (string fx in new[] { "Destroy_Mega_Boss_fx", "Destroy_Mini_Boss_fx", "Death_Mega_Boss_fx" }) Prefabs.Prefab("_Prefabs/Base/" + fx);
             // Soulforce drops of the boss (SoulForceItems), by item id.
             foreach (string id in new[] { "sf_a1", "sf_e1", "sf_e2", "sf_f1", "sf_f2", "sf_w1", "sf_w2" })
@@ -133,6 +143,21 @@ namespace Host
             if (hud != null && (hud.labels == null || hud.labels.Length < 2))
             {
                 hud.labels = new[] { Obj("scoreCount", score.transform, "UILabel").GetComponent<UILabel>(), Obj("comboCount", score.transform, "UILabel").GetComponent<UILabel>() };
+            }
+        }
+
+        /// <summary>The pause popup's three sensitivity buttons and their check-mark nodes (read in its Awake).</summary>
+        private static void DressPause()
+        {
+            GameObject pause = Resources.Load("UI/WidgetPopupContent/Pause Popup") as GameObject;
+            PausePopup popup = pause == null ? null : pause.GetComponent<PausePopup>();
+            if (popup == null || (popup.sensitivityNodes != null && popup.sensitivityNodes.Length >= 3)) return;
+            popup.sensitivityButtons = new NGUI_Button[3];
+            popup.sensitivityNodes = new NGUI_Node[3];
+            for (int i = 0; i < 3; i++)
+            {
+                popup.sensitivityButtons[i] = Scenes.Button(Obj("sensitivity" + i, pause.transform, "NGUI_Button"), "sensitivity" + i).GetComponent<NGUI_Button>();
+                popup.sensitivityNodes[i] = Obj("sensitivityNode" + i, pause.transform, "NGUI_Node").GetComponent<NGUI_Node>();
             }
         }
 

@@ -87,13 +87,26 @@ namespace Host
             skins.textures = new Texture[System.Enum.GetValues(typeof(Enemy.EnemyColour)).Length];
             for (int i = 0; i < skins.textures.Length; i++) skins.textures[i] = new Texture2D(4, 4);
             skins.transform.localScale = new Vector3(0.8f, 0.8f, 1f);
-            Obj("StarLineManager", root.transform, "StarLineManager");
-            Obj("GamePlayEventsUI", root.transform, "GamePlayEventsUI");
+            StarLineManager starLine = Obj("StarLineManager", root.transform, "StarLineManager").GetComponent<StarLineManager>();
+            starLine.middleCloud = Obj("middleCloud", starLine.transform, "SpriteRenderer", "Animator").transform;
+            starLine.middleCloudAnimator = starLine.middleCloud.GetComponent<Animator>();
+            GamePlayEventsUI events = Obj("GamePlayEventsUI", root.transform, "GamePlayEventsUI").GetComponent<GamePlayEventsUI>();
+            events.meteorLineFx = Obj("meteorLineFx", events.transform, "MeshRenderer", "Animation").GetComponent<MeshRenderer>();
+            // The spirit-orb slow motion plays the "test" clip.
+            Animation slowMotion = Obj("EQEQAnimationManager", root.transform, "Animation", "EQEQAnimationManager").GetComponent<Animation>();
+            slowMotion.clips.Add(new AnimationClip { name = "test", length = 1f, wrapMode = WrapMode.Once });
+            power.boostFx = Obj("boostFx", root.transform);
+            Obj("fx", power.boostFx.transform, "BoostFx", "BoxCollider");
+            power.feverFx = Obj("feverFx", root.transform);
+            Obj("fx", power.feverFx.transform, "BoostFx", "BoxCollider");
+            power.boostFx.SetActive(false);
+            power.feverFx.SetActive(false);
             hero._camera = pivot.GetComponent<Camera>();
             hero._companionManager = team;
             hero.companionIconDetail = Obj("CompanionIconDetail", root.transform, "CompanionIconDetail").GetComponent<CompanionIconDetail>();
             pm._gamePlayMapManager = map;
-            Obj("RamaDyingParticle", root.transform, "RamaDyingParticle");
+            RamaDyingParticle dying = Obj("RamaDyingParticle", root.transform, "RamaDyingParticle").GetComponent<RamaDyingParticle>();
+            dying.particlePrefab = GameplayPrefabs.DyingFx;
             Obj("BarrierController", root.transform, "BarrierController", "BoxCollider");
             GameObject intro = Obj("IntroCutSceneManager", root.transform, "IntroCutSceneManager");
             GameObject content = Obj("content", intro.transform);
@@ -101,12 +114,19 @@ namespace Host
             intro.GetComponent<IntroCutSceneManager>().content = content.transform;
             intro.GetComponent<IntroCutSceneManager>().bossMesh = Obj("bossMesh", content.transform).transform;
 
-            Boss(root, map);
+            Boss(root, pivot, map);
 
             // HUD and popups.
             GameObject ui = Obj("UI Root", null, "UIRoot", "UIPanel", "GameplayHUDController");
             // The HUD contents are looked up by name when the HUD starts; until then the fields point at the prefabs.
             GameplayHUDController hud = ui.GetComponent<GameplayHUDController>();
+            // Woken before the run's managers: the power-up manager reads the charm icons in its Awake.
+            Obj("BoostIcon", ui.transform, "Nut_BoostIcon");
+            FeverModeSlider fever = Obj("FeverModeSlider", ui.transform, "FeverModeSlider").GetComponent<FeverModeSlider>();
+            fever.gauge = Obj("gauge", fever.transform, "UISprite").transform;
+            fever.scaleCurve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 1f));
+            fever.positionXCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+            fever.positionYCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 0f));
             hud.uiCamera = Obj("Camera", ui.transform, "Camera").GetComponent<Camera>();
             hud.coinsLabel = Content<CoinsLabelHUD>("CoinsLabel Content");
             hud.scoreLabel = Content<ScoreLabelHUD>("ScoreLabel Content");
@@ -115,6 +135,8 @@ namespace Host
             hud.skillButtonHUD = Content<SkillButttonHUD>("SkillButton Content");
             hud.starLineContent = Content<StarLineGUIManager>("StarLineGui Content");
             PopupLayer(ui.transform);
+            // The death blackout shows on the panel of depth -1.
+            Obj("_-1 Panel - BlackOut", ui.transform, "UIPanel", "UIPanelManager").GetComponent<UIPanel>().depth = -1;
             Panels(ui.transform);
             Music(ui.transform);
             GameplaySoundController sound = root.GetComponent<GameplaySoundController>();
@@ -128,10 +150,11 @@ namespace Host
         }
 
         /// <summary>The boss (2D sprite boss, controllers from Characters/Boss), its drop and one behaviour sequence.</summary>
-        private static void Boss(GameObject root, GamePlayMapManager map)
+        private static void Boss(GameObject root, GameObject pivot, GamePlayMapManager map)
         {
-            GameObject bossGo = Obj("BossController", root.transform, "BossController");
-            bossGo.transform.localPosition = new Vector3(0f, 0f, 0f);
+            // The boss runs with the player pivot, a few units ahead of the hero.
+            GameObject bossGo = Obj("BossController", pivot.transform, "BossController");
+            bossGo.transform.localPosition = new Vector3(0f, 6f, 0f);
             BossController boss = bossGo.GetComponent<BossController>();
             GameObject sprite = Obj("spriteHolder", bossGo.transform, "SpriteHolder", "Animator", "SpriteRenderer");
             boss.spriteHolder = sprite.GetComponent<SpriteHolder>();
@@ -157,18 +180,34 @@ namespace Host
             GameObject controller = Obj("Behaviour0", manager.transform, "SequenceSystem.SequenceList", "SequenceSystem.SequenceController");
             SequenceController sc = controller.GetComponent<SequenceController>();
             sc.bossName = "BOSS";
-            sc.StartAction = Action<Idle>(controller, "Start");
-            sc.EndAction = Action<Idle>(controller, "End");
+            sc.StartAction = Idle(controller, "Start", 1f);
+            sc.EndAction = Idle(controller, "End", 0.5f);
             GameObject seq = Obj("Sequence0", controller.transform, "SequenceSystem.BossActionList", "SequenceSystem.Sequence");
             controller.GetComponent<SequenceList>().SequenceControllers.Add(seq.GetComponent<Sequence>());
             List<BossAction> actions = seq.GetComponent<BossActionList>().BossActions;
-            actions.Add(Action<Idle>(seq, "Idle"));
-            actions.Add(Action<ShootBullet>(seq, "Shoot"));
-            actions.Add(Action<Idle>(seq, "Idle2"));
-            actions.Add(Action<ShootBullet>(seq, "Shoot2"));
-            actions.Add(Action<Idle>(seq, "Idle3"));
+            actions.Add(Idle(seq, "Idle", 1.5f));
+            actions.Add(Shoot(seq, "Shoot"));
+            actions.Add(Idle(seq, "Idle2", 1.5f));
+            actions.Add(Shoot(seq, "Shoot2"));
+            actions.Add(Idle(seq, "Idle3", 2f));
             manager.GetComponent<SequenceManager>().SequenceControllers = new[] { sc };
             manager.GetComponent<SequenceManager>().ExtraSequenceControllers = new SequenceController[0];
+        }
+
+        private static Idle Idle(GameObject parent, string name, float seconds)
+        {
+            Idle idle = Action<Idle>(parent, name);
+            idle.timeWaitForSeconds = seconds;
+            return idle;
+        }
+
+        /// <summary>Three volleys from the front and both sides.</summary>
+        private static ShootBullet Shoot(GameObject parent, string name)
+        {
+            ShootBullet shoot = Action<ShootBullet>(parent, name);
+            shoot.LeftBulletProperty.spawnLocation = BossController.BulletSpawnLocation.Left;
+            shoot.RightBulletProperty.spawnLocation = BossController.BulletSpawnLocation.Right;
+            return shoot;
         }
 
         private static T Action<T>(GameObject parent, string name) where T : BossAction

@@ -13,6 +13,9 @@ namespace Host
         {
             GameObject root = Obj("UI Root", null, "UIRoot", "UIPanel");
             PopupLayer(root.transform);
+            // The team preview lives in the scene from the start (the shop and charms reach its instance).
+            GameObject preview = root.transform.Find("_18 Popup").gameObject;
+            Set(preview, "BonUI_StandardPopup", "preloadContentStringPaths", new[] { "TeamPreview Popup" });
             Music(root.transform);
             Obj("XPBar", root.transform, "XPBarManager");
             Obj("CharmSlots", root.transform, "Nut_CharmSlotSimulated");

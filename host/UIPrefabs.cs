@@ -53,12 +53,35 @@ namespace Host
                 foreach (string b in new[] { "plusHeartButton", "mailButton", "gearButton", "questButton", "inviteFBFriendButton", "dailyBonusButton" }) Btn(go, "HeartBarContent", b);
             });
             Content("MapSelect Content", "MapSelectContent", MapSelect);
-            Content("Shop Content", "ShopContent");
+            Content("Shop Content", "ShopContent", go =>
+            {
+                // One shop cell: the named nodes and the buy button the grid panel looks up.
+                GameObject dna = Obj("shopDNA", go.transform);
+                foreach (string node in new[] { "Label - Name", "Label - NameBonus", "Label - Desc", "Label - DescBonus", "Label - Price", "Sprite - Price",
+                    "Label - Currency", "Sprite - Amount", "Label - Amount", "Sprite - Item", "Sprite - bought" }) Obj(node, dna.transform, "NGUI_Node");
+                Obj("Button Currency", dna.transform, "NGUI_Button");
+                Set(go, "ShopContent", "shopDNA", dna);
+                GameObject grid = Obj("shopGrid", go.transform, "Bon_UIGrid");
+                Set(go, "ShopContent", "shopGrid", Comp(grid, "Bon_UIGrid"));
+                GameObject panel = Obj("gridPanel", go.transform, "ShopSlotGridPanel");
+                Set(panel, "ShopSlotGridPanel", "grid", grid.transform);
+                Set(go, "ShopContent", "gridPanel", Comp(panel, "ShopSlotGridPanel"));
+                // The section headers (a plain serialized block) and one centering point per section.
+                object headers = Get(go, "ShopContent", "shopSection");
+                foreach (FieldInfo f in headers.GetType().GetFields()) f.SetValue(headers, Obj(f.Name, go.transform, "UILabel").GetComponent<UILabel>());
+                GameObject points = Obj("centeringGroup", go.transform);
+                for (int i = 0; i < 4; i++) Obj("point" + i, points.transform);
+                Set(go, "ShopContent", "centeringGroup", points.transform);
+            });
             Content("Warrior Content", "WarriorContent");
             Content("Summon Anim Content", "SummonAnimContent");
             Content("Fusion Anim Content", "FusionAnimContent", go => Arr(go, "FusionAnimContent", "bgs", 2));
             Content("Coins Reward Content", "CoinsRewardContent");
-            Content("Hero Content", "HeroContent", go => Set(go, "HeroContent", "upgradeButton", Click(go, "upgradeButton", "HeroContent", "EvolveHero")));
+            Content("Hero Content", "HeroContent", go =>
+            {
+                Set(go, "HeroContent", "upgradeButton", Click(go, "upgradeButton", "HeroContent", "EvolveHero"));
+                Set(go, "HeroContent", "hero", Comp(Obj("hero", go.transform, "NGUI_Node", "Nut_FrontQueueRenderer"), "NGUI_Node"));
+            });
             Content("Debugger Content", "DebuggerContent");
             Content("ScoreLabel Content", "ScoreLabelHUD", go => Arr(go, "ScoreLabelHUD", "labels", 2));
             Content("CoinsLabel Content", "CoinsLabelHUD");
@@ -173,6 +196,7 @@ namespace Host
             {
                 Arr(go, "SettingPopup", "sensitivityButtons", 3);
                 Arr(go, "SettingPopup", "sensitivityNodes", 3);
+                go.AddComponent(FindType("SettingPopupLabel"));
             });
             Popup("Team Setting Popup", "TeamSettingPopup", go => Slots(go, 5));
             Popup("Not Enough Coins Popup", "NotEnoughCoinsPopup");
@@ -250,7 +274,8 @@ namespace Host
         {
             const string C = "TeamSettingSlotController";
             go.AddComponent(FindType(C));
-            Arr(go, C, "locators", n);
+            Array locators = Arr(go, C, "locators", n);
+            for (int i = 0; i < n; i++) Obj("slot" + i, ((Component)locators.GetValue(i)).transform, "NGUI_Button");
             Arr(go, C, "locatorSprites", n);
             Arr(go, C, "locatorNodes", n);
             Arr(go, C, "borderTweenScale", n);
@@ -378,9 +403,13 @@ namespace Host
         {
             GameObject holder = Obj("GUIPrefabHolder", parent, "GUIPrefabHolder");
             Set(holder, "GUIPrefabHolder", "guis", UIPrefabs.Popups.ToArray());
+            // Popups preload their contents in Awake, before the holder's Start announces it.
+            FindType("GUIPrefabHolder").GetField("action").SetValue(null, Comp(holder, "GUIPrefabHolder"));
             foreach (int depth in ContentDepths)
             {
-                Obj("_" + depth + " Panel", parent, "UIPanel", "UIPanelManager").GetComponent<UIPanel>().depth = depth;
+                // InfoPopup looks the depth-85 panel up by its scene name, "_-85 Panel - HUD".
+                string name = depth == 85 ? "_-85 Panel - HUD" : "_" + depth + " Panel";
+                Obj(name, parent, "UIPanel", "UIPanelManager").GetComponent<UIPanel>().depth = depth;
             }
             foreach (int channel in PopupChannels)
             {

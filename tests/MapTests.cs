@@ -1,0 +1,94 @@
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The Map scene jobs, driven from the program's start through the guest login.</summary>
+    public class MapTests
+    {
+        private static string Map(params string[] commands)
+        {
+            using (HostRun host = new HostRun())
+            {
+                string[] all = new string[commands.Length + 3];
+                all[0] = "wait 3";
+                all[1] = "click GuestLoginButton";
+                all[2] = "wait 15";
+                commands.CopyTo(all, 3);
+                return host.Run(all);
+            }
+        }
+
+        [Fact]
+        public void LobbyStatusBarAndMapShowAfterLogin()
+        {
+            string output = Map("show");
+            Assert.Contains("scene: MapScene", output);
+            Assert.Contains("Tab4Play/Label: \"Play\"", output);
+            Assert.Contains("amountLabels0: \"2,000\"", output);
+            Assert.Contains("MapSwitch/worldNameLabel: \"Forest\"", output);
+            Assert.DoesNotContain("[Exception]", output);
+        }
+
+        [Fact]
+        public void PlayShowsTeamPreviewAndStartLoadsTheRun()
+        {
+            string output = Map("click Tab4Play", "wait 2", "show", "click Tab4Play", "wait 10", "show");
+            Assert.Contains("TeamPreview Popup(Clone)", output);
+            Assert.Contains("scene: GamePlay", output);
+        }
+
+        [Fact]
+        public void GoldSummonSpendsCoinsAndShowsTheWarrior()
+        {
+            string output = Map("click Tab0Summon", "wait 1", "click SummonOne", "wait 3");
+            Assert.Contains("amountLabels0: \"1,000\"", output);
+            Assert.Contains("Warrior Content(Clone)/levelLabel: \"Level 1\"", output);
+        }
+
+        [Fact]
+        public void GemSummonWithTooFewGemsOffersTheShopAndSpendsNothing()
+        {
+            string output = Map("click Tab0Summon", "wait 1", "click gemSummonButton", "click SummonMulti", "wait 2");
+            Assert.Contains("Not Enough Coins Popup(Clone)/descLabel", output);
+            Assert.DoesNotContain("amountLabels1: \"-", output);
+            Assert.DoesNotContain("Warrior Content(Clone)", output);
+        }
+
+        [Fact]
+        public void SkipTutorialThenHeroUpgradeIsSavedAndPaidInCoins()
+        {
+            string output = Map("click SkipTutorialButton", "wait 2", "click Tab2Hero", "wait 1", "click upgradeButton", "wait 1", "click yesButton", "wait 2");
+            Assert.Contains("PUT /users/", output);
+            Assert.Contains("Info Popup(Clone)/detailLabel", output);
+            Assert.Contains("_15 Panel/CoinsAndCash Status Bar(Clone)/amountLabels0: \"1,500\"", output);
+        }
+
+        [Fact]
+        public void ShopSellsGoldForGemsAndCharmsForCoins()
+        {
+            string output = Map("click SkipTutorialButton", "wait 2", "click Tab3Shop", "wait 2",
+                "click _Slot -03/Button Currency", "wait 1", "click yesButton", "wait 2", "click _Slot -00/Button Currency", "wait 2", "show");
+            Assert.Contains("_15 Panel/CoinsAndCash Status Bar(Clone)/amountLabels0: \"3,000\"", output);
+            Assert.Contains("_15 Panel/CoinsAndCash Status Bar(Clone)/amountLabels0: \"2,500\"", output);
+            Assert.Contains("_Slot -00/Label - Amount: \"1\"", output);
+        }
+
+        [Fact]
+        public void HeartBarOpensSettingsQuestsAndLeaderboard()
+        {
+            string output = Map("click SkipTutorialButton", "wait 2", "click gearButton", "wait 1", "click questButton", "wait 1", "click inviteFBFriendButton", "wait 2");
+            Assert.Contains("Setting Popup(Clone)/optionsMid: \"Mid\"", output);
+            Assert.Contains("_40 Popup/main/Widget - Quest Popup(Clone)", output);
+            Assert.Contains("_90 Popup/main/Widget - Leaderboard Popup(Clone)", output);
+            Assert.DoesNotContain("[Exception]", output);
+        }
+
+        [Fact]
+        public void RealMoneyGemsAreRefusedWithoutALicence()
+        {
+            string output = Map("click SkipTutorialButton", "wait 2", "click Tab3Shop", "wait 2", "click _Slot -08/Button Currency", "wait 3", "show");
+            Assert.Contains("Invalid License key format", output);
+            Assert.Contains("_15 Panel/CoinsAndCash Status Bar(Clone)/amountLabels1: \"10\"", output);
+        }
+    }
+}
