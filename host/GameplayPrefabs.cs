@@ -25,6 +25,7 @@ namespace Host
             Companions.Clear();
             DressHud();
             DressPause();
+            DressStarsResult();
             Enemy = Pooled("enemy", 8, "Enemy", "BoxCollider", "Rigidbody", "SpriteRenderer");
             Enemy.transform.localScale = new Vector3(0.8f, 0.8f, 1f);
             Coin = Pooled("coinPivot", 10, "Coin", "BoxCollider");
@@ -159,6 +160,24 @@ namespace Host
                 popup.sensitivityButtons[i] = Scenes.Button(Obj("sensitivity" + i, pause.transform, "NGUI_Button"), "sensitivity" + i).GetComponent<NGUI_Button>();
                 popup.sensitivityNodes[i] = Obj("sensitivityNode" + i, pause.transform, "NGUI_Node").GetComponent<NGUI_Node>();
             }
+        }
+
+        /// <summary>The zone-complete icon of the stars result: its animation ends by calling CompleteZoneResultController.OnEndAnimate.</summary>
+        private static void DressStarsResult()
+        {
+            GameObject stars = Resources.Load("UI/WidgetPopupContent/Stars Result Popup") as GameObject;
+            StarsResultPopup popup = stars == null ? null : stars.GetComponent<StarsResultPopup>();
+            if (popup == null) return;
+            if (popup.stars == null || popup.stars.Length == 0)
+            {
+                popup.stars = new NGUI_Node[3];
+                for (int i = 0; i < 3; i++) popup.stars[i] = Obj("star" + i, stars.transform, "UISprite", "NGUI_Node").GetComponent<NGUI_Node>();
+            }
+            if (popup.animIconZone == null) popup.animIconZone = Obj("animIconZone", stars.transform, "Animator").GetComponent<Animator>();
+            GameObject icon = popup.animIconZone.gameObject;
+            CompleteZoneResultController forward = icon.GetComponent<CompleteZoneResultController>() ?? icon.AddComponent<CompleteZoneResultController>();
+            forward.starResultPopup = popup;
+            popup.animIconZone.runtimeAnimatorController = Resources.Load("Host/ZoneComplete") as RuntimeAnimatorController;
         }
 
         private static PoolObject Pooled(string name, int preload, params string[] components)

@@ -164,7 +164,7 @@ namespace Host
                 Arr(go, "DisplayWarriorPopup", "iconSoulFoce", 3);
             });
             Popup("Widget - Leaderboard Popup", "Leaderboard.LeaderboardPopup");
-            Popup("Fusion Popup", "FusionPopup", go => Slots(go, 7));
+            Popup("Fusion Popup", "FusionPopup", go => { Slots(go, 7); MapTeamPrefabs.Roster(go); });
             Popup("Summoning Warrior Popup", "SummonWarriorPopup", go =>
             {
                 const string C = "SummonWarriorPopup";
@@ -198,7 +198,7 @@ namespace Host
                 Arr(go, "SettingPopup", "sensitivityNodes", 3);
                 go.AddComponent(FindType("SettingPopupLabel"));
             });
-            Popup("Team Setting Popup", "TeamSettingPopup", go => Slots(go, 5));
+            Popup("Team Setting Popup", "TeamSettingPopup", go => { Slots(go, 5); MapTeamPrefabs.Roster(go); });
             Popup("Not Enough Coins Popup", "NotEnoughCoinsPopup");
             Popup("StagePreview Popup", "StagePreviewPopup");
             Popup("UnlockReward Popup", "UnlockWarriorSlotPopup");
@@ -237,7 +237,7 @@ namespace Host
 
         private static void Misc()
         {
-            Make("UI/Misc/DragableWarrior", "DragableWarriorUI", go => Set(go, "DragableWarriorUI", "nodeChild", Obj("nodeChild", go.transform, "NGUI_Node").transform));
+            Make("UI/Misc/DragableWarrior", "DragableWarriorUI", go => { Set(go, "DragableWarriorUI", "nodeChild", Obj("nodeChild", go.transform, "NGUI_Node").transform); go.AddComponent<ProxyName>(); });
             Make("UI/Misc/WarriorUINode", "NGUI_Node", WarriorNode);
             Make("UI/Misc/WarriorUINodeTexture", "NGUI_Node", WarriorNode);
             Make("PopupElements/Widget - PlayerSlot", "Leaderboard.LBPlayerSlot", null);
