@@ -173,6 +173,31 @@ namespace Host
                 popup.stars = new NGUI_Node[3];
                 for (int i = 0; i < 3; i++) popup.stars[i] = Obj("star" + i, stars.transform, "UISprite", "NGUI_Node").GetComponent<NGUI_Node>();
             }
+            // The world's zone row after the zone animation: one widget per zone of a world (GlobalData.WORLD_LENGTH).
+            if (popup.zoneStarWidgets == null || popup.zoneStarWidgets.Length == 0)
+            {
+                popup.zoneStarWidgets = new ZoneStarWidget[10];
+                for (int z = 0; z < popup.zoneStarWidgets.Length; z++)
+                {
+                    ZoneStarWidget widget = Obj("zone" + z, stars.transform, "ZoneStarWidget").GetComponent<ZoneStarWidget>();
+                    widget.stars = new NGUI_Node[3];
+                    widget.starSlots = new UISprite[3];
+                    widget.starParticles = new StarsResultPopup.StarParticle[3];
+                    for (int i = 0; i < 3; i++)
+                    {
+                        widget.stars[i] = Obj("star" + i, widget.transform, "UISprite", "NGUI_Node").GetComponent<NGUI_Node>();
+                        widget.starSlots[i] = Obj("slot" + i, widget.transform, "UISprite").GetComponent<UISprite>();
+                        widget.starParticles[i] = new StarsResultPopup.StarParticle
+                        {
+                            mainParticle = Obj("main" + i, widget.transform, "ParticleSystem").GetComponent<ParticleSystem>(),
+                            subParticle = Obj("sub" + i, widget.transform, "ParticleSystem").GetComponent<ParticleSystem>()
+                        };
+                    }
+                    widget.zoneNumberLabel = Obj("zoneNumber", widget.transform, "UILabel").GetComponent<UILabel>();
+                    widget.zoneNumberForeground = Obj("zoneNumberForeground", widget.transform, "UISprite").GetComponent<UISprite>();
+                    Wire(widget.gameObject);
+                }
+            }
             if (popup.animIconZone == null) popup.animIconZone = Obj("animIconZone", stars.transform, "Animator").GetComponent<Animator>();
             GameObject icon = popup.animIconZone.gameObject;
             CompleteZoneResultController forward = icon.GetComponent<CompleteZoneResultController>() ?? icon.AddComponent<CompleteZoneResultController>();

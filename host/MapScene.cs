@@ -21,6 +21,7 @@ namespace Host
             Obj("CharmSlots", root.transform, "Nut_CharmSlotSimulated");
             Obj("WarriorUnlock", root.transform, "Nut_WarriorUnlockController");
             GameObject controller = Obj("MapSceneController", root.transform, "MapSceneController", "MapSceneSoundController");
+            controller.AddComponent<PreviewLink>();
             Panels(root.transform);
             Activate(root);
             Set(controller, "MapSceneController", "ramaPrefabReference", null);

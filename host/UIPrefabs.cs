@@ -38,7 +38,7 @@ namespace Host
                 UILabel[] labels = names.Select(n => Scenes.Button(Obj(n, tabs.transform, "NGUI_Button"), n.Substring(4)).GetComponentInChildren<UILabel>()).ToArray();
                 Set(go, "LobbyUIContent", "tabButtonsGroup", tabs.transform);
                 Arr(go, "LobbyUIContent", "tabNodes", 5);
-                Btn(go, "LobbyUIContent", "quitButton", "Quit");
+                Set(go, "LobbyUIContent", "backButton", MapWorldPrefabs.BackKey(Btn(go, "LobbyUIContent", "quitButton", "Quit")));
                 Set(go, "LobbyUIContent", "playNode", Obj("playNode", go.transform, "BoxCollider"));
                 go.AddComponent(FindType("Nut_LobbyContentLabel"));
                 string[] fields = { "summon", "team", "hero", "shop", "play" };
@@ -75,7 +75,7 @@ namespace Host
             });
             Content("Warrior Content", "WarriorContent");
             Content("Summon Anim Content", "SummonAnimContent");
-            Content("Fusion Anim Content", "FusionAnimContent", go => Arr(go, "FusionAnimContent", "bgs", 2));
+            Content("Fusion Anim Content", "FusionAnimContent", go => { Arr(go, "FusionAnimContent", "bgs", 2); MapTeamPrefabs.FusionAnim(go); });
             Content("Coins Reward Content", "CoinsRewardContent");
             Content("Hero Content", "HeroContent", go =>
             {
@@ -99,7 +99,7 @@ namespace Host
             Content("Widget - Tutorial Swipe and Pickup", "Tutorial.UI.TutorialSwipeAndPickupContent");
             Content("Widget - Tutorial Fusion", "Tutorial.UI.TutorialFusionContent");
             Content("Widget - Tutorial Play Button", "Tutorial.UI.TutorialClickPlayContent",
-                go => Click(go, "SkipTutorialButton", "Tutorial.UI.TutorialClickPlayContent", "SkipTutorial"));
+                go => { Click(go, "SkipTutorialButton", "Tutorial.UI.TutorialClickPlayContent", "SkipTutorial"); MapWorldPrefabs.TutorialPlay(go); });
         }
 
         /// <summary>The world map: the stage locators with their chests and the map's controllers.</summary>
@@ -157,13 +157,14 @@ namespace Host
 
         private static void PopupContents()
         {
-            Popup("Result Popup", "ResultPopup");
+            Popup("Result Popup", "ResultPopup", go => MapWorldPrefabs.BackKey(Btn(go, "ResultPopup", "closeButton")));
             Popup("Display Warrior Popup", "DisplayWarriorPopup", go =>
             {
                 Arr(go, "DisplayWarriorPopup", "stars", 6);
                 Arr(go, "DisplayWarriorPopup", "iconSoulFoce", 3);
+                MapTeamPrefabs.SellGroup(go);
             });
-            Popup("Widget - Leaderboard Popup", "Leaderboard.LeaderboardPopup");
+            Popup("Widget - Leaderboard Popup", "Leaderboard.LeaderboardPopup", MapWorldPrefabs.Leaderboard);
             Popup("Fusion Popup", "FusionPopup", go => { Slots(go, 7); MapTeamPrefabs.Roster(go); });
             Popup("Summoning Warrior Popup", "SummonWarriorPopup", go =>
             {
@@ -182,7 +183,7 @@ namespace Host
             Popup("Stars Result Popup", "StarsResultPopup");
             Popup("Summon Probability Popup", "SummonProbabilityPopup", go => Arr(go, "SummonProbabilityPopup", "labels", 3));
             Popup("Fusion Sacrifice Popup", "FusionSacrificePopup");
-            Popup("Mini Info Popup", "MiniInfoPopup");
+            Popup("Mini Info Popup", "MiniInfoPopup", go => MapWorldPrefabs.BackKey(Btn(go, "MiniInfoPopup", "escButton")));
             Popup("Levelup Popup", "LevelUpPopup", go =>
             {
                 Arr(go, "LevelUpPopup", "itemTrans", 3);
@@ -191,18 +192,19 @@ namespace Host
             });
             Popup("Widget - Expanding Slot Popup", "ConfirmExpandSlotPopup");
             Popup("SummonWarriorTest Popup", "SummonWarriorTestPopup");
-            Popup("Widget - Heart Request Popup", "HeartRequestPopup");
+            Popup("Widget - Heart Request Popup", "HeartRequestPopup", MapWorldPrefabs.HeartRequest);
             Popup("Setting Popup", "SettingPopup", go =>
             {
                 Arr(go, "SettingPopup", "sensitivityButtons", 3);
                 Arr(go, "SettingPopup", "sensitivityNodes", 3);
                 go.AddComponent(FindType("SettingPopupLabel"));
+                MapWorldPrefabs.Setting(go);
             });
             Popup("Team Setting Popup", "TeamSettingPopup", go => { Slots(go, 5); MapTeamPrefabs.Roster(go); });
             Popup("Not Enough Coins Popup", "NotEnoughCoinsPopup");
             Popup("StagePreview Popup", "StagePreviewPopup");
             Popup("UnlockReward Popup", "UnlockWarriorSlotPopup");
-            Popup("Widget - DailyBonus Popup", "DailyBonusPopup", go => Arr(go, "DailyBonusPopup", "slots", 12));
+            Popup("Widget - DailyBonus Popup", "DailyBonusPopup", MapWorldPrefabs.DailyBonus);
             Popup("Widget - Vignette blocker", "VignetteBlocker");
             Popup("RateApp - Popup", "RateAppPopup");
             Popup("MasterTeamCounter - Popup", "MasterTeamCounterPopup");
@@ -216,6 +218,8 @@ namespace Host
                 Arr(go, C, "warriorSprites", 5);
                 Arr(go, C, "bgMoving", 2);
                 Arr(go, C, "slotReference", 5);
+                // The slot lock list is serialized (five entries); Show recomputes it from the level.
+                Set(go, C, "lockList", new List<bool>(new bool[5]));
                 // Charm slots: each has an image, a check mark and an amount label, in name order.
                 GameObject charms = Obj("charmButtonGroup", go.transform, "CharmButtonGroup");
                 Set(go, C, "charmButtonGroup", Comp(charms, "CharmButtonGroup"));
@@ -240,8 +244,8 @@ namespace Host
             Make("UI/Misc/DragableWarrior", "DragableWarriorUI", go => { Set(go, "DragableWarriorUI", "nodeChild", Obj("nodeChild", go.transform, "NGUI_Node").transform); go.AddComponent<ProxyName>(); });
             Make("UI/Misc/WarriorUINode", "NGUI_Node", WarriorNode);
             Make("UI/Misc/WarriorUINodeTexture", "NGUI_Node", WarriorNode);
-            Make("PopupElements/Widget - PlayerSlot", "Leaderboard.LBPlayerSlot", null);
-            Make("PopupElements/Widget - TournamentPlayerSlot", "Leaderboard.LBTournamentSlot", null);
+            Make("PopupElements/Widget - PlayerSlot", "Leaderboard.LBPlayerSlot", MapWorldPrefabs.PlayerSlot);
+            Make("PopupElements/Widget - TournamentPlayerSlot", "Leaderboard.LBTournamentSlot", MapWorldPrefabs.PlayerSlot);
             Make("PopupElements/Widget - HeartSlot", "HRPlayerSlot", null);
             Make("PlayerFlag", "Transform", null);
             Make("LevelFlag", "Nut_FlagBillboard", null);

@@ -213,8 +213,8 @@ public class MapSelectContent : UIContent {
                     // The sell payload is built from a copy of the stored list, so the live list
                     // is only changed after the upload succeeds.
                     List<CombatDataCenter.CompanionUnit> storedCompanionList = new List<CombatDataCenter.CompanionUnit>(CombatDataCenter.instance.storedCompanionList);
-                    Dictionary<string, object> prefDataWarrior = CombatDataCenter.GetPrefWarriorDataWithReplace(storedCompanionList);
                     storedCompanionList.Remove(companionUnit);
+                    Dictionary<string, object> prefDataWarrior = CombatDataCenter.GetPrefWarriorDataWithReplace(storedCompanionList);
 
                     (prefVirtualPurse["VirtualPurse"] as Dictionary<string, object>)["SoftCash"] = VirtualPurse.instance.currencyDict["SoftCash"].cash + price;
                     // Cash and the stored list change only in the success callback, so a failed
@@ -233,7 +233,7 @@ public class MapSelectContent : UIContent {
         DisplayWarriorPopup.Show(
             storedIndex, 
             companionUnit, 
-            null, 
+            onSell, 
             delegate { // the callback called upon finishing the popup
                 // Closing the popup without selling ends the chest as Complete. The sell popup's
                 // "no" button puts it back to Unlock instead.

@@ -50,6 +50,8 @@ public class TitleSceneController : MonoBehaviour
 	private void OnUserDataLoaded(string userData)
 	{
 		RestAPIController.SaveUserData(userData);
+		// The hero table may have been read before the server's copy arrived.
+		HeroData.instance.Load();
 		Tutorial.TutorialModuleManager.instance.Init(string.IsNullOrEmpty(userData) ? string.Empty : RestAPIController.instance.GetTutorialString(userData));
 
 		RestAPIController.instance.RetrievingServerTime(delegate(string serverTime)

@@ -14,6 +14,9 @@ namespace Tests
 
         private readonly string serverUrl;
 
+        /// <summary>Further settings for the run (e.g. GAME_DEVICE_ID, GAME_FB_USER_ID).</summary>
+        public readonly System.Collections.Generic.Dictionary<string, string> Env = new System.Collections.Generic.Dictionary<string, string>();
+
         /// <summary>serverUrl: a server the runs share (else each run starts its own stand-in).</summary>
         public HostRun(string serverUrl = null)
         {
@@ -33,8 +36,10 @@ namespace Tests
             };
             start.Environment["GAME_PREFS_PATH"] = Path.Combine(Folder, "playerprefs.json");
             start.Environment["GAME_DATA_PATH"] = Path.Combine(Folder, "data");
+            if (!start.Environment.ContainsKey("GAME_RANDOM_SEED") || string.IsNullOrEmpty(start.Environment["GAME_RANDOM_SEED"])) start.Environment["GAME_RANDOM_SEED"] = "1";
             if (serverUrl == null) start.Environment.Remove("GAME_SERVER_URL");
             else start.Environment["GAME_SERVER_URL"] = serverUrl;
+            foreach (var setting in Env) start.Environment[setting.Key] = setting.Value;
             using (Process process = Process.Start(start))
             {
                 foreach (string command in commands) process.StandardInput.WriteLine(command);

@@ -46,6 +46,20 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void ProgressSavedToTheServerComesBackOnAnotherInstall()
+        {
+            string url = GameServer.Server.Start();
+            using (HostRun first = new HostRun(url))
+            using (HostRun second = new HostRun(url))
+            {
+                first.Run("wait 3", Login, "wait 15", "click SkipTutorialButton", "wait 2", "click Tab2Hero", "wait 1",
+                    "click upgradeButton", "wait 1", "click yesButton", "wait 2");
+                string output = second.Run("wait 3", Login, "wait 15", "click Tab2Hero", "wait 1", "show");
+                Assert.Contains("Hero Content(Clone)/levelLabel: \"2\"", output);
+            }
+        }
+
         /// <summary>The server user id the game saved in its preferences.</summary>
         private static string ObjectId(HostRun host)
         {

@@ -1,7 +1,8 @@
 // Stand-in for the Facebook SDK (FB, FBResult, Facebook.HttpMethod); see README.
 // Sign-in stand-in: not logged in at first; FB.Login signs in a local test user whose id and name come from
-// GAME_FB_USER_ID / GAME_FB_USER_NAME (defaults "100001" / "Test User"); "/me" answers that user, friends an
-// empty list; requests, invites and wall posts (graph POSTs) succeed and are printed. Callbacks are called at once.
+// GAME_FB_USER_ID / GAME_FB_USER_NAME (defaults "100001" / "Test User"); "/me" answers that user, "/me/friends"
+// the ids listed in GAME_FB_FRIENDS (comma-separated; none by default); requests, invites and wall posts
+// (graph POSTs) succeed and are printed. Callbacks are called at once.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -60,7 +61,7 @@ public static class FB
     }
 
     /// <summary>
-    /// Graph request. GET "/me" (any fields) gives id and name, GET "/me/friends" an empty data list,
+    /// Graph request. GET "/me" (any fields) gives id and name, GET "/me/friends" the GAME_FB_FRIENDS ids,
     /// GET "/{id}/picture" the id; POST "/{id}/apprequests?title&amp;message" (requests, invites) and
     /// POST "/me/feed?link&amp;name&amp;picture" (wall posts) are printed and succeed.
     /// </summary>
@@ -80,7 +81,12 @@ public static class FB
         }
         else if (method == Facebook.HttpMethod.GET && path.Length == 2 && last == "friends")
         {
-            Answer(callback, Json(new Dictionary<string, object> { { "data", new List<object>() } }), null);
+            var friends = new List<object>();
+            foreach (string id in Setting("GAME_FB_FRIENDS", string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                friends.Add(new Dictionary<string, object> { { "id", id.Trim() }, { "name", id.Trim() } });
+            }
+            Answer(callback, Json(new Dictionary<string, object> { { "data", friends } }), null);
         }
         else if (method == Facebook.HttpMethod.GET && path.Length == 2 && last == "picture")
         {

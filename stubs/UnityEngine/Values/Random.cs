@@ -5,13 +5,20 @@ namespace UnityEngine
 {
     public static class Random
     {
-        static int _seed = Environment.TickCount;
+        // GAME_RANDOM_SEED, when set, fixes the initial seed (runs repeat); else the clock seeds it
+        static int _seed = InitialSeed();
         static System.Random _rng = new System.Random(_seed);
 
         public static int seed
         {
             get { return _seed; }
             set { _seed = value; _rng = new System.Random(value); }
+        }
+
+        static int InitialSeed()
+        {
+            int fixedSeed;
+            return int.TryParse(Environment.GetEnvironmentVariable("GAME_RANDOM_SEED"), out fixedSeed) ? fixedSeed : Environment.TickCount;
         }
 
         public static void InitState(int s) { seed = s; }

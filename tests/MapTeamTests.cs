@@ -1,0 +1,92 @@
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The team jobs of the Map scene (preview, charms, summon odds, team, details, fusion, storage, chest).</summary>
+    public class MapTeamTests
+    {
+        private const string Preview = "TeamPreview Popup(Clone)/";
+        private const string Team = "Team Setting Popup(Clone)/";
+
+        /// <summary>Guest login, tutorial skipped, then the commands.</summary>
+        private static string Map(params string[] commands)
+        {
+            using (HostRun host = new HostRun())
+            {
+                string[] all = new string[commands.Length + 5];
+                new[] { "wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2" }.CopyTo(all, 0);
+                commands.CopyTo(all, 5);
+                return host.Run(all);
+            }
+        }
+
+        /// <summary>As Map, with the day's free gold summon taken first (one warrior, closed again).</summary>
+        private static string WithWarrior(params string[] commands)
+        {
+            string[] all = new string[commands.Length + 8];
+            new[] { "click Tab0Summon", "wait 1", "click SummonOne", "wait 3", "click backButton", "wait 1",
+                "click Summoning Warrior Popup(Clone)/backButton", "wait 1" }.CopyTo(all, 0);
+            commands.CopyTo(all, 8);
+            return Map(all);
+        }
+
+        [Fact]
+        public void PreviewSwitchesToTheMasterTeamAndBack()
+        {
+            string output = Map("click Tab4Play", "wait 2", "click masterTeamButton", "wait 3", "click myTeamButton", "wait 3");
+            Assert.Contains("+ UI Root/_18 Popup/main/" + Preview + "teamNameHeader: \"Master Team\"", output);
+            Assert.Contains("+ UI Root/_18 Popup/main/" + Preview + "timerLabel: \"Hire Free\"", output);
+            Assert.Contains("+ UI Root/_18 Popup/main/" + Preview + "attackPowerLabel: \"310\"", output);
+            Assert.True(output.LastIndexOf("teamNameHeader: \"My Team\"") > output.IndexOf("Master Team"));
+        }
+
+        [Fact]
+        public void SummonOddsAreShown()
+        {
+            string output = Map("click Tab0Summon", "wait 1", "click seePercentButton", "wait 1");
+            Assert.Contains("Summon Probability Popup(Clone)/labels1: \"Star Level\\n1      90%\\n2      10%", output);
+        }
+
+        [Fact]
+        public void DraggedWarriorJoinsTheTeamAndThePreviewShowsIt()
+        {
+            string output = WithWarrior("click Tab1Team", "wait 2", "drag DragableWarrior0 locators1", "wait 1", "click closeButton", "wait 1", "click Tab4Play", "wait 2");
+            Assert.Contains(Team + "dragableWarriorPanel/DragableWarrior9", output);
+            Assert.Contains(Team + "warriorHolderController/WarriorUINode(Clone)/Selected", output);
+            Assert.Contains(Preview + "slotReference1/levelIcon", output);
+            Assert.DoesNotContain("[Exception]", output);
+        }
+    
+
+        [Fact]
+        public void BoughtCharmIsSwitchedOnAndTakenIntoTheRun()
+        {
+            // The empty charm slot opens the shop; back in the preview the bought charm is switched on.
+            string output = Map("click Tab4Play", "wait 2", "click Charm0", "wait 2", "click _Slot -00/Button Currency", "wait 2",
+                "click Shop Content(Clone)/backButton", "wait 2", "click Charm0", "wait 1", "click Tab4Play", "wait 10");
+            Assert.Contains("+ UI Root/_45 Panel/Shop Content(Clone)", output);
+            Assert.Contains(Preview + "charmButtonGroup/Charm0/2amount: \"1\"", output);
+            Assert.Contains("+ GamePlay/btn_shieldCharm", output);
+        }
+
+        [Fact]
+        public void SoldWarriorLeavesTheRosterForItsPrice()
+        {
+            string output = WithWarrior("click Tab1Team", "wait 2", "click DragableWarrior0", "wait 1", "click sellButton", "wait 1", "click yesButton", "wait 2");
+            int price = int.Parse(System.Text.RegularExpressions.Regex.Match(output, "sellPriceLabel: \"(\\d+)\"").Groups[1].Value);
+            Assert.Contains("amountLabels0: \"" + (2000 + price).ToString("N0", System.Globalization.CultureInfo.InvariantCulture) + "\"", output);
+            Assert.Contains("+ UI Root/_20 Popup/main/" + Team + "pageAmountLabel: \"0/8\"", output);
+        }
+
+        [Fact]
+        public void FusionFeedsTheMaterialIntoTheBaseForCoins()
+        {
+            string output = WithWarrior("click Tab0Summon", "wait 1", "click SummonOne", "wait 3", "click backButton", "wait 1",
+                "click Summoning Warrior Popup(Clone)/backButton", "wait 1", "click Tab1Team", "wait 2", "click fusionButton", "wait 2",
+                "drag DragableWarrior0 locators6", "wait 1", "drag DragableWarrior1 locators0", "wait 1", "click Fusion Popup(Clone)/fusionButton", "wait 8");
+            string fused = output.Substring(output.IndexOf("FUSION_CLICK_FUSION"));
+            Assert.Contains("- UI Root/_15 Panel/CoinsAndCash Status Bar(Clone)/amountLabels0: \"1,000\"", fused);
+            Assert.Contains("+ UI Root/_105 Panel/Warrior Content(Clone)/levelLabel", fused);
+        }
+    }
+}

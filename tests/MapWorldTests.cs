@@ -1,0 +1,160 @@
+using System.IO;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The map's world, calendar, social, settings and quit jobs, driven from the program's start.</summary>
+    public class MapWorldTests
+    {
+        private const string Skip = "click SkipTutorialButton";
+        private const string Bar = "_15 Panel/CoinsAndCash Status Bar(Clone)/amountLabels0: ";
+
+        private static string[] Login(string button, string[] commands)
+        {
+            string[] all = new string[commands.Length + 3];
+            all[0] = "wait 3";
+            all[1] = "click " + button;
+            all[2] = "wait 15";
+            commands.CopyTo(all, 3);
+            return all;
+        }
+
+        private static string Guest(params string[] commands)
+        {
+            using (HostRun host = new HostRun()) return host.Run(Login("GuestLoginButton", commands));
+        }
+
+        private static string Facebook(params string[] commands)
+        {
+            using (HostRun host = new HostRun()) return host.Run(Login("FBloginButton", commands));
+        }
+
+        /// <summary>A player on the shared server with its own device (and Facebook user with one friend).</summary>
+        private static HostRun Player(string device, string fbUser = null, string friend = null)
+        {
+            HostRun host = new HostRun(GameServer.Server.Start());
+            host.Env["GAME_DEVICE_ID"] = device;
+            if (fbUser != null)
+            {
+                host.Env["GAME_FB_USER_ID"] = fbUser;
+                host.Env["GAME_FB_USER_NAME"] = "Player " + fbUser;
+                host.Env["GAME_FB_FRIENDS"] = friend;
+            }
+            return host;
+        }
+
+        [Fact]
+        public void DailyBonusPaysDayOneOnceADay()
+        {
+            using (HostRun host = Player("mapworld-daily"))
+            {
+                host.Run(Login("GuestLoginButton", new[] { Skip, "wait 2" }));
+                string second = host.Run(Login("GuestLoginButton", new[] { "wait 4" }));
+                Assert.Contains("DailyBonus Popup(Clone)/labelDaysLeft: \"Days Left: 11\"", second);
+                Assert.Contains(Bar + "\"2,500\"", second);
+                string third = host.Run(Login("GuestLoginButton", new[] { "wait 4", "show" }));
+                Assert.DoesNotContain("DailyBonus Popup(Clone)", third);
+                Assert.Contains(Bar + "\"2,500\"", third);
+            }
+        }
+
+        [Fact]
+        public void BannerOpensOnlyAfterTheTutorialAndShowsTheWorld()
+        {
+            string output = Guest("click FlagButton", "wait 1", Skip, "wait 2", "click FlagButton", "wait 2");
+            Assert.Equal(1, Count(output, "+ UI Root/_100 Popup/main/Banner Popup(Clone)\n"));
+            Assert.Contains("Banner Popup(Clone)/currentWorldLabel: \"Forest\"", output);
+            Assert.Contains("Banner Popup(Clone)/highScoreValueLabel: \"0\"", output);
+        }
+
+        [Fact]
+        public void SettingsSaveSoundAndSensitivityAndSwitchToThai()
+        {
+            using (HostRun host = new HostRun())
+            {
+                string output = host.Run(Login("GuestLoginButton", new[] { Skip, "wait 2", "click gearButton", "wait 1",
+                    "click sensitivityButtons2", "click sfxButton", "click languageButton", "wait 1", "click thaiButton",
+                    "click Language Popup(Clone)/closeButton", "click Setting Popup(Clone)/closeButton", "wait 1", "click FlagButton", "wait 2" }));
+                Assert.DoesNotContain("FBlogoutButton", output);
+                Assert.Contains("SETTINGS_CLICK_TURNOFF_SOUND", output);
+                Assert.Contains("Banner Popup(Clone)/currentWorldLabel: \"ป่า\"", output);
+                string prefs = File.ReadAllText(Path.Combine(host.Folder, "playerprefs.json"));
+                Assert.Matches("isSFXEnable[^0-9]+0", prefs);
+                Assert.Matches("sensitivityIndex[^0-9]+2", prefs);
+            }
+        }
+
+        [Fact]
+        public void QuitAsksFirstAndTheBackKeyWorksOnlyAfterTheTutorial()
+        {
+            string output = Guest("key back", "wait 1", Skip, "wait 2", "click quitButton", "wait 1", "click noButton", "wait 1",
+                "key back", "wait 1", "click yesButton", "wait 1");
+            Assert.Equal(2, Count(output, "+ UI Root/_90 Popup/main/Mini Info Popup(Clone)\n"));
+            Assert.Contains("MAP_CLICK_NOENDSESSION", output);
+            Assert.Equal(1, Count(output, "[Application.Quit]"));
+        }
+
+        [Fact]
+        public void FacebookLogOutWipesProgressAndReloadsTitle()
+        {
+            string output = Facebook(Skip, "wait 2", "click gearButton", "wait 1", "click FBlogoutButton", "wait 10");
+            Assert.Contains("[Facebook] logged out 100001", output);
+            Assert.Contains("+ scene: Title", output.Substring(output.IndexOf("logged out")));
+            Assert.Contains("+ UI Root/FBmanager/FBloginButton", output.Substring(output.IndexOf("logged out")));
+        }
+
+        [Fact]
+        public void TournamentListsThePlayerAndInviteSendsARequest()
+        {
+            string output = Facebook(Skip, "wait 2", "click inviteFBFriendButton", "wait 3", "click inviteButton", "wait 1");
+            Assert.Contains("POST /functions/GetTournamentLeaderboard -> 200", output);
+            Assert.Contains("0Widget - TournamentPlayerSlot(Clone)/nameLabel: \"TEST USER\"", output);
+            Assert.Contains("[Facebook] request to me: title=Come play with me!", output);
+        }
+
+        [Fact]
+        public void FriendAsksForAHeartOnceAndTheOtherAccepts()
+        {
+            using (HostRun giver = Player("mapworld-giver", "200001", "200002"))
+            using (HostRun asker = Player("mapworld-asker", "200002", "200001"))
+            {
+                giver.Run(Login("FBloginButton", new[] { Skip, "wait 2" }));
+                giver.Run(Login("FBloginButton", new[] { "wait 4" }));
+                string ask = asker.Run(Login("FBloginButton", new[] { Skip, "wait 2", "click inviteFBFriendButton", "wait 3",
+                    "click FriendTab", "wait 1", "click heartButton", "wait 2", "click heartButton", "wait 2" }));
+                Assert.Equal(1, Count(ask, "[Facebook] request to 200001: title=Please give me a heart!"));
+                string accept = giver.Run(Login("FBloginButton", new[] { "wait 4", "click acceptButton", "wait 3" }));
+                Assert.Contains("Heart Request Popup(Clone)", accept);
+                Assert.Contains("POST /functions/GetReward -> 200", accept);
+            }
+        }
+
+        [Fact]
+        public void GuidedFirstPlayOpensThePreviewThenStartsTheRun()
+        {
+            string output = Guest("click playButton", "wait 3", "click playButton", "wait 2", "click playButton", "wait 10", "show");
+            Assert.Contains("TUTORIAL_MAP_CLICK_PLAY", output);
+            Assert.Contains("+ UI Root/_18 Popup/main/TeamPreview Popup(Clone)", output);
+            Assert.Contains("scene: GamePlay", output.Substring(output.LastIndexOf("scene: ")));
+            Assert.Contains("Widget - Tutorial Swipe and Pickup(Clone)", output);
+        }
+
+        [Fact]
+        public void ASpentHeartShowsWithItsRegenerationCountdown()
+        {
+            string output = Guest(Skip, "wait 2", "click Tab4Play", "wait 2", "click Tab4Play", "wait 8", "tap", "wait 3",
+                "click pauseButton", "wait 1", "click mainMenu", "wait 20", "show");
+            string map = output.Substring(output.LastIndexOf("scene: MapScene"));
+            Assert.Contains("heartGroup/heart3", map);
+            Assert.DoesNotContain("heartGroup/heart4", map);
+            Assert.Matches("HeartBar Content\\(Clone\\)/timeLabel: \"19:[0-5][0-9]\"", map);
+        }
+
+        private static int Count(string text, string part)
+        {
+            int n = 0;
+            for (int i = text.IndexOf(part); i >= 0; i = text.IndexOf(part, i + 1)) n++;
+            return n;
+        }
+    }
+}
