@@ -16,7 +16,7 @@ namespace Host
         public static readonly List<Companion> Companions = new List<Companion>();
         public static PoolObject Enemy, Coin, Obstacle, Clone, Warrior, Fever, CoinBag, HitFx, DestroyFx, ExplodeFx, PickupFx, Fireball;
         public static BulletBehavior BossBullet, BossBulletSpread;
-        public static GameObject Ground, ShieldBreakFx, DyingFx;
+        public static GameObject Ground, ShieldBreakFx, DyingFx, PickupText;
         public static readonly PoolObject[] RamaBullets = new PoolObject[5];
 
         public static void RegisterAll()
@@ -26,6 +26,7 @@ namespace Host
             DressHud();
             DressPause();
             DressStarsResult();
+            DressLevelUp();
             Enemy = Pooled("enemy", 8, "Enemy", "BoxCollider", "Rigidbody", "SpriteRenderer");
             Enemy.transform.localScale = new Vector3(0.8f, 0.8f, 1f);
             Coin = Pooled("coinPivot", 10, "Coin", "BoxCollider");
@@ -126,6 +127,9 @@ namespace Host
             floor.s2w0 = Obj("s2w0", Ground.transform, "SpriteRenderer").transform;
             floor.s2w1 = Obj("s2w1", Ground.transform, "SpriteRenderer").transform;
             ShieldBreakFx = EngineHost.CreatePrefab("shieldBreakFx");
+            // The floating "+5" over a picked-up coin bag.
+            PickupText = EngineHost.CreatePrefab("pickupText");
+            Add(PickupText, "TextMesh", "pickupFx");
             DyingFx = EngineHost.CreatePrefab("rama_dying_fx");
             DyingFx.AddComponent<ParticleSystem>();
             foreach (string fx in new[] { "Destroy_Mega_Boss_fx", "Destroy_Mini_Boss_fx", "Death_Mega_Boss_fx" }) Prefabs.Prefab("_Prefabs/Base/" + fx);
@@ -196,6 +200,7 @@ namespace Host
                     widget.zoneNumberLabel = Obj("zoneNumber", widget.transform, "UILabel").GetComponent<UILabel>();
                     widget.zoneNumberForeground = Obj("zoneNumberForeground", widget.transform, "UISprite").GetComponent<UISprite>();
                     Wire(widget.gameObject);
+                    popup.zoneStarWidgets[z] = widget;
                 }
             }
             if (popup.animIconZone == null) popup.animIconZone = Obj("animIconZone", stars.transform, "Animator").GetComponent<Animator>();
@@ -203,6 +208,22 @@ namespace Host
             CompleteZoneResultController forward = icon.GetComponent<CompleteZoneResultController>() ?? icon.AddComponent<CompleteZoneResultController>();
             forward.starResultPopup = popup;
             popup.animIconZone.runtimeAnimatorController = Resources.Load("Host/ZoneComplete") as RuntimeAnimatorController;
+        }
+
+        /// <summary>The level-up popup's groups ease in by their own NGUI_Node and its steps play particles (read when the result hands over to it).</summary>
+        private static void DressLevelUp()
+        {
+            GameObject levelUp = Resources.Load("UI/WidgetPopupContent/Levelup Popup") as GameObject;
+            LevelUpPopup popup = levelUp == null ? null : levelUp.GetComponent<LevelUpPopup>();
+            if (popup == null) return;
+            foreach (Transform group in new[] { popup.groupLevelBar, popup.groupLevelup, popup.groupReward, popup.groupUnlockWarrior })
+            {
+                if (group != null && group.GetComponent<NGUI_Node>() == null) group.gameObject.AddComponent<NGUI_Node>();
+            }
+            foreach (Transform particle in new[] { popup.particleStep4, popup.particleStep8, popup.particleStep8_2, popup.particleStep8_3 })
+            {
+                if (particle != null && particle.GetComponent<ParticleSystem>() == null) particle.gameObject.AddComponent<ParticleSystem>();
+            }
         }
 
         private static PoolObject Pooled(string name, int preload, params string[] components)

@@ -14,6 +14,8 @@ namespace Host
         /// </summary>
         private static void BuildGameplay()
         {
+            // The charm icons wake first (roots wake in the order they were made): the power-up manager reads them in its Awake.
+            GameObject charmIcons = Obj("BoostIcon", null, "Nut_BoostIcon");
             GameObject root = Obj("GamePlay", null, "GamePlayMapManager", "BaseGameplayEvents", "GamePlayPlayerData", "GameplaySoundController",
                 "GamePlayFxManager", "FireballManager", "GamePlayEnviromentMenager", "ComboFx", "AnimatorFreezer", "AssetGPULoader",
                 "CompanionManager", "PowerUpManager", "Animation");
@@ -64,12 +66,20 @@ namespace Host
             power.btn_boost = Obj("btn_boost", root.transform);
             power.btn_shieldCharm = Charm("btn_shieldCharm", root, "TurnOnEarth");
             power.btn_fireCharm = Charm("btn_fireCharm", root, "TurnOnFireCharm");
+            // The earth shield round the hero (breaks minions and obstacles it meets) and the fire charm's flames: shown while the charm lasts.
+            power.shieldFx = Obj("shieldFx", pivot.transform, "ShieldFx", "BoxCollider");
+            power.shieldFx.GetComponent<BoxCollider>().isTrigger = true;
+            power.shieldFx.GetComponent<BoxCollider>().size = new Vector3(1.2f, 1.2f, 10f);
+            power.shieldFx.SetActive(false);
+            power._fireCharm = Obj("fireCharm", pivot.transform, "Animator");
+            power._fireCharm.SetActive(false);
             power.companiensSlots = new[] { team.backParent, team.frontParent };
             power.pivot = pivot.transform;
             GamePlayFxManager fx = root.GetComponent<GamePlayFxManager>();
             fx.coinFx = GameplayPrefabs.HitFx;
             fx.feverItemFx = GameplayPrefabs.HitFx;
             fx.starLineItemFx = GameplayPrefabs.HitFx;
+            fx.pickupTextFx = GameplayPrefabs.PickupText.GetComponent<pickupFx>();
             root.GetComponent<FireballManager>().fireballPrefab = GameplayPrefabs.Fireball;
             PlayerController hero = player.GetComponent<PlayerController>();
             hero.destroyObstacleFx = GameplayPrefabs.DestroyFx;
@@ -120,8 +130,6 @@ namespace Host
             GameObject ui = Obj("UI Root", null, "UIRoot", "UIPanel", "GameplayHUDController");
             // The HUD contents are looked up by name when the HUD starts; until then the fields point at the prefabs.
             GameplayHUDController hud = ui.GetComponent<GameplayHUDController>();
-            // Woken before the run's managers: the power-up manager reads the charm icons in its Awake.
-            Obj("BoostIcon", ui.transform, "Nut_BoostIcon");
             FeverModeSlider fever = Obj("FeverModeSlider", ui.transform, "FeverModeSlider").GetComponent<FeverModeSlider>();
             fever.gauge = Obj("gauge", fever.transform, "UISprite").transform;
             fever.scaleCurve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(1f, 1f));
@@ -144,6 +152,7 @@ namespace Host
             sound.bossBGM = Track(ui, "BossBGM");
             sound.bigBossBGM = Track(ui, "BigBossBGM");
             sound.mapSceneBGM = Track(ui, "MapSceneBGM");
+            Activate(charmIcons);
             Activate(ui);
             Activate(pivot);
             Activate(root);

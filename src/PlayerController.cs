@@ -409,9 +409,10 @@ public class PlayerController : MonoBehaviour
 					GameObject _shieldBreakFx = Instantiate(shieldBreakFx, transform.position, transform.rotation) as GameObject;
 					_shieldBreakFx.transform.parent = gameObject.transform;
 					
-					// This line does not check _enemy for null, unlike the check a few lines
-					// above.
-					_enemy.GetHit(new DamageData(INSTANTKILL_DAMAGE, Element.None, Debuff.None));
+					// A boss bullet has no Enemy to kill.
+					if(_enemy){
+						_enemy.GetHit(new DamageData(INSTANTKILL_DAMAGE, Element.None, Debuff.None));
+					}
 					
 					return;
 				}else if(!GamePlayMapManager.IS_IN_BOOST_MODE && !PowerUpManager.instance.isFeverMode){

@@ -88,5 +88,55 @@ namespace Tests
             Assert.Contains("- UI Root/_15 Panel/CoinsAndCash Status Bar(Clone)/amountLabels0: \"1,000\"", fused);
             Assert.Contains("+ UI Root/_105 Panel/Warrior Content(Clone)/levelLabel", fused);
         }
+
+        [Fact]
+        public void StorageIsExpandedForAGem()
+        {
+            string output = Map("click Tab1Team", "wait 2", "click slotExpanderButton", "wait 1", "click expandButton", "wait 2");
+            Assert.Contains("+ UI Root/_15 Panel/CoinsAndCash Status Bar(Clone)/amountLabels1: \"9\"", output);
+            Assert.Contains("+ UI Root/_20 Popup/main/" + Team + "pageAmountLabel: \"0/9\"", output);
+        }
+
+        [Fact]
+        public void ChestWarriorSoldAtOnceIsGoneFromTheServerCopyToo()
+        {
+            // A device whose player has cleared stages 0-4, so the first chest (stage 4) is open.
+            string stages = string.Join(",", System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, 30), i =>
+                "{\"PREF_STAGE_STATUS\":" + (i < 5 ? 3 : i == 5 ? 1 : 0) + ",\"PREF_STAGE_PROGRESS\":0,\"PREF_STAGE_IS_MEGABOSS_KILLED\":false,\"PREF_CHEST_STATUS\":" + (i % 5 == 4 ? 1 : 0) + "}"));
+            string url = GameServer.Server.Start();
+            using (HostRun first = new HostRun(url))
+            using (HostRun second = new HostRun(url))
+            {
+                System.IO.File.WriteAllText(System.IO.Path.Combine(first.Folder, "playerprefs.json"),
+                    "{\"strings\":{\"PREF_PLAYER_STATUS_DATA\":\"" + ("[" + stages + "]").Replace("\"", "\\\"") + "\"}}");
+                string output = first.Run("wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2",
+                    "click dnaTreasureChest(Clone)", "wait 3", "click sellButton", "wait 1", "click yesButton", "wait 3");
+                Assert.Contains("+ UI Root/_90 Popup/main/Display Warrior Popup(Clone)/warriorNameLabel", output);
+                int price = int.Parse(System.Text.RegularExpressions.Regex.Match(output, "sellPriceLabel: \"(\\d+)\"").Groups[1].Value);
+                output = second.Run("wait 3", "click GuestLoginButton", "wait 15", "click Tab1Team", "wait 2");
+                string prefs = System.IO.File.ReadAllText(System.IO.Path.Combine(first.Folder, "playerprefs.json"));
+                Assert.Equal((2000 + price).ToString(), System.Text.RegularExpressions.Regex.Match(prefs, "SoftCash[^:]*:([0-9]+)").Groups[1].Value);
+                Assert.Contains(Team + "pageAmountLabel: \"0/8\"", output);
+            }
+        }
+
+        [Fact]
+        public void FavouriteCannotBeSoldFusionNeedsAMaterialAndExpansionNeedsGems()
+        {
+            string output = WithWarrior("click Tab1Team", "wait 2", "click DragableWarrior0", "wait 1", "click favoriteButton", "wait 1",
+                "click Display Warrior Popup(Clone)/closeButton", "wait 1", "click DragableWarrior0", "wait 1", "click sellButton", "wait 1",
+                "click Display Warrior Popup(Clone)/closeButton", "wait 1", "click fusionButton", "wait 2", "drag DragableWarrior0 locators6", "wait 1",
+                "click Fusion Popup(Clone)/fusionButton", "wait 2");
+            Assert.Contains("no active object named sellButton", output);
+            Assert.DoesNotContain("FUSION_CLICK_FUSION", output);
+            Assert.DoesNotContain("- UI Root/_15 Panel/CoinsAndCash Status Bar(Clone)/amountLabels0: \"2,000\"", output);
+
+            // All ten gems go on a gold pack; the next storage slot then asks for gems and adds none.
+            output = Map("click Tab3Shop", "wait 2", "click _Slot -03/Button Currency", "wait 1", "click yesButton", "wait 2",
+                "click Shop Content(Clone)/backButton", "wait 2", "click Tab1Team", "wait 2", "click slotExpanderButton", "wait 1", "click expandButton", "wait 2");
+            Assert.Contains("amountLabels1: \"0\"", output);
+            Assert.Contains("Not Enough Coins Popup(Clone)/descLabel: \"Description Gems\"", output);
+            Assert.DoesNotContain("pageAmountLabel: \"0/9\"", output);
+        }
     }
 }

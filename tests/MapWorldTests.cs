@@ -61,10 +61,12 @@ namespace Tests
         [Fact]
         public void BannerOpensOnlyAfterTheTutorialAndShowsTheWorld()
         {
-            string output = Guest("click FlagButton", "wait 1", Skip, "wait 2", "click FlagButton", "wait 2");
+            string output = Guest("click FlagButton", "wait 1", Skip, "wait 2", "click FlagButton", "wait 2", "click MapSwitchRight");
             Assert.Equal(1, Count(output, "+ UI Root/_100 Popup/main/Banner Popup(Clone)\n"));
             Assert.Contains("Banner Popup(Clone)/currentWorldLabel: \"Forest\"", output);
             Assert.Contains("Banner Popup(Clone)/highScoreValueLabel: \"0\"", output);
+            // Only the first world is open: no arrow leads to another.
+            Assert.Contains("no active object named MapSwitchRight", output);
         }
 
         [Fact]
@@ -104,28 +106,35 @@ namespace Tests
         }
 
         [Fact]
-        public void TournamentListsThePlayerAndInviteSendsARequest()
+        public void TournamentListsThePlayerShowsTheirTeamAndInviteSendsARequest()
         {
-            string output = Facebook(Skip, "wait 2", "click inviteFBFriendButton", "wait 3", "click inviteButton", "wait 1");
+            string output = Facebook(Skip, "wait 2", "click inviteFBFriendButton", "wait 3", "click inviteButton", "wait 1",
+                "click teamViewButton", "wait 2");
             Assert.Contains("POST /functions/GetTournamentLeaderboard -> 200", output);
             Assert.Contains("0Widget - TournamentPlayerSlot(Clone)/nameLabel: \"TEST USER\"", output);
             Assert.Contains("[Facebook] request to me: title=Come play with me!", output);
+            Assert.Contains("+ UI Root/_100 Popup/main/Banner Popup(Clone)/currentWorldLabel: \"Forest\"", output);
         }
 
         [Fact]
-        public void FriendAsksForAHeartOnceAndTheOtherAccepts()
+        public void FriendAsksForAHeartOnceAndGetsTheGiftBack()
         {
             using (HostRun giver = Player("mapworld-giver", "200001", "200002"))
             using (HostRun asker = Player("mapworld-asker", "200002", "200001"))
             {
+                // Each first launch skips the guide, each second one takes the daily bonus; the requests show after that.
                 giver.Run(Login("FBloginButton", new[] { Skip, "wait 2" }));
                 giver.Run(Login("FBloginButton", new[] { "wait 4" }));
                 string ask = asker.Run(Login("FBloginButton", new[] { Skip, "wait 2", "click inviteFBFriendButton", "wait 3",
                     "click FriendTab", "wait 1", "click heartButton", "wait 2", "click heartButton", "wait 2" }));
                 Assert.Equal(1, Count(ask, "[Facebook] request to 200001: title=Please give me a heart!"));
                 string accept = giver.Run(Login("FBloginButton", new[] { "wait 4", "click acceptButton", "wait 3" }));
-                Assert.Contains("Heart Request Popup(Clone)", accept);
-                Assert.Contains("POST /functions/GetReward -> 200", accept);
+                Assert.Contains("HeartSlot(Clone)/descriptionLabel: \"Request Askheart Description\"", accept);
+                Assert.Contains("- UI Root/_90 Popup/main/Widget - Heart Request Popup(Clone)\n", accept);
+                asker.Run(Login("FBloginButton", new[] { "wait 4" }));
+                string gift = asker.Run(Login("FBloginButton", new[] { "wait 4", "click acceptButton", "wait 3" }));
+                Assert.Contains("HeartSlot(Clone)/descriptionLabel: \"Request Giveheart Description\"", gift);
+                Assert.Contains("HEARTREQUEST_CLICK_ACCEPT", gift);
             }
         }
 
@@ -140,14 +149,21 @@ namespace Tests
         }
 
         [Fact]
-        public void ASpentHeartShowsWithItsRegenerationCountdown()
+        public void AfterARunTheMapSavesProgressCountsTowardsAdsAndShowsTheSpentHeart()
         {
-            string output = Guest(Skip, "wait 2", "click Tab4Play", "wait 2", "click Tab4Play", "wait 8", "tap", "wait 3",
-                "click pauseButton", "wait 1", "click mainMenu", "wait 20", "show");
-            string map = output.Substring(output.LastIndexOf("scene: MapScene"));
-            Assert.Contains("heartGroup/heart3", map);
-            Assert.DoesNotContain("heartGroup/heart4", map);
-            Assert.Matches("HeartBar Content\\(Clone\\)/timeLabel: \"19:[0-5][0-9]\"", map);
+            using (HostRun host = new HostRun())
+            {
+                string output = host.Run(Login("GuestLoginButton", new[] { Skip, "wait 2", "click Tab4Play", "wait 2", "click Tab4Play",
+                    "wait 8", "tap", "wait 5", "click pauseButton", "wait 1", "click mainMenu", "wait 20",
+                    "click Result Popup(Clone)/closeButton", "wait 10", "click FlagButton", "wait 2", "show" }));
+                string map = output.Substring(output.LastIndexOf("scene: MapScene"));
+                Assert.Contains("PUT /users/", output.Substring(output.IndexOf("RESULTSCREEN_CLICK_CLOSE")));
+                Assert.Matches("Banner Popup\\(Clone\\)/highScoreValueLabel: \"[1-9][0-9]*\"", map);
+                Assert.Contains("heartGroup/heart3", map);
+                Assert.DoesNotContain("heartGroup/heart4", map);
+                Assert.Matches("HeartBar Content\\(Clone\\)/timeLabel: \"19:[0-5][0-9]\"", map);
+                Assert.Matches("appRateCounter[^0-9]+1", File.ReadAllText(Path.Combine(host.Folder, "playerprefs.json")));
+            }
         }
 
         private static int Count(string text, string part)
