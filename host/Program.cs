@@ -28,6 +28,7 @@ namespace Host
                 string now = Screen();
                 if (line != "show") PrintChanges(previous, now);
                 previous = now;
+                if (EngineHost.QuitRequested) break;
             }
             Shutdown();
             return 0;

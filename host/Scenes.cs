@@ -36,7 +36,7 @@ namespace Host
                 "RestAPI.Module.RestAPIController", "FacebookController", "QuestManager", "HeartController", "Flurry.FlurryController");
             Set(stats, "HeartController", "maxHeart", 5);
             Set(stats, "HeartController", "hearts", 5);
-            Set(stats, "HeartController", "regenerateTime", 1800f);
+            Set(stats, "HeartController", "allowBonusHearth", true);
             Activate(stats);
 
             GameObject cloudCamera = Obj("Cloud Camera", null, "Camera");
