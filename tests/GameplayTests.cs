@@ -21,6 +21,20 @@ namespace Tests
             }
         }
 
+        private const string Popups = "UI Root/_90 Popup/main/Revive Popup(Clone)", Stars = "UI Root/_20 Popup/main/Stars Result Popup(Clone)";
+
+        /// <summary>Buys one charm in the shop the empty slot opens, turns it on at the Team Preview and starts the run.</summary>
+        private static string PlayWithCharm(int slot, params string[] commands)
+        {
+            string[] start = { "wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2", "click Tab4Play", "wait 2",
+                "click Charm" + slot, "wait 2", "click _Slot -0" + slot + "/Button Currency", "wait 2", "click Shop Content(Clone)/backButton", "wait 2",
+                "click Charm" + slot, "wait 1", "click Tab4Play", "wait 8", "tap", "wait 2" };
+            using (HostRun host = new HostRun())
+            {
+                return host.Run(start.Concat(commands).ToArray());
+            }
+        }
+
         [Fact]
         public void RunMovesOnAndTheScoreCountsUp()
         {
@@ -45,6 +59,50 @@ namespace Tests
             Assert.Contains("POST /functions/SaveScore -> 200", output);
             Assert.Contains("scene: MapScene", output.Substring(output.LastIndexOf("scene: ")));
             Assert.Contains("Result Popup(Clone)", output);
+        }
+
+        [Fact]
+        public void RevivedWithGemsTheHeroClearsTheZoneAndTheNextReviveCostsMoreThanHeHas()
+        {
+            // Seed 1: the boss's volley kills the hero; 10 gems, the first revive costs 5, the second 10.
+            string output = Play("wait 45", "click reviveButton", "wait 8", "wait 8", "wait 46", "show", "click reviveButton", "wait 2");
+            Assert.Contains("+ " + Popups + "/priceLabel: \"5\"", output);
+            Assert.Contains("+ " + Stars, output);
+            Assert.Contains("- " + Stars, output);
+            Assert.Contains(Popups + "/priceLabel: \"10\"", output);
+            Assert.Contains(Popups + "/ownedAmountLabel: \"5\"", output);
+            Assert.Contains("+ UI Root/_45 Panel/Shop Content(Clone)", output);
+            Assert.DoesNotContain("[Exception]", output);
+        }
+
+        [Fact]
+        public void CancelOnTheReviveOfferEndsTheRunWithTheResult()
+        {
+            string output = Play("wait 45", "click cancelButton", "wait 12");
+            Assert.Contains("POST /functions/SaveScore -> 200", output);
+            Assert.Contains("+ UI Root/_100 Popup/main/Result Popup(Clone)", output);
+            Assert.Contains("+ UI Root/_110 Popup/main/Levelup Popup(Clone)", output);
+            Assert.DoesNotContain("[Exception]", output);
+        }
+
+        [Fact]
+        public void EarthShieldTakesTheHitThatWouldKillTheHero()
+        {
+            string output = PlayWithCharm(0, "click btn_shieldCharm", "wait 42", "wait 6");
+            Assert.Contains("RUN_CLICK_SHIELDCHARM", output);
+            Assert.Contains("+ " + Stars, output);
+            Assert.DoesNotContain(Popups, output);
+            Assert.DoesNotContain("[Exception]", output);
+        }
+
+        [Fact]
+        public void FireCharmBurnsFiveSecondsAndACharmNotOwnedIsNotOffered()
+        {
+            string output = PlayWithCharm(2, "click btn_fireCharm", "wait 6", "click btn_shieldCharm");
+            Assert.Contains("RUN_CLICK_FIRECHARM", output);
+            Assert.Contains("+ PlayerPivot/fireCharm", output);
+            Assert.Contains("- PlayerPivot/fireCharm", output);
+            Assert.Contains("no active object named btn_shieldCharm", output);
         }
     }
 }

@@ -17,10 +17,14 @@ namespace Tests
         /// <summary>Further settings for the run (e.g. GAME_DEVICE_ID, GAME_FB_USER_ID).</summary>
         public readonly System.Collections.Generic.Dictionary<string, string> Env = new System.Collections.Generic.Dictionary<string, string>();
 
-        /// <summary>serverUrl: a server the runs share (else each run starts its own stand-in).</summary>
-        public HostRun(string serverUrl = null)
+        /// <summary>
+        /// serverUrl: a server the runs share (else each run starts its own stand-in); device: the device
+        /// (guest account) the run plays on; on a shared server each run gets its own unless one is given.
+        /// </summary>
+        public HostRun(string serverUrl = null, string device = null)
         {
             this.serverUrl = serverUrl;
+            if (serverUrl != null) Env["GAME_DEVICE_ID"] = device ?? "device-" + Guid.NewGuid().ToString("N");
             Directory.CreateDirectory(Folder);
         }
 

@@ -104,8 +104,9 @@ namespace Tests
             string stages = string.Join(",", System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, 30), i =>
                 "{\"PREF_STAGE_STATUS\":" + (i < 5 ? 3 : i == 5 ? 1 : 0) + ",\"PREF_STAGE_PROGRESS\":0,\"PREF_STAGE_IS_MEGABOSS_KILLED\":false,\"PREF_CHEST_STATUS\":" + (i % 5 == 4 ? 1 : 0) + "}"));
             string url = GameServer.Server.Start();
-            using (HostRun first = new HostRun(url))
-            using (HostRun second = new HostRun(url))
+            string device = "device-" + System.Guid.NewGuid().ToString("N");
+            using (HostRun first = new HostRun(url, device))
+            using (HostRun second = new HostRun(url, device))
             {
                 System.IO.File.WriteAllText(System.IO.Path.Combine(first.Folder, "playerprefs.json"),
                     "{\"strings\":{\"PREF_PLAYER_STATUS_DATA\":\"" + ("[" + stages + "]").Replace("\"", "\\\"") + "\"}}");

@@ -37,8 +37,9 @@ namespace Tests
         public void SecondRunOnAnotherInstallLogsTheSameGuestBackIn()
         {
             string url = GameServer.Server.Start();
-            using (HostRun first = new HostRun(url))
-            using (HostRun second = new HostRun(url))
+            string device = "device-" + System.Guid.NewGuid().ToString("N");
+            using (HostRun first = new HostRun(url, device))
+            using (HostRun second = new HostRun(url, device))
             {
                 first.Run("wait 3", Login, "wait 15");
                 Assert.Contains("scene: MapScene", second.Run("wait 3", Login, "wait 15", "show"));
@@ -50,8 +51,9 @@ namespace Tests
         public void ProgressSavedToTheServerComesBackOnAnotherInstall()
         {
             string url = GameServer.Server.Start();
-            using (HostRun first = new HostRun(url))
-            using (HostRun second = new HostRun(url))
+            string device = "device-" + System.Guid.NewGuid().ToString("N");
+            using (HostRun first = new HostRun(url, device))
+            using (HostRun second = new HostRun(url, device))
             {
                 first.Run("wait 3", Login, "wait 15", "click SkipTutorialButton", "wait 2", "click Tab2Hero", "wait 1",
                     "click upgradeButton", "wait 1", "click yesButton", "wait 2");

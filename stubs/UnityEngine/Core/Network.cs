@@ -41,7 +41,11 @@ namespace UnityEngine
         {
             Stopwatch clock = Stopwatch.StartNew();
             while (Volatile.Read(ref inFlight) > 0 && clock.ElapsedMilliseconds < TimeoutMs) Thread.Sleep(1);
-            if (Interlocked.Exchange(ref finished, 0) > 0) Thread.Sleep(20);
+            if (Interlocked.Exchange(ref finished, 0) == 0) return;
+            // The answers' continuations (which hand them to the main thread) run on the thread pool.
+            Thread.Sleep(5);
+            while (ThreadPool.PendingWorkItemCount > 0 && clock.ElapsedMilliseconds < TimeoutMs) Thread.Sleep(1);
+            Thread.Sleep(5);
         }
 
         sealed class Observer<T> : IObserver<T>
