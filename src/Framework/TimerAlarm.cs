@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Timers on the engine's clock (scaled time, or unscaled when isIgnoreTimeScale). Callbacks run
-/// from the Update of a hidden host kept across scenes, never inside the call that made the timer.
+/// from the Update of a hidden host in the current scene (a scene change ends them), never inside the
+/// call that made the timer.
 /// </summary>
 public static class TimerAlarm
 {
@@ -27,12 +28,17 @@ public static class TimerAlarm
 	{
 		if (sHost == null)
 		{
+			// The host belongs to the current scene: a scene change ends its timers with it.
 			GameObject go = new GameObject("TimerAlarm");
-			UnityEngine.Object.DontDestroyOnLoad(go);
 			sHost = go.AddComponent<TimerAlarmHost>();
 		}
 		sTimers.Add(timer);
 		return timer;
+	}
+
+	internal static void Clear()
+	{
+		sTimers.Clear();
 	}
 
 	internal static void Tick()
@@ -62,5 +68,10 @@ public class TimerAlarmHost : MonoBehaviour
 	void Update()
 	{
 		TimerAlarm.Tick();
+	}
+
+	void OnDestroy()
+	{
+		TimerAlarm.Clear();
 	}
 }
