@@ -55,6 +55,8 @@ namespace Host
             Warrior = Pooled("companion", 1, "PickupCompanion", "BoxCollider");
             GameObject animator = Child(Warrior, "animator", "Animation");
             foreach (string part in new[] { "Help_text", "monkey_friend", "LightEffect" }) Obj(part, animator.transform, "SpriteRenderer");
+            // The marble's icon is indexed by WarriorType: one per type a run can hand out (Stone..Water).
+            ((PickupCompanion)Warrior).pickupIconSprite = new Sprite[10];
 
             foreach (PoolObject bullet in RamaBullets) ((RamaBullet)bullet).hitFX = HitFx;
             foreach (PoolObject o in new[] { Enemy, Coin, Obstacle, Clone, Fever, CoinBag, Warrior, Fireball, BossBullet, BossBulletSpread }) Box(o, 0.8f);
@@ -89,6 +91,8 @@ namespace Host
                 GameObject go = EngineHost.CreatePrefab("companion_" + k[0].ToLower());
                 Add(go, k[1], "CompanienController", "BoxCollider", "Rigidbody", "SpriteRenderer", "Animator");
                 go.GetComponent<BoxCollider>().isTrigger = true;
+                // Off until CompanienController's set-up turns it on, so no contact reaches its unset references.
+                go.GetComponent<BoxCollider>().enabled = false;
                 Companion companion = go.GetComponent<Companion>();
                 companion.warriorType = bullet.bulletType;
                 companion.bullet = bullet;
@@ -97,7 +101,14 @@ namespace Host
                 controller._monkeyDestroyFx = DestroyFx;
                 controller._monkeyResurrectFx = HitFx;
                 controller._destroyObstacleFx = DestroyFx;
-                if (companion is COLightning) ((COLightning)companion).lightningEffect = HitFx;
+                if (companion is COLightning)
+                {
+                    // The lightning warrior's beam: a line from it to the target that hits after a short flicker.
+                    CBLightning beam = (CBLightning)Pooled("lightning_beam", 2, "CBLightning", "LineRenderer");
+                    beam.hitFX = HitFx;
+                    beam.bulletType = WarriorType.Lightning;
+                    ((COLightning)companion).lightningEffect = beam;
+                }
                 Wire(go);
                 Companions.Add(companion);
             }
@@ -239,6 +250,32 @@ namespace Host
             return pooled;
         }
 
+        /// <summary>
+        /// The guided run's overlay: the swipe hint (its show animation ends by starting the gesture
+        /// check), the area a drag on turns steering on, and the pick-up tooltip with its close button.
+        /// </summary>
+        public static void TutorialSwipe(GameObject go)
+        {
+            Tutorial.UI.TutorialSwipeAndPickupContent content = go.GetComponent<Tutorial.UI.TutorialSwipeAndPickupContent>();
+            Tutorial.UI.SwipeTutorial swipe = Obj("swipeTutorial", go.transform, "Tutorial.UI.SwipeTutorial").GetComponent<Tutorial.UI.SwipeTutorial>();
+            swipe.buttonArrow = Obj("buttonArrow", swipe.transform, "UISprite").GetComponent<UISprite>();
+            swipe.buttonSprite = Obj("buttonSprite", swipe.transform, "UISprite").GetComponent<UISprite>();
+            swipe.buttonCollider = Obj("buttonCollider", swipe.transform, "BoxCollider").GetComponent<BoxCollider>();
+            GameObject area = Obj("SwipeArea", swipe.transform, "Tutorial.UI.SwipeArea", "BoxCollider");
+            area.GetComponent<Tutorial.UI.SwipeArea>().swipeTutorial = swipe;
+            swipe.buttonBgCollider = area.GetComponent<BoxCollider>();
+            AnimationEventCall shown = swipe.gameObject.AddComponent<AnimationEventCall>();
+            shown.target = swipe;
+            shown.method = "StartDetectGesture";
+            content.swipeTutorial = swipe;
+            GameObject rescue = Obj("rescueTutorial", go.transform, "Tutorial.UI.RescueTutorial");
+            content.rescueTutorial = rescue.GetComponent<Tutorial.UI.RescueTutorial>();
+            InspectorButton close = Scenes.Button(Obj("tooltipButton", rescue.transform), "OK").AddComponent<InspectorButton>();
+            close.target = content;
+            close.method = "CloseTooltip";
+            rescue.SetActive(false);
+        }
+
         private static void Add(GameObject go, params string[] components)
         {
             foreach (string component in components)
@@ -257,6 +294,24 @@ namespace Host
         {
             BoxCollider box = c.GetComponent<BoxCollider>();
             if (box != null) box.size = new Vector3(size, size, 10f);
+        }
+    }
+
+    /// <summary>An animation event: when the clip (length seconds) has played, the named method of the target runs.</summary>
+    public class AnimationEventCall : MonoBehaviour
+    {
+        public MonoBehaviour target;
+        public string method;
+        public float length = 1f;
+
+        private void Start()
+        {
+            Invoke("Fire", length);
+        }
+
+        private void Fire()
+        {
+            target.GetType().GetMethod(method).Invoke(target, null);
         }
     }
 }

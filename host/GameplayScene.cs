@@ -102,6 +102,14 @@ namespace Host
             starLine.middleCloudAnimator = starLine.middleCloud.GetComponent<Animator>();
             GamePlayEventsUI events = Obj("GamePlayEventsUI", root.transform, "GamePlayEventsUI").GetComponent<GamePlayEventsUI>();
             events.meteorLineFx = Obj("meteorLineFx", events.transform, "MeshRenderer", "Animation").GetComponent<MeshRenderer>();
+            // The picked-up warrior's icon: one per warrior type (by WarriorType value), shown with its level and stars.
+            events.informationGroup = Obj("informationGroup", events.transform).transform;
+            // The icons in the order ShowIcon/ShowPickupIcon index them (3 zone complete, 5 clone; the rest warriors).
+            string[] icons = { "Bomb", "Ice", "Stone", "ZoneComplete", "Lightning", "Clone", "Poison", "Wind", "Fire", "Water" };
+            events.Icons = new GameObject[icons.Length];
+            for (int i = 0; i < icons.Length; i++) (events.Icons[i] = Obj("icon_" + icons[i], events.informationGroup)).SetActive(false);
+            events._animation = Obj("_animation", events.transform, "Animation").GetComponent<Animation>();
+            events._animation.clips.Add(new AnimationClip { name = "IconShow", length = 1f, wrapMode = WrapMode.Once });
             // The spirit-orb slow motion plays the "test" clip.
             Animation slowMotion = Obj("EQEQAnimationManager", root.transform, "Animation", "EQEQAnimationManager").GetComponent<Animation>();
             slowMotion.clips.Add(new AnimationClip { name = "test", length = 1f, wrapMode = WrapMode.Once });
@@ -114,6 +122,9 @@ namespace Host
             hero._camera = pivot.GetComponent<Camera>();
             hero._companionManager = team;
             hero.companionIconDetail = Obj("CompanionIconDetail", root.transform, "CompanionIconDetail").GetComponent<CompanionIconDetail>();
+            hero.companionIconDetail.element = new Sprite[4];
+            hero.companionIconDetail.star = new Transform[3];
+            for (int i = 0; i < 3; i++) hero.companionIconDetail.star[i] = Obj("star" + i, hero.companionIconDetail.transform).transform;
             pm._gamePlayMapManager = map;
             RamaDyingParticle dying = Obj("RamaDyingParticle", root.transform, "RamaDyingParticle").GetComponent<RamaDyingParticle>();
             dying.particlePrefab = GameplayPrefabs.DyingFx;

@@ -96,7 +96,7 @@ namespace Host
             Content("BlackOut Content", "BlackOutContent");
             Content("Widget - Tutorial Team Setting", "Tutorial.UI.TutorialTeamSettingContent");
             Content("Widget - Tutorial Summoning", "Tutorial.UI.TutorialSummoningContent");
-            Content("Widget - Tutorial Swipe and Pickup", "Tutorial.UI.TutorialSwipeAndPickupContent");
+            Content("Widget - Tutorial Swipe and Pickup", "Tutorial.UI.TutorialSwipeAndPickupContent", GameplayPrefabs.TutorialSwipe);
             Content("Widget - Tutorial Fusion", "Tutorial.UI.TutorialFusionContent");
             Content("Widget - Tutorial Play Button", "Tutorial.UI.TutorialClickPlayContent",
                 go => { Click(go, "SkipTutorialButton", "Tutorial.UI.TutorialClickPlayContent", "SkipTutorial"); MapWorldPrefabs.TutorialPlay(go); });
@@ -176,7 +176,7 @@ namespace Host
                 Arr(go, C, "summonButtonPriceLabels", 2);
             });
             Popup("Language Popup", "LanguagePopup");
-            Popup("Widget - Quest Popup", "QuestPopup", go => Arr(go, "QuestPopup", "questSlot", 3));
+            Popup("Widget - Quest Popup", "QuestPopup", MapProgressPrefabs.Quest);
             Popup("Cheats", "Cheats");
             Popup("Generic Popup", "GenericPopup");
             Popup("Developer Window Popup", "DeveloperWindowPopup");

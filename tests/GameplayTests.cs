@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -88,7 +89,8 @@ namespace Tests
         [Fact]
         public void EarthShieldTakesTheHitThatWouldKillTheHero()
         {
-            string output = PlayWithCharm(0, "click btn_shieldCharm", "wait 42", "wait 6");
+            // Seed 1: raised just before the boss's volley (raised earlier, a picked-up warrior spends it on a minion).
+            string output = PlayWithCharm(0, "wait 34", "click btn_shieldCharm", "wait 10", "wait 10");
             Assert.Contains("RUN_CLICK_SHIELDCHARM", output);
             Assert.Contains("+ " + Stars, output);
             Assert.DoesNotContain(Popups, output);
@@ -103,6 +105,49 @@ namespace Tests
             Assert.Contains("+ PlayerPivot/fireCharm", output);
             Assert.Contains("- PlayerPivot/fireCharm", output);
             Assert.Contains("no active object named btn_shieldCharm", output);
+        }
+    
+        [Fact]
+        public void AWarriorMarbleOnTheTrackJoinsTheFrontTeam()
+        {
+            string output = Play("wait 20");
+            Assert.Matches(new Regex("\\+ PlayerPivot/front/companion_[a-z]+\\(Clone\\)\n"), output);
+            Assert.Contains("+ GamePlay/GamePlayEventsUI/informationGroup/icon_", output);
+            Assert.DoesNotContain("[Exception]", output);
+        }
+
+        [Fact]
+        public void GuidedRunTeachesSwipeAndPickUpThenTheMapShowsTheChestStep()
+        {
+            const string Guide = "UI Root/_95 Panel/Widget - Tutorial Swipe and Pickup(Clone)/";
+            string[] start = { "wait 3", "click GuestLoginButton", "wait 15", "click playButton", "wait 3", "click playButton", "wait 2", "click playButton",
+                "wait 10", "swipe right", "swipe left", "swipe right", "wait 3", "click tooltipButton" };
+            string[] revives = Enumerable.Range(0, 8).SelectMany(i => new[] { "wait 8", "click reviveButton" }).ToArray();
+            using (HostRun host = new HostRun())
+            {
+                string output = host.Run(start.Concat(revives).Concat(new[] { "wait 30", "wait 30", "click Result Popup(Clone)/closeButton", "wait 10" }).ToArray());
+                Assert.Contains("- " + Guide + "swipeTutorial", output);
+                Assert.Contains("+ " + Guide + "rescueTutorial/tooltipButton", output);
+                Assert.Contains(Popups + "/priceLabel: \"0\"", output);
+                Assert.Contains("+ UI Root/_95 Panel/Widget - Tutorial Play Button(Clone)/chestPhase", output);
+            }
+        }
+
+        [Fact]
+        public void TheWorldStarRowStopsAtTheFirstEarlierZoneWithoutStars()
+        {
+            // Saved: zones 1-3 and 5 have stars, zone 4 none; the run clears zone 1 (seed 1, one revive).
+            string stages = string.Join(",", Enumerable.Range(0, 30).Select(i => "{\"PREF_STAGE_STATUS\":" + (i < 5 ? 3 : i == 5 ? 1 : 0)
+                + ",\"PREF_STAGE_PROGRESS\":" + (i < 3 ? 2 : i == 4 ? 3 : 0) + ",\"PREF_STAGE_IS_MEGABOSS_KILLED\":false,\"PREF_CHEST_STATUS\":0}"));
+            using (HostRun host = new HostRun())
+            {
+                File.WriteAllText(Path.Combine(host.Folder, "playerprefs.json"),
+                    "{\"strings\":{\"PREF_PLAYER_STATUS_DATA\":\"" + ("[" + stages + "]").Replace("\"", "\\\"") + "\"}}");
+                string output = host.Run(ToRun.Concat(new[] { "wait 45", "click reviveButton", "wait 8", "wait 8", "wait 46" }).ToArray());
+                Assert.Contains(Stars + "/zone2/zoneNumber: \"3\"", output);
+                Assert.DoesNotContain(Stars + "/zone3/zoneNumber: ", output);
+                Assert.DoesNotContain(Stars + "/zone4/zoneNumber: ", output);
+            }
         }
     }
 }

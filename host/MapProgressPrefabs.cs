@@ -1,0 +1,37 @@
+using UnityEngine;
+using static Host.SceneBuilder;
+
+namespace Host
+{
+    /// <summary>Set-ups for the map's progress popups (UIPrefabs calls them): what Wire cannot guess.</summary>
+    public static class MapProgressPrefabs
+    {
+        /// <summary>
+        /// The quest slots: each slot's animator plays Claim and then spawns the next mission
+        /// (Host/QuestSlot), and its claim button (wired in the inspector) is the button sprite.
+        /// </summary>
+        public static void Quest(GameObject go)
+        {
+            System.Array slots = UIPrefabs.Arr(go, "QuestPopup", "questSlot", 3);
+            foreach (Component slot in slots)
+            {
+                Animator animator = slot.GetComponent<Animator>() ?? slot.gameObject.AddComponent<Animator>();
+                animator.runtimeAnimatorController = Resources.Load("Host/QuestSlot") as RuntimeAnimatorController;
+                GameObject claim = Obj("claimButton", slot.transform, "UISprite", "BoxCollider");
+                claim.AddComponent<ClaimButton>().slot = (MonoBehaviour)slot;
+                Set(slot.gameObject, "QuestSlotContent", "buttonBackgroundSprite", claim.GetComponent<UISprite>());
+            }
+        }
+    }
+
+    /// <summary>A quest slot's claim button: as in NGUI, a hidden button sprite takes no taps.</summary>
+    public class ClaimButton : MonoBehaviour
+    {
+        public MonoBehaviour slot;
+
+        private void OnClick()
+        {
+            if (GetComponent<UISprite>().enabled) slot.GetType().GetMethod("ClaimReward").Invoke(slot, null);
+        }
+    }
+}
