@@ -148,5 +148,21 @@ namespace Tests
             Assert.Contains(Bar + "timeLabel\n", shown);
             Assert.Contains("\"Hearts\":5,", prefs);
         }
+
+        [Fact]
+        public void QuittingWithHeartsMissingSchedulesTheHeartsNotificationOnlyThen()
+        {
+            long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            string prefs;
+            string[] quit = { "key back", "wait 1", "click yesButton", "wait 1" };
+            string output = Seeded(new Dictionary<string, object> { { "hearts.timestamp", now } },
+                new { VirtualPurse = "{\"SoftCash\":2000,\"HardCash\":10,\"Hearts\":3,\"BonusHearts\":0}" }, out prefs, Login, quit);
+            // Two hearts missing: the one regenerating now, then one more period of 1200 s.
+            Assert.Matches(new Regex(@"\[Notification\] #101001 in (1[2-9]|2[0-4])[0-9]{2} s"), output);
+            Assert.Contains("[Application.Quit]", output);
+            output = Seeded(null, null, out prefs, Login, quit);
+            Assert.DoesNotContain("[Notification]", output);
+            Assert.Contains("[Application.Quit]", output);
+        }
     }
 }
