@@ -110,7 +110,8 @@ namespace Tests
         [Fact]
         public void AWarriorMarbleOnTheTrackJoinsTheFrontTeam()
         {
-            string output = Play("wait 20");
+            // Seed 1: marbles come within 20 s; a picked-up warrior lives a few seconds in front of the hero.
+            string output = Play(Enumerable.Repeat("wait 1", 20).ToArray());
             Assert.Matches(new Regex("\\+ PlayerPivot/front/companion_[a-z]+\\(Clone\\)\n"), output);
             Assert.Contains("+ GamePlay/GamePlayEventsUI/informationGroup/icon_", output);
             Assert.DoesNotContain("[Exception]", output);
