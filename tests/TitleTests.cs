@@ -72,6 +72,22 @@ namespace Tests
         }
 
         [Fact]
+        public void LoginTheServerRefusesShowsTheFailedSyncPopupWithRetry()
+        {
+            using (HostRun host = new HostRun())
+            {
+                // A save from a server that no longer knows this player.
+                File.WriteAllText(Path.Combine(host.Folder, "playerprefs.json"),
+                    "{\"strings\":{\"PARSE_USERDATA\":\"{\\\"objectId\\\":\\\"gone\\\",\\\"sessionToken\\\":\\\"r:gone\\\"}\"}}");
+                string output = host.Run("wait 3", Login, "wait 15", "show", "click retryButton", "wait 5", "show");
+                Assert.Contains("GET /login/?username=", output);
+                Assert.Contains("DataCenterConnection Popup(Clone)/failedTextLabel: \"Failed Sync Data\"", output);
+                Assert.Equal(2, Regex.Matches(output, "GET /login/").Count);
+                Assert.DoesNotContain("scene: MapScene", output);
+            }
+        }
+
+        [Fact]
         public void NoServerShowsTheNoInternetPopupAndTheLoginWaits()
         {
             using (HostRun host = new HostRun("http://127.0.0.1:9"))
