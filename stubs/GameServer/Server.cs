@@ -14,8 +14,8 @@ namespace GameServer
 {
     public static class Server
     {
-        /// <summary>The update check continues when the remote version is at most StartUpChecker.versionNumber (3).</summary>
-        public const int UpdateVersion = 3;
+        /// <summary>The version file the update check reads (its version is at most StartUpChecker.versionNumber, 3, to go on).</summary>
+        private static readonly string VersionFile = System.IO.Path.Combine(AppContext.BaseDirectory, "version_android.txt");
         /// <summary>Path the update check asks for once the engine stand-in's WWW has put GAME_SERVER_URL in front.</summary>
         public const string VersionPath = "/game/version_android.txt";
 
@@ -143,7 +143,7 @@ namespace GameServer
             string first = n > 0 ? seg[0] : string.Empty;
             if (method == "GET" && "/" + string.Join("/", seg) == VersionPath)
             {
-                answer = new JsonObject { ["version"] = UpdateVersion };
+                answer = JsonNode.Parse(System.IO.File.ReadAllText(VersionFile));
                 return 200;
             }
             if (first == "login" && n == 1 && method == "GET")
