@@ -50,9 +50,11 @@ namespace Host
         {
             GameObject go = Find(name);
             if (go == null) return "no active object named " + name;
+            go.SendMessage("OnHover", true, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
             if (go) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             if (go) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            if (go) go.SendMessage("OnHover", false, SendMessageOptions.DontRequireReceiver);
             EngineHost.Run(AfterInput);
             return null;
         }

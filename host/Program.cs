@@ -42,7 +42,8 @@ namespace Host
             System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
             if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")))
             {
-                Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.Server.Start());
+                string store = Environment.GetEnvironmentVariable("GAME_SERVER_DATA_PATH");
+                Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServer.Server.Start(0, string.IsNullOrEmpty(store) ? "server.json" : store));
             }
             Scenes.RegisterAll();
             EngineHost.LoadFirstScene(Scenes.Boot);

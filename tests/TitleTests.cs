@@ -48,6 +48,20 @@ namespace Tests
         }
 
         [Fact]
+        public void SecondRunOfTheProgramLogsTheSamePlayerBackIn()
+        {
+            using (HostRun host = new HostRun())
+            {
+                host.Run("wait 3", Login, "wait 15", "click SkipTutorialButton", "wait 2", "click Tab2Hero", "wait 1",
+                    "click upgradeButton", "wait 1", "click yesButton", "wait 2");
+                string output = host.Run("wait 3", Login, "wait 15", "click Tab2Hero", "wait 1", "show");
+                Assert.DoesNotContain("POST /users", output);
+                Assert.Contains("GET /login/", output);
+                Assert.Contains("Hero Content(Clone)/levelLabel: \"2\"", output);
+            }
+        }
+
+        [Fact]
         public void ProgressSavedToTheServerComesBackOnAnotherInstall()
         {
             string url = GameServer.Server.Start();

@@ -36,9 +36,13 @@ namespace GameServer
         private static Dictionary<string, JsonNode> lastExp;                       // playerID -> exp sent with the last score
         private static List<JsonObject> heartRequests;
         private static int idCounter;
+        private static string storeFile;                                          // where the store is kept between runs, or null
 
-        /// <summary>Starts the server (port 0 picks a free one) and returns its base URL, e.g. http://127.0.0.1:5080.</summary>
-        public static string Start(int port = 0)
+        /// <summary>
+        /// Starts the server (port 0 picks a free one) and returns its base URL, e.g. http://127.0.0.1:5080.
+        /// With a store file, what it is sent is read from it at the start and written back after each change.
+        /// </summary>
+        public static string Start(int port = 0, string storeFile = null)
         {
             lock (gate)
             {
@@ -55,6 +59,9 @@ namespace GameServer
                 scores = new Dictionary<string, Dictionary<string, JsonObject>>();
                 lastExp = new Dictionary<string, JsonNode>();
                 heartRequests = new List<JsonObject>();
+                idCounter = 0;
+                Server.storeFile = storeFile;
+                Load();
                 var thread = new Thread(() => Serve(l)) { IsBackground = true, Name = "GameServer" };
                 thread.Start();
                 Console.WriteLine("[GameServer] listening on " + url);
@@ -96,6 +103,30 @@ namespace GameServer
             }
         }
 
+        private static void Load()
+        {
+            if (storeFile == null || !System.IO.File.Exists(storeFile)) return;
+            JsonObject store = JsonNode.Parse(System.IO.File.ReadAllText(storeFile)).AsObject();
+            classes = JsonSerializer.Deserialize<Dictionary<string, Dictionary<string, JsonObject>>>(store["classes"].ToJsonString());
+            sessions = JsonSerializer.Deserialize<Dictionary<string, string>>(store["sessions"].ToJsonString());
+            scores = JsonSerializer.Deserialize<Dictionary<string, Dictionary<string, JsonObject>>>(store["scores"].ToJsonString());
+            lastExp = JsonSerializer.Deserialize<Dictionary<string, JsonNode>>(store["lastExp"].ToJsonString());
+            heartRequests = JsonSerializer.Deserialize<List<JsonObject>>(store["heartRequests"].ToJsonString());
+            idCounter = (int)store["idCounter"];
+        }
+
+        private static void Save()
+        {
+            if (storeFile == null) return;
+            var store = new JsonObject
+            {
+                ["classes"] = JsonSerializer.SerializeToNode(classes), ["sessions"] = JsonSerializer.SerializeToNode(sessions),
+                ["scores"] = JsonSerializer.SerializeToNode(scores), ["lastExp"] = JsonSerializer.SerializeToNode(lastExp),
+                ["heartRequests"] = JsonSerializer.SerializeToNode(heartRequests), ["idCounter"] = idCounter
+            };
+            System.IO.File.WriteAllText(storeFile, store.ToJsonString());
+        }
+
         private static void Handle(HttpListenerContext context)
         {
             var request = context.Request;
@@ -117,6 +148,7 @@ namespace GameServer
                 {
                     status = Route(request.HttpMethod, segments, ParseQuery(request.Url.Query), ParseBody(text),
                         request.Headers["X-Parse-Session-Token"], out answer);
+                    if (request.HttpMethod != "GET") Save();
                 }
             }
             catch (Exception e)
