@@ -89,7 +89,7 @@ namespace Host
                 bullet.bulletType = (WarriorType)System.Enum.Parse(typeof(WarriorType), k[0]);
                 if (bullet is CBBomb) ((CBBomb)bullet).groundHitEffect = ExplodeFx;
                 GameObject go = EngineHost.CreatePrefab("companion_" + k[0].ToLower());
-                Add(go, k[1], "CompanienController", "BoxCollider", "Rigidbody", "SpriteRenderer", "Animator");
+                AddComponents(go, k[1], "CompanienController", "BoxCollider", "Rigidbody", "SpriteRenderer", "Animator");
                 go.GetComponent<BoxCollider>().isTrigger = true;
                 // Off until CompanienController's set-up turns it on, so no contact reaches its unset references.
                 go.GetComponent<BoxCollider>().enabled = false;
@@ -118,7 +118,7 @@ namespace Host
             for (int e = 1; e <= 5; e++)
             {
                 GameObject rama = EngineHost.CreatePrefab("rama_e" + e);
-                Add(rama, "Rama_Base", "Animator", "SpriteRenderer");
+                AddComponents(rama, "Rama_Base", "Animator", "SpriteRenderer");
                 Obj("shadow", rama.transform, "Animator", "ShaderSwither");
                 Rama_Base shooter = rama.GetComponent<Rama_Base>();
                 shooter.poolBullet_Evol_01 = RamaBullets[0];
@@ -140,7 +140,7 @@ namespace Host
             ShieldBreakFx = EngineHost.CreatePrefab("shieldBreakFx");
             // The floating "+5" over a picked-up coin bag.
             PickupText = EngineHost.CreatePrefab("pickupText");
-            Add(PickupText, "TextMesh", "pickupFx");
+            AddComponents(PickupText, "TextMesh", "pickupFx");
             DyingFx = EngineHost.CreatePrefab("rama_dying_fx");
             DyingFx.AddComponent<ParticleSystem>();
             foreach (string fx in new[] { "Destroy_Mega_Boss_fx", "Destroy_Mini_Boss_fx", "Death_Mega_Boss_fx" }) Prefabs.Prefab("_Prefabs/Base/" + fx);
@@ -240,7 +240,7 @@ namespace Host
         private static PoolObject Pooled(string name, int preload, params string[] components)
         {
             GameObject go = EngineHost.CreatePrefab(name);
-            Add(go, components);
+            AddComponents(go, components);
             PoolObject pooled = go.GetComponent<PoolObject>();
             pooled.PreloadAmont = preload;
             pooled.PoolIndex = Pool.Count;
@@ -274,15 +274,6 @@ namespace Host
             close.target = content;
             close.method = "CloseTooltip";
             rescue.SetActive(false);
-        }
-
-        private static void Add(GameObject go, params string[] components)
-        {
-            foreach (string component in components)
-            {
-                System.Type type = FindType(component);
-                if (type != null && go.GetComponent(type) == null) go.AddComponent(type);
-            }
         }
 
         private static GameObject Child(Component parent, string name, params string[] components)

@@ -39,11 +39,7 @@ namespace Host
         public static GameObject Prefab(string path, params string[] components)
         {
             GameObject go = EngineHost.CreatePrefab(path.Substring(path.LastIndexOf('/') + 1));
-            foreach (string component in components)
-            {
-                System.Type type = FindType(component);
-                if (type != null && typeof(Component).IsAssignableFrom(type) && go.GetComponent(type) == null) go.AddComponent(type);
-            }
+            AddComponents(go, components);
             Wire(go);
             EngineHost.RegisterResource(path, go);
             return go;
