@@ -1,5 +1,4 @@
 // Stand-in for the NGUI library's UITweener (base of TweenAlpha/Position/Rotation/Scale); see README.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,16 +6,11 @@ using UnityEngine;
 /// Moves a factor from 0 to 1 over <see cref="duration"/> seconds (after <see cref="delay"/>) while the
 /// component is enabled, and applies from..to at that factor (Sample). Time is the engine's clock:
 /// Time.unscaledDeltaTime when <see cref="ignoreTimeScale"/> (the library's default), else Time.deltaTime.
-/// Style Once stops at the end, disables itself and runs <see cref="onFinished"/>; Loop restarts;
-/// PingPong turns round at each end. Playing in reverse runs the factor from 1 to 0.
+/// At the end it stops, disables itself and runs <see cref="onFinished"/>. Playing in reverse runs the
+/// factor from 1 to 0.
 /// </summary>
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
-	public enum Style { Once, Loop, PingPong }
-
-	public Method method = Method.Linear;
-	public Style style = Style.Once;
 	public float delay;
 	public float duration = 1f;
 	public bool ignoreTimeScale = true;
@@ -26,13 +20,6 @@ public abstract class UITweener : MonoBehaviour
 	float mDirection = 1f;
 	bool mStarted;
 	float mDelayLeft;
-
-	/// <summary>Where the tween is, 0 (from) to 1 (to).</summary>
-	public float tweenFactor
-	{
-		get { return mFactor; }
-		set { mFactor = Mathf.Clamp01(value); }
-	}
 
 	internal static float DeltaTime(bool ignoreTimeScale)
 	{
@@ -57,19 +44,7 @@ public abstract class UITweener : MonoBehaviour
 
 		mFactor += (duration > 0f ? dt / duration : 1f) * mDirection;
 
-		if (style == Style.Loop)
-		{
-			if (mFactor > 1f) mFactor -= (float)Math.Floor(mFactor);
-			else if (mFactor < 0f) mFactor += (float)Math.Ceiling(-mFactor);
-		}
-		else if (style == Style.PingPong)
-		{
-			if (mFactor > 1f) { mFactor = 2f - mFactor; mDirection = -mDirection; }
-			else if (mFactor < 0f) { mFactor = -mFactor; mDirection = -mDirection; }
-			mFactor = Mathf.Clamp01(mFactor);
-		}
-
-		if (style == Style.Once && (mFactor >= 1f || mFactor <= 0f))
+		if (mFactor >= 1f || mFactor <= 0f)
 		{
 			mFactor = Mathf.Clamp01(mFactor);
 			Sample(mFactor);
@@ -84,21 +59,10 @@ public abstract class UITweener : MonoBehaviour
 
 	void Sample(float factor)
 	{
-		OnUpdate(Ease(factor));
+		OnUpdate(factor);
 	}
 
-	float Ease(float f)
-	{
-		switch (method)
-		{
-			case Method.EaseIn: return 1f - (float)Math.Cos(f * Math.PI * 0.5);
-			case Method.EaseOut: return (float)Math.Sin(f * Math.PI * 0.5);
-			case Method.EaseInOut: return f - (float)(Math.Sin(f * 2.0 * Math.PI) / (2.0 * Math.PI));
-			default: return f;
-		}
-	}
-
-	/// <summary>Applies the eased factor to the target.</summary>
+	/// <summary>Applies the factor to the target.</summary>
 	protected abstract void OnUpdate(float factor);
 
 	public void Play(bool forward = true)
@@ -139,7 +103,6 @@ public abstract class UITweener : MonoBehaviour
 		comp.duration = duration;
 		comp.mFactor = 0f;
 		comp.mDirection = 1f;
-		comp.style = Style.Once;
 		comp.enabled = true;
 		return comp;
 	}

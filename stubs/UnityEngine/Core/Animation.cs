@@ -156,9 +156,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { bools[name] = value; }
         public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) ? v : triggers.Contains(name); }
         public void SetInteger(string name, int value) { numbers[name] = value; }
-        public int GetInteger(string name) { float v; return numbers.TryGetValue(name, out v) ? (int)v : 0; }
-        public void SetFloat(string name, float value) { numbers[name] = value; }
-        public float GetFloat(string name) { float v; return numbers.TryGetValue(name, out v) ? v : 0f; }
 
         // ---- states ----
         public void Play(string stateName)

@@ -33,8 +33,6 @@ namespace UnityEngine
 
         public static void LoadLevel(string name) { Engine.QueueLoad(Engine.SceneIndex(name), false); }
         public static void LoadLevel(int index) { Engine.QueueLoad(index, false); }
-        public static void LoadLevelAdditive(string name) { Engine.QueueLoad(Engine.SceneIndex(name), true); }
-        public static void LoadLevelAdditive(int index) { Engine.QueueLoad(index, true); }
         public static AsyncOperation LoadLevelAsync(string name) { return Engine.QueueLoad(Engine.SceneIndex(name), false); }
         public static AsyncOperation LoadLevelAsync(int index) { return Engine.QueueLoad(index, false); }
         public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Engine.QueueLoad(Engine.SceneIndex(name), true); }
@@ -62,14 +60,6 @@ namespace UnityEngine
             if (cb == null) return;
             try { cb(condition, stackTrace, type); }
             catch (Exception e) { Engine.Print("Log callback failed: " + e.Message); }
-        }
-
-        internal static void ResetState()
-        {
-            loadedLevelIndex = -1;
-            loadedLevelNameValue = "";
-            logCallback = null;
-            quitting = false;
         }
     }
 

@@ -59,7 +59,6 @@ namespace UnityEngine
         public Rigidbody rigidbody { get { return owner.rigidbody; } }
         public Animation animation { get { return owner.animation; } }
         public ParticleSystem particleSystem { get { return owner.particleSystem; } }
-        public AudioSource audio { get { return owner.audio; } }
 
         // Called by the engine when the owning object becomes live/stops being live or is destroyed (engine components).
         internal virtual void OnLiveChanged(bool live) { }

@@ -51,11 +51,6 @@ namespace UnityEngine
 
         public static List<GameObject> AllObjects() { return Engine.SceneObjects(); }
 
-        public static List<GameObject> RootObjects()
-        {
-            return Engine.SceneObjects().FindAll(go => go.transform.parent == null);
-        }
-
         // A GameObject outside every scene, usable as a prefab for Instantiate (its components get no lifecycle).
         public static GameObject CreatePrefab(string name)
         {
@@ -66,11 +61,6 @@ namespace UnityEngine
 
         // True once the game called Application.Quit.
         public static bool QuitRequested { get { return Application.QuitRequested; } }
-
-        // Sends OnApplicationPause(paused) to every live behaviour.
-        public static void Pause(bool paused) { Engine.SendToAll("OnApplicationPause", paused, true); }
-
-        public static void Reset() { Engine.Reset(); }
 
         static void MakePrefab(GameObject go)
         {

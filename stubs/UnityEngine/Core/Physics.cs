@@ -129,8 +129,6 @@ namespace UnityEngine
         static readonly HashSet<long> pairs = new HashSet<long>();
         static readonly Dictionary<long, KeyValuePair<Component, Component>> pairObjects = new Dictionary<long, KeyValuePair<Component, Component>>();
 
-        internal static void ResetState() { pairs.Clear(); pairObjects.Clear(); }
-
         static List<Collider> Colliders(int layerMask)
         {
             List<Collider> list = new List<Collider>();

@@ -20,8 +20,6 @@ namespace UnityEngine
             if (asset != null && string.IsNullOrEmpty(asset.name)) asset.name = Path.GetFileName(Norm(path));
         }
 
-        internal static void ResetState() { assets.Clear(); folder = DefaultFolder(); }
-
         static string Norm(string path) { return (path ?? "").Replace('\\', '/').Trim('/'); }
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }

@@ -49,13 +49,5 @@ namespace UnityEngine
             fixedTimeValue += step;
             return true;
         }
-
-        internal static void ResetClock()
-        {
-            scaledDelta = unscaledDelta = scaledTime = unscaledTimeValue = fixedTimeValue = smoothDelta = 0f;
-            frames = 0;
-            scale = 1f;
-            fixedStep = 0.02f;
-        }
     }
 }

@@ -187,14 +187,6 @@ namespace UnityEngine
             localRot = Quaternion.Normalize(localRot * Quaternion.Euler(xAngle, yAngle, zAngle));
         }
 
-        public void LookAt(Transform target) { LookAt(target.position); }
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            Vector3 d = worldPosition - position;
-            if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, Vector3.up);
-        }
-
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
     }
 }

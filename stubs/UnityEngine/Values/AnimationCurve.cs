@@ -37,14 +37,6 @@ namespace UnityEngine
         public int length { get { return _keys.Length; } }
         public Keyframe this[int index] { get { return _keys[index]; } }
 
-        public int AddKey(float time, float value)
-        {
-            List<Keyframe> l = new List<Keyframe>(_keys);
-            l.Add(new Keyframe(time, value));
-            keys = l.ToArray();
-            return Array.FindIndex(_keys, k => k.time == time);
-        }
-
         // Clamped outside the keys; cubic Hermite between neighbouring keys using their tangents.
         public float Evaluate(float time)
         {
@@ -67,11 +59,6 @@ namespace UnityEngine
         {
             float s = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, s), new Keyframe(timeEnd, valueEnd, s, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
         }
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
 
         public Bounds(Vector3 center, Vector3 size) { this.center = center; _extents = size * 0.5f; }
 
-        public Vector3 extents { get { return _extents; } set { _extents = value; } }
         public Vector3 size { get { return _extents * 2f; } set { _extents = value * 0.5f; } }
         public Vector3 min { get { return center - _extents; } }
         public Vector3 max { get { return center + _extents; } }
@@ -24,11 +23,6 @@ namespace UnityEngine
             Vector3 lo = min, hi = max, blo = b.min, bhi = b.max;
             return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z;
         }
-
-        public void Encapsulate(Vector3 p) { SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p)); }
-        public void Encapsulate(Bounds b) { SetMinMax(Vector3.Min(min, b.min), Vector3.Max(max, b.max)); }
-
-        public void SetMinMax(Vector3 lo, Vector3 hi) { _extents = (hi - lo) * 0.5f; center = lo + _extents; }
 
         public override string ToString() { return "Center: " + center + ", Extents: " + _extents; }
     }

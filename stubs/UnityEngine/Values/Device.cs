@@ -14,7 +14,6 @@ namespace UnityEngine
 
         public static int width { get { return Setting("GAME_SCREEN_WIDTH", 1280); } }
         public static int height { get { return Setting("GAME_SCREEN_HEIGHT", 720); } }
-        public static float dpi { get { return 160f; } }
         public static int sleepTimeout { get { return _sleepTimeout; } set { _sleepTimeout = value; } }
         static int _sleepTimeout = SleepTimeout.SystemSetting;
     }

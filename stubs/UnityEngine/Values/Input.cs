@@ -24,11 +24,11 @@ namespace UnityEngine
         struct TouchEvent { public Vector2 position; public TouchPhase phase; public int fingerId; }
 
         static readonly object _lock = new object();
-        static readonly HashSet<KeyCode> _held = new HashSet<KeyCode>(), _down = new HashSet<KeyCode>(), _up = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> _pendingKeys = new HashSet<KeyCode>(), _releaseNext = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> _pendingKeys = new HashSet<KeyCode>();
         static readonly List<MouseEvent> _pendingMouse = new List<MouseEvent>();
         static readonly List<TouchEvent> _pendingTouches = new List<TouchEvent>();
-        static readonly bool[] _mouseHeld = new bool[3], _mouseDown = new bool[3], _mouseUp = new bool[3];
+        static readonly bool[] _mouseHeld = new bool[3], _mouseDown = new bool[3];
         static readonly List<Touch> _touches = new List<Touch>();
         static Vector3 _mousePosition, _mouseDelta;
 
@@ -37,7 +37,7 @@ namespace UnityEngine
 
         // ---- host side ----
 
-        /// <summary>The key is down in the next frame and released in the frame after.</summary>
+        /// <summary>The key is down in the next frame.</summary>
         public static void SimulateKeyDown(KeyCode key) { lock (_lock) _pendingKeys.Add(key); }
 
         /// <summary>Moves the pointer and presses (down) or releases button 0..2 at the next frame.</summary>
@@ -57,10 +57,8 @@ namespace UnityEngine
         {
             lock (_lock)
             {
-                _down.Clear(); _up.Clear();
-                foreach (KeyCode k in _releaseNext) { _held.Remove(k); _up.Add(k); }
-                _releaseNext.Clear();
-                foreach (KeyCode k in _pendingKeys) { _held.Add(k); _down.Add(k); _releaseNext.Add(k); }
+                _down.Clear();
+                foreach (KeyCode k in _pendingKeys) _down.Add(k);
                 _pendingKeys.Clear();
 
                 List<MouseEvent> mouse = new List<MouseEvent>();
@@ -68,14 +66,14 @@ namespace UnityEngine
                 mouse.AddRange(_pendingMouse);
                 _pendingMouse.Clear();
 
-                Array.Clear(_mouseDown, 0, 3); Array.Clear(_mouseUp, 0, 3);
+                Array.Clear(_mouseDown, 0, 3);
                 Vector3 before = _mousePosition;
                 foreach (MouseEvent e in mouse)
                 {
                     _mousePosition = e.position;
                     if (e.button < 0 || e.button > 2) continue;
                     if (e.down && !_mouseHeld[e.button]) { _mouseHeld[e.button] = true; _mouseDown[e.button] = true; }
-                    else if (!e.down && _mouseHeld[e.button]) { _mouseHeld[e.button] = false; _mouseUp[e.button] = true; }
+                    else if (!e.down && _mouseHeld[e.button]) _mouseHeld[e.button] = false;
                 }
                 _mouseDelta = _mousePosition - before;
             }
@@ -127,13 +125,10 @@ namespace UnityEngine
 
         // ---- game side ----
 
-        public static bool GetKey(KeyCode key) { lock (_lock) return _held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { lock (_lock) return _down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { lock (_lock) return _up.Contains(key); }
 
         public static bool GetMouseButton(int button) { return button >= 0 && button < 3 && _mouseHeld[button]; }
         public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 3 && _mouseDown[button]; }
-        public static bool GetMouseButtonUp(int button) { return button >= 0 && button < 3 && _mouseUp[button]; }
 
         public static Vector3 mousePosition { get { return _mousePosition; } }
 

@@ -21,8 +21,6 @@ namespace UnityEngine
             return int.TryParse(Environment.GetEnvironmentVariable("GAME_RANDOM_SEED"), out fixedSeed) ? fixedSeed : Environment.TickCount;
         }
 
-        public static void InitState(int s) { seed = s; }
-
         // max exclusive; returns min when the range is empty
         public static int Range(int min, int max) { return max > min ? _rng.Next(min, max) : min; }
 
