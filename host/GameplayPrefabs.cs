@@ -23,7 +23,6 @@ namespace Host
         {
             Pool.Clear();
             Companions.Clear();
-            DressHud();
             DressPause();
             DressStarsResult();
             DressLevelUp();
@@ -148,17 +147,6 @@ namespace Host
             foreach (string id in new[] { "sf_a1", "sf_e1", "sf_e2", "sf_f1", "sf_f2", "sf_w1", "sf_w2" })
             {
                 Prefabs.Prefab("_Prefabs/Soulforce/InGame/" + id, "SoulForceItems");
-            }
-        }
-
-        /// <summary>What the HUD contents (registered with the interface prefabs) need beyond their wiring: the score's two count labels.</summary>
-        private static void DressHud()
-        {
-            GameObject score = Resources.Load("UI/Content/ScoreLabel Content") as GameObject;
-            ScoreLabelHUD hud = score == null ? null : score.GetComponent<ScoreLabelHUD>();
-            if (hud != null && (hud.labels == null || hud.labels.Length < 2))
-            {
-                hud.labels = new[] { Obj("scoreCount", score.transform, "UILabel").GetComponent<UILabel>(), Obj("comboCount", score.transform, "UILabel").GetComponent<UILabel>() };
             }
         }
 

@@ -56,7 +56,6 @@ namespace Host
             // Managers' references.
             GamePlayMapManager map = root.GetComponent<GamePlayMapManager>();
             map.PlayerTeanFx_Animation = root.GetComponent<Animation>();
-            Animations.AddClips(map.PlayerTeanFx_Animation, "Host/TeamIntro");
             map._playerObjectTransform = player.transform;
             map.tmpGround = GameplayPrefabs.Ground;
             map.groundParent = Obj("Ground", root.transform).transform;

@@ -177,9 +177,7 @@ namespace Host
             });
             Popup("Language Popup", "LanguagePopup");
             Popup("Widget - Quest Popup", "QuestPopup", MapProgressPrefabs.Quest);
-            Popup("Cheats", "Cheats");
             Popup("Generic Popup", "GenericPopup");
-            Popup("Developer Window Popup", "DeveloperWindowPopup");
             Popup("Stars Result Popup", "StarsResultPopup");
             Popup("Summon Probability Popup", "SummonProbabilityPopup", go => Arr(go, "SummonProbabilityPopup", "labels", 3));
             Popup("Fusion Sacrifice Popup", "FusionSacrificePopup");
