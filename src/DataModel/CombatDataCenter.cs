@@ -228,23 +228,17 @@ public class CombatDataCenter
 			{
 				continue;
 			}
-			CompanionUnit unit = new CompanionUnit(ReadInt(item, KEY_LEVEL, 0), (WarriorType)ReadInt(item, KEY_TYPE, (int)WarriorType.None));
+			CompanionUnit unit = new CompanionUnit(item.ReadValue(KEY_LEVEL, 0), (WarriorType)item.ReadValue(KEY_TYPE, (int)WarriorType.None));
 			object value;
 			if (item.TryGetValue(KEY_XP, out value))
 			{
 				unit.storedXP = Convert.ToSingle(value, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			unit.isFavorite = item.TryGetValue(KEY_FAVORITE, out value) && value is bool && (bool)value;
-			unit.positionInTeamIndex = ReadInt(item, KEY_TEAM_INDEX, -1);
+			unit.positionInTeamIndex = item.ReadValue(KEY_TEAM_INDEX, -1);
 			units.Add(unit);
 		}
 		return units;
-	}
-
-	private static int ReadInt(Dictionary<string, object> item, string key, int defaultValue)
-	{
-		object value;
-		return item.TryGetValue(key, out value) && value != null ? Convert.ToInt32(value, System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
 	}
 
 	#endregion

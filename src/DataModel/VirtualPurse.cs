@@ -48,13 +48,13 @@ public class VirtualPurse : BonSinglatonTemplate<VirtualPurse>
 
 		for (int i = 0; i < CURRENCY_KEYS.Length; i++)
 		{
-			SetLoaded(CURRENCY_KEYS[i], saved.ContainsKey(CURRENCY_KEYS[i]) ? ToInt(saved[CURRENCY_KEYS[i]]) : DEFAULT_AMOUNTS[i]);
+			SetLoaded(CURRENCY_KEYS[i], saved.ReadValue(CURRENCY_KEYS[i], DEFAULT_AMOUNTS[i]));
 		}
 		foreach (KeyValuePair<string, object> item in saved)
 		{
 			if (Array.IndexOf(CURRENCY_KEYS, item.Key) < 0)
 			{
-				SetLoaded(item.Key, ToInt(item.Value));
+				SetLoaded(item.Key, saved.ReadValue(item.Key, 0));
 			}
 		}
 		// A new player's starting amounts are saved, so the first upload carries them.
@@ -97,12 +97,6 @@ public class VirtualPurse : BonSinglatonTemplate<VirtualPurse>
 			currencyDict.Add(key, currency);
 		}
 		currency.Load(amount);
-	}
-
-	private static int ToInt(object value)
-	{
-		int result;
-		return value != null && int.TryParse(Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture), out result) ? result : 0;
 	}
 
 	public class Currency

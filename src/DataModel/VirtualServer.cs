@@ -33,24 +33,23 @@ public class VirtualServer : BonSinglatonTemplate<VirtualServer>
 		bool[] available = new bool[HeroData.MAX_HERO_TYPE];
 		int[] exp = new int[HeroData.MAX_HERO_TYPE];
 		int[] level = new int[HeroData.MAX_HERO_TYPE];
-		List<object> savedAvailable = Read(saved, KEY_AVAILABLE) as List<object>;
-		List<object> savedExp = Read(saved, KEY_EXP) as List<object>;
-		List<object> savedLevel = Read(saved, KEY_LEVEL) as List<object>;
+		List<object> savedAvailable = saved.ReadValue<List<object>>(KEY_AVAILABLE, null);
+		List<object> savedExp = saved.ReadValue<List<object>>(KEY_EXP, null);
+		List<object> savedLevel = saved.ReadValue<List<object>>(KEY_LEVEL, null);
 		for (int i = 0; i < HeroData.MAX_HERO_TYPE; i++)
 		{
 			available[i] = savedAvailable != null && i < savedAvailable.Count ? Convert.ToBoolean(savedAvailable[i]) : i == 0;
 			exp[i] = savedExp != null && i < savedExp.Count ? Convert.ToInt32(savedExp[i]) : 0;
 			level[i] = savedLevel != null && i < savedLevel.Count ? Convert.ToInt32(savedLevel[i]) : DEFAULT_HERO_LEVEL;
 		}
-		object current = Read(saved, KEY_CURRENT);
-		target.Load(available, exp, level, current != null ? Convert.ToInt32(current) : (int)MainCharacterType.Rama);
+		target.Load(available, exp, level, saved.ReadValue(KEY_CURRENT, (int)MainCharacterType.Rama));
 	}
 
 	/// <summary>Upload overlay {"PREF_HERO_DATA": {...}} with the given levels; XP stays as saved.</summary>
 	public Dictionary<string, object> GetHeroPrefData(bool[] heroAvailable, int[] heroLevel, int currentHeroIndex)
 	{
 		Dictionary<string, object> saved = MiniJSON.Json.Deserialize(GarnoviaPrefs.GetString(PREF_HERO_DATA, "{}")) as Dictionary<string, object>;
-		List<object> savedExp = saved != null ? Read(saved, KEY_EXP) as List<object> : null;
+		List<object> savedExp = saved != null ? saved.ReadValue<List<object>>(KEY_EXP, null) : null;
 		int[] exp = new int[heroLevel.Length];
 		for (int i = 0; i < exp.Length; i++)
 		{
@@ -77,11 +76,5 @@ public class VirtualServer : BonSinglatonTemplate<VirtualServer>
 			list.Add(values[i]);
 		}
 		return list;
-	}
-
-	private static object Read(Dictionary<string, object> data, string key)
-	{
-		object value;
-		return data.TryGetValue(key, out value) ? value : null;
 	}
 }

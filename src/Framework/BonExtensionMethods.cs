@@ -1,8 +1,10 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// The game's Transform helpers.
+/// The game's Transform helpers, and the read of a saved JSON object's value.
 /// </summary>
 public static class BonExtensionMethods
 {
@@ -85,5 +87,14 @@ public static class BonExtensionMethods
 	public static Vector2 WithY(this Vector2 vector, float y)
 	{
 		return new Vector2(vector.x, y);
+	}
+
+	/// <summary>The value under key as T (JSON numbers converted), or defaultValue when missing, null or of another kind.</summary>
+	public static T ReadValue<T>(this Dictionary<string, object> data, string key, T defaultValue)
+	{
+		object value;
+		if (!data.TryGetValue(key, out value) || value == null) return defaultValue;
+		if (value is T) return (T)value;
+		return value is IConvertible && typeof(IConvertible).IsAssignableFrom(typeof(T)) ? (T)Convert.ChangeType(value, typeof(T), System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
 	}
 }

@@ -10,7 +10,6 @@ public class AssetGPULoader : MonoBehaviour {
 	private static AssetGPULoader _instance;
 
 	private HashSet<GameObject> _loaded = new HashSet<GameObject>();
-	private HashSet<Texture> _textures = new HashSet<Texture>();
 
 	public static AssetGPULoader GetInstance() {
 		if (_instance == null) {
@@ -29,9 +28,6 @@ public class AssetGPULoader : MonoBehaviour {
 		}
 		foreach (Renderer item in target.GetComponentsInChildren<Renderer>()) {
 			Material material = item.material;
-			if (material != null && material.mainTexture != null) {
-				_textures.Add(material.mainTexture);
-			}
 		}
 	}
 }

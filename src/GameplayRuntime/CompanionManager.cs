@@ -21,7 +21,6 @@ public class CompanionManager : MonoBehaviour {
 		public int evolveState;
 	}
 
-	public const int TEAM_SIZE = 5;
 	private const int PICKUP_CHANCE_PER_FREE_SLOT = 5;
 
 	public static CompanionManager instance;
@@ -45,11 +44,11 @@ public class CompanionManager : MonoBehaviour {
 	public Transform[] frontSlots;
 
 	[HideInInspector]
-	public GameObject[] baseCompanions = new GameObject[TEAM_SIZE];
+	public GameObject[] baseCompanions = new GameObject[CombatDataCenter.TEAM_SIZE];
 	[HideInInspector]
-	public bool[] BackCompanionActive = new bool[TEAM_SIZE];
+	public bool[] BackCompanionActive = new bool[CombatDataCenter.TEAM_SIZE];
 
-	private GameObject[] _frontCompanions = new GameObject[TEAM_SIZE];
+	private GameObject[] _frontCompanions = new GameObject[CombatDataCenter.TEAM_SIZE];
 
 	void Awake() {
 		instance = this;
@@ -75,7 +74,7 @@ public class CompanionManager : MonoBehaviour {
 	/// </summary>
 	public void AddFrontCompanion(WarriorType type, int level, int evolveState) {
 		var front = CombatDataCenter.instance.fronTeamCompanion;
-		for (int i = 0; i < TEAM_SIZE; i++) {
+		for (int i = 0; i < CombatDataCenter.TEAM_SIZE; i++) {
 			if (front[i] != null && !front[i].type.Equals(WarriorType.None)) {
 				continue;
 			}
@@ -126,7 +125,7 @@ public class CompanionManager : MonoBehaviour {
 	public void CalculatePercentagePickupWarrior() {
 		var front = CombatDataCenter.instance.fronTeamCompanion;
 		int freeSlots = 0;
-		for (int i = 0; i < TEAM_SIZE; i++) {
+		for (int i = 0; i < CombatDataCenter.TEAM_SIZE; i++) {
 			if (front[i] == null || front[i].type.Equals(WarriorType.None)) {
 				freeSlots++;
 			}
@@ -149,7 +148,7 @@ public class CompanionManager : MonoBehaviour {
 	/// </summary>
 	public void ReviveTeam() {
 		List<CombatDataCenter.CompanionUnit> backTeam = CombatDataCenter.instance.backTeamCompanion;
-		for (int i = 0; i < TEAM_SIZE; i++) {
+		for (int i = 0; i < CombatDataCenter.TEAM_SIZE; i++) {
 			if (baseCompanions[i] != null) {
 				Destroy(baseCompanions[i]);
 				baseCompanions[i] = null;
@@ -161,7 +160,7 @@ public class CompanionManager : MonoBehaviour {
 		}
 
 		var front = CombatDataCenter.instance.fronTeamCompanion;
-		for (int i = 0; i < TEAM_SIZE; i++) {
+		for (int i = 0; i < CombatDataCenter.TEAM_SIZE; i++) {
 			if (_frontCompanions[i] != null) {
 				Destroy(_frontCompanions[i]);
 				_frontCompanions[i] = null;
@@ -175,7 +174,7 @@ public class CompanionManager : MonoBehaviour {
 
 	List<GameObject> AllCompanions() {
 		List<GameObject> result = new List<GameObject>();
-		for (int i = 0; i < TEAM_SIZE; i++) {
+		for (int i = 0; i < CombatDataCenter.TEAM_SIZE; i++) {
 			if (baseCompanions[i] != null) result.Add(baseCompanions[i]);
 			if (_frontCompanions[i] != null) result.Add(_frontCompanions[i]);
 		}
@@ -193,8 +192,8 @@ public class CompanionManager : MonoBehaviour {
 
 	public QuestManager.QuestDataAttribute.WarriorAttribute[] GetFrontCompanions() {
 		var front = CombatDataCenter.instance.fronTeamCompanion;
-		var result = new QuestManager.QuestDataAttribute.WarriorAttribute[TEAM_SIZE];
-		for (int i = 0; i < TEAM_SIZE; i++) {
+		var result = new QuestManager.QuestDataAttribute.WarriorAttribute[CombatDataCenter.TEAM_SIZE];
+		for (int i = 0; i < CombatDataCenter.TEAM_SIZE; i++) {
 			result[i] = ToAttribute(front[i]);
 		}
 		return result;
@@ -202,8 +201,8 @@ public class CompanionManager : MonoBehaviour {
 
 	public QuestManager.QuestDataAttribute.WarriorAttribute[] GetBackCompanions() {
 		List<CombatDataCenter.CompanionUnit> backTeam = CombatDataCenter.instance.backTeamCompanion;
-		var result = new QuestManager.QuestDataAttribute.WarriorAttribute[TEAM_SIZE];
-		for (int i = 0; i < TEAM_SIZE; i++) {
+		var result = new QuestManager.QuestDataAttribute.WarriorAttribute[CombatDataCenter.TEAM_SIZE];
+		for (int i = 0; i < CombatDataCenter.TEAM_SIZE; i++) {
 			result[i] = ToAttribute(i < backTeam.Count && BackCompanionActive[i] ? backTeam[i] : null);
 		}
 		return result;
@@ -278,7 +277,7 @@ public class CompanionManager : MonoBehaviour {
 		var frontTeam = CombatDataCenter.instance.fronTeamCompanion;
 		if (frontTeam != null) {
 			var units = new List<CombatDataCenter.CompanionUnit>();
-			for (int i = 0; i < TEAM_SIZE; i++) {
+			for (int i = 0; i < CombatDataCenter.TEAM_SIZE; i++) {
 				units.Add(frontTeam[i]);
 			}
 			front = Mathf.FloorToInt(SumAttackPower(units, out bonusMultiplier));

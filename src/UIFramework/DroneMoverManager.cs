@@ -50,7 +50,6 @@ public class DroneMoverManager : MonoBehaviour
 		public Transform tran;
 		public Transform target;
 		public float speed;
-		public int id;
 		public string tag;
 		public bool isIgnoreTimeScale;
 		public ReachTargetDelegate reachTargetDelegate;
@@ -64,7 +63,6 @@ public class DroneMoverManager : MonoBehaviour
 			tran = _tran;
 			target = _target;
 			speed = _speed;
-			id = _id;
 			tag = _tag;
 			isIgnoreTimeScale = _isIgnoreTimeScale;
 			startPos = tran.localPosition;

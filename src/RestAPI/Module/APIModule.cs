@@ -14,7 +14,6 @@ namespace RestAPI.Module
     public class APIModule
     {
         private const string SETTING_SERVER_URL = "GAME_SERVER_URL";
-        private const string DEFAULT_SERVER_URL = "http://127.0.0.1:5080";
         private const string HEADER_APPLICATION_ID = "X-Parse-Application-Id";
         private const string HEADER_REST_API_KEY = "X-Parse-REST-API-Key";
         private const string CONTENT_TYPE_JSON = "application/json";
@@ -23,13 +22,11 @@ namespace RestAPI.Module
 
         private readonly string applicationID;
         private readonly string restAPIKey;
-        private readonly string masterKey;
 
         public APIModule(string applicationID, string restAPIKey, string masterKey)
         {
             this.applicationID = applicationID;
             this.restAPIKey = restAPIKey;
-            this.masterKey = masterKey;
         }
 
         public void SendMessageToAPI(BestHTTP.HTTPMethods method, string url, Dictionary<string, object> body, Action<string> successfulCallback, Action<string> failedCallback)
@@ -40,10 +37,6 @@ namespace RestAPI.Module
         public async void SendMessageToAPI(BestHTTP.HTTPMethods method, string url, Dictionary<string, object> body, Dictionary<string, string> headers, Action<string> successfulCallback, Action<string> failedCallback)
         {
             string baseUrl = Environment.GetEnvironmentVariable(SETTING_SERVER_URL);
-            if (string.IsNullOrEmpty(baseUrl))
-            {
-                baseUrl = DEFAULT_SERVER_URL;
-            }
             HttpRequestMessage request = new HttpRequestMessage(new HttpMethod(method.ToString().ToUpperInvariant()), baseUrl.TrimEnd('/') + url);
             request.Headers.Add(HEADER_APPLICATION_ID, this.applicationID);
             request.Headers.Add(HEADER_REST_API_KEY, this.restAPIKey);
