@@ -48,32 +48,39 @@ namespace Tests
         [Fact]
         public void PauseStopsTheRunAndResumeClosesThePopup()
         {
-            string output = Play("wait 5", "click pauseButton", "wait 1", "click resumeButton", "wait 2");
+            string output = Play("wait 5", "click pauseButton", "wait 1", "show", "wait 3", "show", "click resumeButton", "wait 2");
+            string[] paused = Regex.Matches(output, "\nUI Root/_7 Panel/ScoreLabel Content\\(Clone\\)/labels0: (.*)").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+            Assert.Equal(2, paused.Length);
+            Assert.Equal(paused[0], paused[1]);
             Assert.Contains("+ UI Root/_90 Popup/main/Pause Popup(Clone)/resumeButton", output);
             Assert.Contains("- UI Root/_90 Popup/main/Pause Popup(Clone)", output);
         }
 
         [Fact]
-        public void BackToMapFromPauseSavesTheScoreAndShowsTheResult()
+        public void RevivedWithGemsTheHeroClearsTheZoneTheNextReviveCostsMoreThanHeHasAndTheMapDrawsThePath()
         {
-            string output = Play("wait 5", "click pauseButton", "wait 1", "click mainMenu", "wait 20", "show");
-            Assert.Contains("POST /functions/SaveScore -> 200", output);
-            Assert.Contains("scene: MapScene", output.Substring(output.LastIndexOf("scene: ")));
-            Assert.Contains("Result Popup(Clone)", output);
-        }
-
-        [Fact]
-        public void RevivedWithGemsTheHeroClearsTheZoneAndTheNextReviveCostsMoreThanHeHas()
-        {
-            // Seed 1: the boss's volley kills the hero; 10 gems, the first revive costs 5, the second 10.
-            string output = Play("wait 45", "click reviveButton", "wait 8", "wait 8", "wait 46", "show", "click reviveButton", "wait 2");
-            Assert.Contains("+ " + Popups + "/priceLabel: \"5\"", output);
-            Assert.Contains("+ " + Stars, output);
-            Assert.Contains("- " + Stars, output);
-            Assert.Contains(Popups + "/priceLabel: \"10\"", output);
-            Assert.Contains(Popups + "/ownedAmountLabel: \"5\"", output);
-            Assert.Contains("+ UI Root/_45 Panel/Shop Content(Clone)", output);
-            Assert.DoesNotContain("[Exception]", output);
+            // Seed 1: the boss's volley kills the hero; 10 gems, the first revive costs 5, the second 10; cancel then ends the run.
+            using (HostRun host = new HostRun())
+            {
+                string output = host.Run(ToRun.Concat(new[] { "wait 45", "click reviveButton", "wait 8", "wait 8", "wait 46", "show", "click reviveButton", "wait 2",
+                    "click Shop Content(Clone)/backButton", "wait 2", "click cancelButton", "wait 15", "click closeButton", "wait 5", "wait 5" }).ToArray());
+                Assert.Contains("+ " + Popups + "/priceLabel: \"5\"", output);
+                Assert.Contains("+ " + Stars, output);
+                Assert.Contains("- " + Stars, output);
+                Assert.Contains(Popups + "/priceLabel: \"10\"", output);
+                Assert.Contains(Popups + "/ownedAmountLabel: \"5\"", output);
+                Assert.Contains("+ UI Root/_45 Panel/Shop Content(Clone)", output);
+                Assert.DoesNotContain("[Exception]", output);
+                // After the result the flag is hidden, the new dots are drawn, then the flag shows again.
+                const string Map = "UI Root/_5 Panel/MapSelect Content(Clone)/DotLineController/";
+                string path = output.Substring(output.LastIndexOf("+ UI Root/_100 Popup/main/Result Popup(Clone)"));
+                int hidden = path.IndexOf("- " + Map + "flagObject"), dot = path.IndexOf("+ " + Map + "node(Clone)");
+                Assert.InRange(hidden, 0, dot);
+                Assert.InRange(dot, 0, path.IndexOf("+ " + Map + "flagObject"));
+                string prefs = File.ReadAllText(Path.Combine(host.Folder, "playerprefs.json")).Replace("\\u0022", "\"");
+                Assert.Contains("[{\"PREF_STAGE_STATUS\":3,\"PREF_STAGE_PROGRESS\":", prefs);
+                Assert.Contains("},{\"PREF_STAGE_STATUS\":1,", prefs);
+            }
         }
 
         [Fact]

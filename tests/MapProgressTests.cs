@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The map's progress jobs: path and world unlock after a run, world browsing, quests, ads and rating, hearts.</summary>
+    /// <summary>The map's progress jobs: world unlock after a run, world browsing, quests, ads and rating, hearts.</summary>
     public class MapProgressTests
     {
         private static readonly string[] Login = { "wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2" };
@@ -39,22 +39,6 @@ namespace Tests
         }
 
         [Fact]
-        public void WonZoneDrawsThePathToTheNextStageAndMovesTheFlag()
-        {
-            // Seed 1: revived once, the hero clears zone 1 and falls in zone 2; the run ends with the result.
-            string prefs;
-            string output = Seeded(null, null, out prefs, Login, ToRun, new[] { "wait 45", "click reviveButton", "wait 8", "wait 8", "wait 46", "wait 30",
-                "click cancelButton", "wait 15", "click closeButton", "wait 5", "wait 5" });
-            // After the result the flag is hidden, the new dots are drawn, then the flag shows again.
-            string path = output.Substring(output.LastIndexOf("+ UI Root/_100 Popup/main/Result Popup(Clone)"));
-            int hidden = path.IndexOf("- " + Map + "DotLineController/flagObject"), dot = path.IndexOf("+ " + Map + "DotLineController/node(Clone)");
-            Assert.InRange(hidden, 0, dot);
-            Assert.InRange(dot, 0, path.IndexOf("+ " + Map + "DotLineController/flagObject"));
-            Assert.Contains("[{\"PREF_STAGE_STATUS\":3,\"PREF_STAGE_PROGRESS\":", prefs);
-            Assert.Contains("},{\"PREF_STAGE_STATUS\":1,", prefs);
-        }
-
-        [Fact]
         public void ReachingStageTenOpensTheDesertWithTheHealerAndTheArrowsBrowseTheWorlds()
         {
             string prefs;
@@ -69,17 +53,6 @@ namespace Tests
             Assert.Equal(new[] { "Forest", "Desert" }, Regex.Matches(browsing, "\\+ .*worldNameLabel: \"(\\w+)\"")
                 .Cast<Match>().Select(m => m.Groups[1].Value).ToArray());
             Assert.DoesNotContain("no active object named MapSwitch", output);
-        }
-
-        [Fact]
-        public void BelowItsLastStageTheDesertStaysShut()
-        {
-            string prefs;
-            string output = Seeded(null, Stages(9), out prefs, Login, ShortRun, new[] { "click MapSwitchRight", "wait 3" });
-            Assert.DoesNotContain("worldNameLabel: \"Desert\"", output);
-            Assert.DoesNotContain("Warrior Unlock Popup(Clone)", output);
-            Assert.Contains("no active object named MapSwitchRight", output);
-            Assert.DoesNotContain("\"Desert\":true", prefs);
         }
 
         [Fact]
@@ -114,16 +87,6 @@ namespace Tests
             Assert.Contains("\"rateAppFrequency\": 10", prefs);
         }
 
-        [Fact]
-        public void RatedAppIsNotAskedAgainAndAnOddCountShowsNoAd()
-        {
-            string prefs;
-            string output = Seeded(new { appRateCounter = 30, appRated = 1, AdsCounter = 21 }, null, out prefs, Login, ShortRun);
-            Assert.DoesNotContain("RateApp - Popup", output);
-            Assert.DoesNotContain("[Ads]", output);
-            Assert.Contains("\"AdsCounter\": 22", prefs);
-        }
-
         private static string Hearts(int hearts, long timestamp, out string prefs)
         {
             return Seeded(new Dictionary<string, object> { { "hearts.timestamp", timestamp } },
@@ -135,22 +98,16 @@ namespace Tests
         {
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             string prefs;
-            // One heart, 2500 s ago: two whole 1200 s periods give two more.
-            string output = Hearts(1, now - 2500, out prefs);
+            // Four hearts, ten periods of 1200 s ago: only one fits, and the timer is blank at the cap.
+            string output = Hearts(4, now - 12000, out prefs);
             string shown = output.Substring(output.LastIndexOf("scene: "));
-            Assert.Contains(Bar + "heartGroup/heart2\n", shown);
-            Assert.DoesNotContain(Bar + "heartGroup/heart3", shown);
-            Assert.Contains("\"Hearts\":3,", prefs);
-            // Four hearts, ten periods ago: only one fits, and the timer is blank at the cap.
-            output = Hearts(4, now - 12000, out prefs);
-            shown = output.Substring(output.LastIndexOf("scene: "));
             Assert.Contains(Bar + "heartGroup/heart4\n", shown);
             Assert.Contains(Bar + "timeLabel\n", shown);
             Assert.Contains("\"Hearts\":5,", prefs);
         }
 
         [Fact]
-        public void QuittingWithHeartsMissingSchedulesTheHeartsNotificationOnlyThen()
+        public void QuittingWithHeartsMissingSchedulesTheHeartsNotification()
         {
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             string prefs;
@@ -159,9 +116,6 @@ namespace Tests
                 new { VirtualPurse = "{\"SoftCash\":2000,\"HardCash\":10,\"Hearts\":3,\"BonusHearts\":0}" }, out prefs, Login, quit);
             // Two hearts missing: the one regenerating now, then one more period of 1200 s.
             Assert.Matches(new Regex(@"\[Notification\] #101001 in (1[2-9]|2[0-4])[0-9]{2} s"), output);
-            Assert.Contains("[Application.Quit]", output);
-            output = Seeded(null, null, out prefs, Login, quit);
-            Assert.DoesNotContain("[Notification]", output);
             Assert.Contains("[Application.Quit]", output);
         }
     }

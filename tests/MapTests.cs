@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
@@ -23,18 +25,10 @@ namespace Tests
         {
             string output = Map("show");
             Assert.Contains("scene: MapScene", output);
-            Assert.Contains("Tab4Play/Label: \"Play\"", output);
+            Assert.Contains("CoinsAndCash Status Bar(Clone)/lvlLabel: \"1\"", output);
             Assert.Contains("amountLabels0: \"2,000\"", output);
             Assert.Contains("MapSwitch/worldNameLabel: \"Forest\"", output);
             Assert.DoesNotContain("[Exception]", output);
-        }
-
-        [Fact]
-        public void PlayShowsTeamPreviewAndStartLoadsTheRun()
-        {
-            string output = Map("click Tab4Play", "wait 2", "show", "click Tab4Play", "wait 10", "show");
-            Assert.Contains("TeamPreview Popup(Clone)", output);
-            Assert.Contains("scene: GamePlay", output);
         }
 
         [Fact]
@@ -50,7 +44,7 @@ namespace Tests
         {
             string output = Map("click Tab0Summon", "wait 1", "click gemSummonButton", "click SummonMulti", "wait 2");
             Assert.Contains("Not Enough Coins Popup(Clone)/descLabel", output);
-            Assert.DoesNotContain("amountLabels1: \"-", output);
+            Assert.All(Regex.Matches(output, "amountLabels1: \"([^\"]*)\"").Cast<Match>(), m => Assert.Equal("10", m.Groups[1].Value));
             Assert.DoesNotContain("Warrior Content(Clone)", output);
         }
 

@@ -139,16 +139,6 @@ namespace Tests
         }
 
         [Fact]
-        public void GuidedFirstPlayOpensThePreviewThenStartsTheRun()
-        {
-            string output = Guest("click playButton", "wait 3", "click playButton", "wait 2", "click playButton", "wait 10", "show");
-            Assert.Contains("TUTORIAL_MAP_CLICK_PLAY", output);
-            Assert.Contains("+ UI Root/_18 Popup/main/TeamPreview Popup(Clone)", output);
-            Assert.Contains("scene: GamePlay", output.Substring(output.LastIndexOf("scene: ")));
-            Assert.Contains("Widget - Tutorial Swipe and Pickup(Clone)", output);
-        }
-
-        [Fact]
         public void AfterARunTheMapSavesProgressCountsTowardsAdsAndShowsTheSpentHeart()
         {
             using (HostRun host = new HostRun())

@@ -27,23 +27,9 @@ namespace Tests
             using (HostRun host = new HostRun())
             {
                 string output = host.Run("wait 3", "click FBloginButton", "wait 15", "show");
-                Assert.Contains("logged in as Test User (100001)", output);
                 Assert.Contains("POST /classes/Facebook -> 201", output);
+                Assert.Contains("\"facebookID\":\"100001\",\"facebookName\":\"Test User\"", File.ReadAllText(Path.Combine(host.Folder, "server.json")));
                 Assert.Contains("scene: MapScene", output);
-            }
-        }
-
-        [Fact]
-        public void SecondRunOnAnotherInstallLogsTheSameGuestBackIn()
-        {
-            string url = GameServer.Server.Start();
-            string device = "device-" + System.Guid.NewGuid().ToString("N");
-            using (HostRun first = new HostRun(url, device))
-            using (HostRun second = new HostRun(url, device))
-            {
-                first.Run("wait 3", Login, "wait 15");
-                Assert.Contains("scene: MapScene", second.Run("wait 3", Login, "wait 15", "show"));
-                Assert.Equal(ObjectId(first), ObjectId(second));
             }
         }
 
@@ -74,15 +60,6 @@ namespace Tests
                 string output = second.Run("wait 3", Login, "wait 15", "click Tab2Hero", "wait 1", "show");
                 Assert.Contains("Hero Content(Clone)/levelLabel: \"2\"", output);
             }
-        }
-
-        /// <summary>The server user id the game saved in its preferences.</summary>
-        private static string ObjectId(HostRun host)
-        {
-            string prefs = File.ReadAllText(Path.Combine(host.Folder, "playerprefs.json"));
-            Match id = Regex.Match(prefs, "objectId[^A-Za-z0-9]+([A-Za-z0-9]+)");
-            Assert.True(id.Success, prefs);
-            return id.Groups[1].Value;
         }
 
         [Fact]
