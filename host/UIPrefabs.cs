@@ -94,10 +94,10 @@ namespace Host
             Content("Confirm Sell Popup", "ConfirmSellPopup");
             Content("HintLabel Content", "UIContent");
             Content("BlackOut Content", "BlackOutContent");
-            Content("Widget - Tutorial Team Setting", "Tutorial.UI.TutorialTeamSettingContent");
-            Content("Widget - Tutorial Summoning", "Tutorial.UI.TutorialSummoningContent");
+            Content("Widget - Tutorial Team Setting", "Tutorial.UI.TutorialTeamSettingContent", TutorialPrefabs.TeamSetting);
+            Content("Widget - Tutorial Summoning", "Tutorial.UI.TutorialSummoningContent", TutorialPrefabs.Summoning);
             Content("Widget - Tutorial Swipe and Pickup", "Tutorial.UI.TutorialSwipeAndPickupContent", GameplayPrefabs.TutorialSwipe);
-            Content("Widget - Tutorial Fusion", "Tutorial.UI.TutorialFusionContent");
+            Content("Widget - Tutorial Fusion", "Tutorial.UI.TutorialFusionContent", TutorialPrefabs.Fusion);
             Content("Widget - Tutorial Play Button", "Tutorial.UI.TutorialClickPlayContent",
                 go => { Click(go, "SkipTutorialButton", "Tutorial.UI.TutorialClickPlayContent", "SkipTutorial"); MapWorldPrefabs.TutorialPlay(go); });
         }
@@ -112,7 +112,7 @@ namespace Host
             GameObject map = Obj("map", go.transform, "UIScrollView");
             GameObject stages = Obj("stages", map.transform);
             Set(go, C, "dnaPlaceStage", Obj("dnaPlaceStage", stages.transform).transform);
-            GameObject chest = Obj("dnaTreasureChest", go.transform, "NGUI_Node", "UI2DSprite", "NGUI_Button", "BoxCollider", "AdjustSpriteDimensionByScale");
+            GameObject chest = Obj("Sprite - Chest", go.transform, "NGUI_Node", "UI2DSprite", "NGUI_Button", "BoxCollider", "AdjustSpriteDimensionByScale");
             Obj("aura", chest.transform);
             Set(go, C, "dnaTreasureChest", chest.transform);
             List<Transform> locators = new List<Transform>();
