@@ -118,19 +118,31 @@ namespace Tests
         }
 
         [Fact]
-        public void GuidedRunTeachesSwipeAndPickUpThenTheMapShowsTheChestStep()
+        public void GuidedFirstSessionRunsThroughEveryModuleToTheEnd()
         {
             const string Guide = "UI Root/_95 Panel/Widget - Tutorial Swipe and Pickup(Clone)/";
             string[] start = { "wait 3", "click GuestLoginButton", "wait 15", "click playButton", "wait 3", "click playButton", "wait 2", "click playButton",
                 "wait 10", "swipe right", "swipe left", "swipe right", "wait 3", "click tooltipButton" };
             string[] revives = Enumerable.Range(0, 8).SelectMany(i => new[] { "wait 8", "click reviveButton" }).ToArray();
+            string[] map = { "wait 30", "wait 30", "click Result Popup(Clone)/closeButton", "wait 10",
+                "click Sprite - Chest(Clone)", "wait 3", "click Display Warrior Popup(Clone)/closeButton", "wait 3",
+                "click summonMenuButton", "wait 2", "click summoningBuyButton", "wait 5", "click Warrior Content(Clone)/backButton", "wait 2", "click summoningBackButton", "wait 3",
+                "click playButtonPhase/playButton", "wait 3", "click teamSlot", "wait 3", "drag DragableWarrior0 locators1", "wait 1", "click backButtonPhase/backButton", "wait 3",
+                "click teamSettingButton", "wait 3", "click fusionPopupButton", "wait 3", "drag DragableWarrior0 locators6", "wait 1", "drag DragableWarrior1 locators0", "wait 1",
+                "click Fusion Popup(Clone)/fusionButton", "wait 8", "click Warrior Content(Clone)/backButton", "wait 3", "click Tab0Summon", "wait 2" };
             using (HostRun host = new HostRun())
             {
-                string output = host.Run(start.Concat(revives).Concat(new[] { "wait 30", "wait 30", "click Result Popup(Clone)/closeButton", "wait 10" }).ToArray());
+                string output = host.Run(start.Concat(revives).Concat(map).ToArray());
                 Assert.Contains("- " + Guide + "swipeTutorial", output);
                 Assert.Contains("+ " + Guide + "rescueTutorial/tooltipButton", output);
                 Assert.Contains(Popups + "/priceLabel: \"0\"", output);
-                Assert.Contains("+ UI Root/_95 Panel/Widget - Tutorial Play Button(Clone)/chestPhase", output);
+                Assert.Contains("TUTORIAL_END\\u0022:true", File.ReadAllText(Path.Combine(host.Folder, "playerprefs.json")));
+                // The last step's event, then the upload of the ended guide, then a map button answers again.
+                string after = output.Substring(output.LastIndexOf("TUTORIAL_OLDWARRIORINFO_CLICK_BACK"));
+                Assert.Contains("PUT /users/", after);
+                Assert.Contains("+ UI Root/_20 Popup/main/Summoning Warrior Popup(Clone)/SummonOne", after);
+                string user = Regex.Match(File.ReadAllText(Path.Combine(host.Folder, "server.json")), "\"data\":\"([^\"]+)\"").Groups[1].Value;
+                Assert.Contains("\"TUTORIAL_END\":true", System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(user)));
             }
         }
 

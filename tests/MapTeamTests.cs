@@ -100,9 +100,9 @@ namespace Tests
         [Fact]
         public void ChestWarriorSoldAtOnceIsGoneFromTheServerCopyToo()
         {
-            // A device whose player has cleared stages 0-4, so the first chest (stage 4) is open.
+            // A device whose player has cleared stages 0-4, so the first chest (stage 0) is open.
             string stages = string.Join(",", System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, 30), i =>
-                "{\"PREF_STAGE_STATUS\":" + (i < 5 ? 3 : i == 5 ? 1 : 0) + ",\"PREF_STAGE_PROGRESS\":0,\"PREF_STAGE_IS_MEGABOSS_KILLED\":false,\"PREF_CHEST_STATUS\":" + (i % 5 == 4 ? 1 : 0) + "}"));
+                "{\"PREF_STAGE_STATUS\":" + (i < 5 ? 3 : i == 5 ? 1 : 0) + ",\"PREF_STAGE_PROGRESS\":0,\"PREF_STAGE_IS_MEGABOSS_KILLED\":false,\"PREF_CHEST_STATUS\":" + (i == 0 ? 1 : 0) + "}"));
             string url = GameServer.Server.Start();
             string device = "device-" + System.Guid.NewGuid().ToString("N");
             using (HostRun first = new HostRun(url, device))
@@ -111,7 +111,7 @@ namespace Tests
                 System.IO.File.WriteAllText(System.IO.Path.Combine(first.Folder, "playerprefs.json"),
                     "{\"strings\":{\"PREF_PLAYER_STATUS_DATA\":\"" + ("[" + stages + "]").Replace("\"", "\\\"") + "\"}}");
                 string output = first.Run("wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2",
-                    "click dnaTreasureChest(Clone)", "wait 3", "click sellButton", "wait 1", "click yesButton", "wait 3");
+                    "click Sprite - Chest(Clone)", "wait 3", "click sellButton", "wait 1", "click yesButton", "wait 3");
                 Assert.Contains("+ UI Root/_90 Popup/main/Display Warrior Popup(Clone)/warriorNameLabel", output);
                 int price = int.Parse(System.Text.RegularExpressions.Regex.Match(output, "sellPriceLabel: \"(\\d+)\"").Groups[1].Value);
                 output = second.Run("wait 3", "click GuestLoginButton", "wait 15", "click Tab1Team", "wait 2");
