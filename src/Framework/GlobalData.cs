@@ -6,8 +6,8 @@ public static class GlobalData
 	// Stages per world (Forest, Desert, Tundra); worlds start at stage 0, 10 and 20.
 	public static int[] WORLD_LENGTH = new int[] { 10, 10, 10 };
 
-	// Stage indices that carry a treasure chest: the first stage (the tutorial's chest, opened after
-	// the guided run clears it), mid-world and the last (boss) stage of each world.
+	// Stage indices that carry a treasure chest: the first stage (the tutorial's chest, opened once
+	// the guided run clears it), mid-world in Desert and Tundra, and the last (boss) stage of each world.
 	public static int[] CHESTS_ON_MAP = new int[] { 0, 9, 14, 19, 24, 29 };
 
 	// Normal values; boost and fever raise them (2.3 / 18 and 30) and set them back.
