@@ -850,13 +850,13 @@ public class PlayerData : BonSinglatonTemplate<PlayerData>
 				int amount = Bon_LevelDataCenter.GetNumberOfNodeInitialized ();
 				Dictionary<string, object>[] stageDatas = new Dictionary<string, object>[amount];
 				for (int a = 0; a < Bon_LevelDataCenter.GetNumberOfNodeInitialized (); a++) {
-						// Every stage entry gets the passed chest status. Enums are placed as
+						// Only stage index takes the passed chest status. Enums are placed as
 						// values here, not cast to int.
 						stageDatas [a] = new Dictionary<string, object> () {
 								{ PARAM_STAGE_STATUS, this.stageProgressDatas [a].stageStatus },
 								{ PARAM_STAGE_PROGRESS, this.stageProgressDatas [a].starsAmount },
 								{ PARAM_STAGE_IS_MEGABOSS_KILLED, this.stageProgressDatas [a].isBossKilled },
-				                { PARAM_CHEST_STATUS, chestStatus }
+				                { PARAM_CHEST_STATUS, a == index ? chestStatus : this.stageProgressDatas [a].chestStatus }
 						};
 				}
 

@@ -122,6 +122,22 @@ namespace Tests
         }
 
         [Fact]
+        public void OpenedChestLeavesTheOtherChestClosedAfterTheNextLogin()
+        {
+            // Stages 0-9 cleared, the chests of stages 4 and 9 unlocked; the first one is opened.
+            string stages = string.Join(",", System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, 30), i =>
+                "{\"PREF_STAGE_STATUS\":" + (i < 10 ? 3 : i == 10 ? 1 : 0) + ",\"PREF_STAGE_PROGRESS\":0,\"PREF_STAGE_IS_MEGABOSS_KILLED\":false,\"PREF_CHEST_STATUS\":" + (i == 4 || i == 9 ? 2 : 0) + "}"));
+            using (HostRun host = new HostRun())
+            {
+                System.IO.File.WriteAllText(System.IO.Path.Combine(host.Folder, "playerprefs.json"),
+                    "{\"strings\":{\"PREF_PLAYER_STATUS_DATA\":\"" + ("[" + stages + "]").Replace("\"", "\\\"") + "\"}}");
+                host.Run("wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2", "click dnaTreasureChest(Clone)", "wait 3");
+                string output = host.Run("wait 3", "click GuestLoginButton", "wait 15");
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "dnaTreasureChest\\(Clone\\)/aura"));
+            }
+        }
+
+        [Fact]
         public void FavouriteCannotBeSoldFusionNeedsAMaterialAndExpansionNeedsGems()
         {
             string output = WithWarrior("click Tab1Team", "wait 2", "click DragableWarrior0", "wait 1", "click favoriteButton", "wait 1",
