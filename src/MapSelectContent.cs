@@ -349,6 +349,7 @@ public class MapSelectContent : UIContent {
                         (prefVirtualPurse["VirtualPurse"] as Dictionary<string, object>)["HardCash"] = VirtualPurse.instance.currencyDict["HardCash"].cash - 1;
                         RestAPIController.instance.UploadDataWithUI(delegate {
                             CombatDataCenter.instance.ExpandingMoreSlots(1);
+                            VirtualPurse.instance.currencyDict["HardCash"].Topup(-1);
                         }, new Dictionary<string, object>[]{prefVirtualPurse, prefSlot});
                     }
                     else {

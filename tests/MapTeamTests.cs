@@ -121,19 +121,38 @@ namespace Tests
             }
         }
 
+        /// <summary>A save (preferences file) with stages 0 to cleared-1 cleared and their chests unlocked, and the given ints.</summary>
+        private static void ChestSave(HostRun host, int cleared, string ints)
+        {
+            string stages = string.Join(",", System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, 30), i =>
+                "{\"PREF_STAGE_STATUS\":" + (i < cleared ? 3 : i == cleared ? 1 : 0) + ",\"PREF_STAGE_PROGRESS\":0,\"PREF_STAGE_IS_MEGABOSS_KILLED\":false,\"PREF_CHEST_STATUS\":" + (i % 5 == 4 && i < cleared ? 2 : 0) + "}"));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(host.Folder, "playerprefs.json"),
+                "{\"ints\":{" + ints + "},\"strings\":{\"PREF_PLAYER_STATUS_DATA\":\"" + ("[" + stages + "]").Replace("\"", "\\\"") + "\"}}");
+        }
+
         [Fact]
         public void OpenedChestLeavesTheOtherChestClosedAfterTheNextLogin()
         {
-            // Stages 0-9 cleared, the chests of stages 4 and 9 unlocked; the first one is opened.
-            string stages = string.Join(",", System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, 30), i =>
-                "{\"PREF_STAGE_STATUS\":" + (i < 10 ? 3 : i == 10 ? 1 : 0) + ",\"PREF_STAGE_PROGRESS\":0,\"PREF_STAGE_IS_MEGABOSS_KILLED\":false,\"PREF_CHEST_STATUS\":" + (i == 4 || i == 9 ? 2 : 0) + "}"));
             using (HostRun host = new HostRun())
             {
-                System.IO.File.WriteAllText(System.IO.Path.Combine(host.Folder, "playerprefs.json"),
-                    "{\"strings\":{\"PREF_PLAYER_STATUS_DATA\":\"" + ("[" + stages + "]").Replace("\"", "\\\"") + "\"}}");
+                ChestSave(host, 10, "");
                 host.Run("wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2", "click dnaTreasureChest(Clone)", "wait 3");
                 string output = host.Run("wait 3", "click GuestLoginButton", "wait 15");
                 Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "dnaTreasureChest\\(Clone\\)/aura"));
+            }
+        }
+
+        [Fact]
+        public void StorageBoughtFromAFullChestSpendsTheGemForTheNextLoginToo()
+        {
+            using (HostRun host = new HostRun())
+            {
+                ChestSave(host, 5, "\"PREF_WARRIOR_SLOTS\":0");
+                host.Run("wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2", "click dnaTreasureChest(Clone)", "wait 2",
+                    "click expandButton", "wait 3", "click Tab2Hero", "wait 1", "click upgradeButton", "wait 1", "click yesButton", "wait 2");
+                string output = host.Run("wait 3", "click GuestLoginButton", "wait 15", "click Tab1Team", "wait 2");
+                Assert.Contains("CoinsAndCash Status Bar(Clone)/amountLabels1: \"9\"", output);
+                Assert.Contains(Team + "pageAmountLabel: \"0/1\"", output);
             }
         }
 
