@@ -46,6 +46,18 @@ namespace Tests
         }
 
         [Fact]
+        public void FreeSummonTakenIsNotOfferedAgainOnTheNextLogin()
+        {
+            using (HostRun host = new HostRun())
+            {
+                host.Run("wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2", "click Tab0Summon", "wait 1", "click SummonOne", "wait 3");
+                string output = host.Run("wait 3", "click GuestLoginButton", "wait 15", "click Tab0Summon", "wait 1");
+                Assert.DoesNotContain("summonButtonPriceLabels0: \"Free Summon\"", output);
+                Assert.Contains("freeSummonTimeLabel: \"Free Summon Time ", output);
+            }
+        }
+
+        [Fact]
         public void GemSummonWithTooFewGemsOffersTheShopAndSpendsNothing()
         {
             string output = Map("click Tab0Summon", "wait 1", "click gemSummonButton", "click SummonMulti", "wait 2");

@@ -393,9 +393,23 @@ namespace GameServer
                     result = new JsonObject { ["date"] = now.ToString(DATE_FORMAT, CultureInfo.InvariantCulture), ["dateUntilWeekly"] = days == 0 ? 7 : days };
                     break;
                 case "GetFreeSummon":
+                    // One a day: refused while the time kept in the player's save is ahead. The next free
+                    // summon, the next UTC midnight as a UNIX timestamp, is kept in the save the call carries.
+                    JsonObject kept = FromBase64Json(Str(PlayerRow(body), "data"), null) as JsonObject;
+                    if (kept != null && Num(kept["PREF_NEXT_FREE_SUMMON"]) > new DateTimeOffset(now).ToUnixTimeSeconds())
+                    {
+                        answer = Error(141, "The free summon is not due yet.");
+                        return 400;
+                    }
+                    long next = new DateTimeOffset(now.Date.AddDays(1)).ToUnixTimeSeconds();
+                    JsonObject sent = FromBase64Json(Str(body, "data"), null) as JsonObject;
+                    if (sent != null)
+                    {
+                        sent["PREF_NEXT_FREE_SUMMON"] = next;
+                        body["data"] = Convert.ToBase64String(Encoding.UTF8.GetBytes(sent.ToJsonString()));
+                    }
                     SavePlayerData(body);
-                    // The next free summon is at the next UTC midnight, as a UNIX timestamp.
-                    result = (long)(now.Date.AddDays(1) - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+                    result = next;
                     break;
                 case "SaveScore":
                     SavePlayerData(body);
@@ -426,15 +440,21 @@ namespace GameServer
         /// <summary>A function call that carries "data" (the player's save) stores it on the player's row.</summary>
         private static void SavePlayerData(JsonObject body)
         {
-            string playerID = Str(body, "playerID");
             JsonNode data = body["data"];
-            if (playerID == null || data == null) return;
-            JsonObject row = Str(body, "isFacebookUser") == "Login"
-                ? Find(FACEBOOK_CLASS, "facebookID", playerID)
-                : Find(USER_CLASS, "username", playerID);
-            if (row == null) return;
+            JsonObject row = PlayerRow(body);
+            if (row == null || data == null) return;
             row["data"] = data.DeepClone();
             row["updatedAt"] = Now();
+        }
+
+        /// <summary>The row of the call's player (playerID; a Facebook id when isFacebookUser is "Login").</summary>
+        private static JsonObject PlayerRow(JsonObject body)
+        {
+            string playerID = Str(body, "playerID");
+            if (playerID == null) return null;
+            return Str(body, "isFacebookUser") == "Login"
+                ? Find(FACEBOOK_CLASS, "facebookID", playerID)
+                : Find(USER_CLASS, "username", playerID);
         }
 
         /// <summary>Keeps each player's best score per world; name, exp, hero and team follow the latest run.</summary>
