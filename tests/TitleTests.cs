@@ -73,6 +73,7 @@ namespace Tests
                     "click upgradeButton", "wait 1", "click yesButton", "wait 2");
                 string output = second.Run("wait 3", Login, "wait 15", "click Tab2Hero", "wait 1", "show");
                 Assert.Contains("Hero Content(Clone)/levelLabel: \"2\"", output);
+                Assert.Contains("Hero Content(Clone)/expLabel: \"0/100\"", output);
             }
         }
 

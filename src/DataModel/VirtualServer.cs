@@ -46,15 +46,17 @@ public class VirtualServer : BonSinglatonTemplate<VirtualServer>
 		target.Load(available, exp, level, current != null ? Convert.ToInt32(current) : (int)MainCharacterType.Rama);
 	}
 
-	/// <summary>Upload overlay {"PREF_HERO_DATA": {...}} with the given levels; XP stays as saved.</summary>
+	/// <summary>
+	/// Upload overlay {"PREF_HERO_DATA": {...}} with the given levels; each hero's XP is the one it has,
+	/// or for a level raised here the XP that level starts at (where Hero.AddLevel puts it).
+	/// </summary>
 	public Dictionary<string, object> GetHeroPrefData(bool[] heroAvailable, int[] heroLevel, int currentHeroIndex)
 	{
-		Dictionary<string, object> saved = MiniJSON.Json.Deserialize(GarnoviaPrefs.GetString(PREF_HERO_DATA, "{}")) as Dictionary<string, object>;
-		List<object> savedExp = saved != null ? Read(saved, KEY_EXP) as List<object> : null;
 		int[] exp = new int[heroLevel.Length];
 		for (int i = 0; i < exp.Length; i++)
 		{
-			exp[i] = savedExp != null && i < savedExp.Count ? Convert.ToInt32(savedExp[i]) : 0;
+			HeroData.Hero hero = HeroData.instance.heroDict[(MainCharacterType)i];
+			exp[i] = heroLevel[i] > hero.level ? HeroData.GetExpCap(heroLevel[i] - 1, hero.type) : hero.GetCurrentExp();
 		}
 		return new Dictionary<string, object> { { PREF_HERO_DATA, BuildHeroData(heroAvailable, exp, heroLevel, currentHeroIndex) } };
 	}
