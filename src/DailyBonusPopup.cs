@@ -27,10 +27,6 @@ public class DailyBonusPopup : BonUI_PopupContent {
 	private TimeSpan oneSecondTimespan = new TimeSpan(0, 0, 0, 1);
 	private TimeSpan targetTimespan = new TimeSpan(0, 0, 0, 0);
 	
-	void Start () {
-		instance.closeButton.buttonClickedDelegate = Hide;
-	}
-	
 	/// <summary>
 	/// The remaining time is set before SimulateTimeLabel because the label reads it at once.
 	/// </summary>

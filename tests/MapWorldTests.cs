@@ -139,6 +139,17 @@ namespace Tests
         }
 
         [Fact]
+        public void ClosingTheDailyBonusLooksForTheFriendsHeartRequests()
+        {
+            using (HostRun host = new HostRun())
+            {
+                host.Run(Login("FBloginButton", new[] { Skip, "wait 2" }));
+                string output = host.Run(Login("FBloginButton", new[] { "wait 4", "click Widget - DailyBonus Popup(Clone)/closeButton", "wait 3" }));
+                Assert.Contains("POST /functions/GetPendingRequest", output.Substring(output.IndexOf("DAILYLOGIN_CLICK_CLOSE")));
+            }
+        }
+
+        [Fact]
         public void GuidedFirstPlayOpensThePreviewThenStartsTheRun()
         {
             string output = Guest("click playButton", "wait 3", "click playButton", "wait 2", "click playButton", "wait 10", "show");
