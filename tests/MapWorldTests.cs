@@ -87,6 +87,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ChosenThaiIsTheLanguageOfTheNextLogin()
+        {
+            using (HostRun host = new HostRun())
+            {
+                // The hero upgrade's upload carries the purse, and with it the language.
+                host.Run(Login("GuestLoginButton", new[] { Skip, "wait 2", "click gearButton", "wait 1", "click languageButton", "wait 1", "click thaiButton",
+                    "click Language Popup(Clone)/closeButton", "click Setting Popup(Clone)/closeButton", "wait 1",
+                    "click Tab2Hero", "wait 1", "click upgradeButton", "wait 1", "click yesButton", "wait 2" }));
+                string output = host.Run(Login("GuestLoginButton", new[] { "click FlagButton", "wait 2" }));
+                Assert.Contains("Banner Popup(Clone)/currentWorldLabel: \"ป่า\"", output);
+            }
+        }
+
+        [Fact]
         public void QuitAsksFirstAndTheBackKeyWorksOnlyAfterTheTutorial()
         {
             string output = Guest("key back", "wait 1", Skip, "wait 2", "click quitButton", "wait 1", "click noButton", "wait 1",

@@ -14,6 +14,12 @@ public class Nut_StringLocalize : BonMonoSinglaton<Nut_StringLocalize>
 	/// </summary>
 	public UIFont[] languageFonts = new UIFont[0];
 
+	/// <summary>The kept language (the purse's gameLanguage) is the one the texts start in.</summary>
+	void Awake()
+	{
+		SwitchingLanguage(BonSinglatonTemplate<Bon_LanguageData>.instance.currentLanguage == Bon_LanguageData.Language.THAI ? LanguageCode.TH : LanguageCode.EN);
+	}
+
 	/// <summary>
 	/// The text of key with value put in place of the marker. An empty value leaves the marker in
 	/// the text. isConvertNewLine turns written "\n" sequences into line breaks. A label, when
