@@ -131,6 +131,15 @@ namespace Tests
         }
 
         [Fact]
+        public void PlayWithoutHeartsShowsTheNotEnoughHeartsCaptions()
+        {
+            string prefs;
+            string output = Seeded(null, new { VirtualPurse = "{\"Hearts\":0}" }, out prefs, Login, new[] { "click Tab4Play", "wait 2", "click Tab4Play", "wait 3" });
+            Assert.Contains("Not Enough Coins Popup(Clone)/descLabel: \"Description Hearts\"", output);
+            Assert.Contains("Not Enough Coins Popup(Clone)/buyButtonLabel: \"Heart\"", output);
+        }
+
+        [Fact]
         public void HeartsRegainedWhileAwayShowOnTheMapButNeverPastFive()
         {
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
