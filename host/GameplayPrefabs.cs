@@ -29,6 +29,8 @@ namespace Host
             DressLevelUp();
             Enemy = Pooled("enemy", 8, "Enemy", "BoxCollider", "Rigidbody", "SpriteRenderer");
             Enemy.transform.localScale = new Vector3(0.8f, 0.8f, 1f);
+            // Minions carry the tag the zones round the player compare.
+            Enemy.gameObject.tag = "ADJUST_LAYER";
             Coin = Pooled("coinPivot", 10, "Coin", "BoxCollider");
             Child(Coin, "coin", "SpriteRenderer", "Animator");
             Obstacle = Pooled("obstacle", 4, "Collectable", "BoxCollider");
@@ -264,6 +266,8 @@ namespace Host
             GameObject area = Obj("SwipeArea", swipe.transform, "Tutorial.UI.SwipeArea", "BoxCollider");
             area.GetComponent<Tutorial.UI.SwipeArea>().swipeTutorial = swipe;
             swipe.buttonBgCollider = area.GetComponent<BoxCollider>();
+            // The vignette round the swipe area: a drag there turns steering off again.
+            Obj("SwipeVignette", swipe.transform, "Tutorial.UI.SwipeVignette", "BoxCollider").GetComponent<Tutorial.UI.SwipeVignette>().swipeTutorial = swipe;
             AnimationEventCall shown = swipe.gameObject.AddComponent<AnimationEventCall>();
             shown.target = swipe;
             shown.method = "StartDetectGesture";

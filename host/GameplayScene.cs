@@ -52,6 +52,12 @@ namespace Host
             activator.transform.localPosition = new Vector3(0f, 7f, 0f);
             activator.GetComponent<BoxCollider>().size = new Vector3(20f, 1f, 10f);
             activator.GetComponent<BoxCollider>().isTrigger = true;
+            // The other zones that run with the player: backward minions turn 4 ahead and are lost 9 ahead; what
+            // appears (10 ahead) wakes, and what the player passed (3 behind) goes back to the pool.
+            Zone(pivot, "MinionChangeDirection", "MinionChangeDirection", 4f);
+            Zone(pivot, "BackwardsMinionDespawn", "BackwardsMinionDespawn", 9f);
+            Zone(pivot, "WakeZone", "AnimatorEvent", 10f).GetComponent<AnimatorEvent>().enable = true;
+            Zone(pivot, "PassedZone", "AnimatorEvent", -3f);
 
             // Managers' references.
             GamePlayMapManager map = root.GetComponent<GamePlayMapManager>();
@@ -269,6 +275,15 @@ namespace Host
         {
             GameObject prefab = Resources.Load("UI/Content/" + name) as GameObject;
             return prefab == null ? null : prefab.GetComponent<T>();
+        }
+
+        private static GameObject Zone(GameObject pivot, string name, string component, float y)
+        {
+            GameObject zone = Obj(name, pivot.transform, component, "BoxCollider");
+            zone.transform.localPosition = new Vector3(0f, y, 0f);
+            zone.GetComponent<BoxCollider>().size = new Vector3(20f, 1f, 10f);
+            zone.GetComponent<BoxCollider>().isTrigger = true;
+            return zone;
         }
 
         private static PlaylistController Track(GameObject ui, string name)

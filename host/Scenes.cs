@@ -31,7 +31,7 @@ namespace Host
         {
             // The loaders come first: the others read their tables from Start on.
             GameObject stats = Obj("GameStats", null, "LevelDataLoader", "PlayerLevelAndXP", "ShopDataLoader", "SummoningDataLoader",
-                "ReviveDataLoader", "LootDataLoader", "FusionDataLoader", "FireballDataLoader", "InventoryDataLoader",
+                "ReviveDataLoader", "LootDataLoader", "FusionDataLoader", "FusionManager", "FireballDataLoader", "InventoryDataLoader",
                 "TreasureChestData", "WarriorPossiblity", "DailyBonusData", "PowerUpData", "GameStats", "DoOnMainThread",
                 "RestAPI.Module.RestAPIController", "FacebookController", "QuestManager", "HeartController", "Flurry.FlurryController");
             Set(stats, "HeartController", "maxHeart", 5);
@@ -66,7 +66,7 @@ namespace Host
         /// <summary>Title: the update check, the login buttons and the driver that takes a login to the map.</summary>
         private static void BuildTitle()
         {
-            GameObject root = Obj("UI Root", null, "UIRoot", "UIPanel");
+            GameObject root = Obj("UI Root", null, "UIRoot", "UIPanel", "Nut_TapToPlayLabel");
             GameObject checker = Obj("StartUpChecker", root.transform, "StartUpChecker");
             Set(checker, "StartUpChecker", "isTestParse", false);
             Set(checker, "StartUpChecker", "isTestFlurry", false);

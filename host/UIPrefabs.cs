@@ -69,11 +69,13 @@ namespace Host
                 // The section headers (a plain serialized block) and one centering point per section.
                 object headers = Get(go, "ShopContent", "shopSection");
                 foreach (FieldInfo f in headers.GetType().GetFields()) f.SetValue(headers, Obj(f.Name, go.transform, "UILabel").GetComponent<UILabel>());
+                go.AddComponent(FindType("Nut_ShopContentLabel"));
+                Set(go, "Nut_ShopContentLabel", "sectionLabels", headers.GetType().GetFields().Select(f => (UILabel)f.GetValue(headers)).ToArray());
                 GameObject points = Obj("centeringGroup", go.transform);
                 for (int i = 0; i < 4; i++) Obj("point" + i, points.transform);
                 Set(go, "ShopContent", "centeringGroup", points.transform);
             });
-            Content("Warrior Content", "WarriorContent");
+            Content("Warrior Content", "WarriorContent", go => go.AddComponent(FindType("Nut_WarriorContentLabel")));
             Content("Summon Anim Content", "SummonAnimContent");
             Content("Fusion Anim Content", "FusionAnimContent", go => { Arr(go, "FusionAnimContent", "bgs", 2); MapTeamPrefabs.FusionAnim(go); });
             Content("Coins Reward Content", "CoinsRewardContent");
@@ -81,9 +83,10 @@ namespace Host
             {
                 Set(go, "HeroContent", "upgradeButton", Click(go, "upgradeButton", "HeroContent", "EvolveHero"));
                 Set(go, "HeroContent", "hero", Comp(Obj("hero", go.transform, "NGUI_Node", "Nut_FrontQueueRenderer"), "NGUI_Node"));
+                go.AddComponent(FindType("Nut_HeroContentLabel"));
             });
             Content("Debugger Content", "DebuggerContent");
-            Content("ScoreLabel Content", "ScoreLabelHUD", go => Arr(go, "ScoreLabelHUD", "labels", 2));
+            Content("ScoreLabel Content", "ScoreLabelHUD", go => { Arr(go, "ScoreLabelHUD", "labels", 2); go.AddComponent(FindType("Nut_HudScoreLabel")); });
             Content("CoinsLabel Content", "CoinsLabelHUD");
             Content("PauseButton Content", "PauseButtonHUD");
             Content("BossName Content", "BossNameManager");
@@ -109,7 +112,7 @@ namespace Host
             go.AddComponent(FindType("MapSelectLockStage"));
             // The map scrolls under a fixed centre point; stage i sits 150 units above stage i-1 and
             // the world borders lie between stages 9/10 and 19/20.
-            GameObject map = Obj("map", go.transform, "UIScrollView");
+            GameObject map = Obj("map", go.transform, "UIScrollView", "CancelDragWhileSpring");
             GameObject stages = Obj("stages", map.transform);
             Set(go, C, "dnaPlaceStage", Obj("dnaPlaceStage", stages.transform).transform);
             GameObject chest = Obj("dnaTreasureChest", go.transform, "NGUI_Node", "UI2DSprite", "NGUI_Button", "BoxCollider", "AdjustSpriteDimensionByScale");
@@ -129,6 +132,7 @@ namespace Host
             GameObject move = Obj("mapMoveAction", go.transform, "MapSelectMoveAction");
             Set(go, C, "mapMoveAction", Comp(move, "MapSelectMoveAction"));
             Set(move, "MapSelectMoveAction", "_dummyScroll", map.GetComponent<UIScrollView>());
+            Set(map, "CancelDragWhileSpring", "scrollView", map.GetComponent<UIScrollView>());
             Set(move, "MapSelectMoveAction", "dragCollider", Obj("dragCollider", go.transform, "BoxCollider").GetComponent<BoxCollider>());
             GameObject centre = Obj("CenteringMap", go.transform, "CenteringMap");
             Set(centre, "CenteringMap", "mapContent", Comp(go, C));
@@ -157,15 +161,17 @@ namespace Host
 
         private static void PopupContents()
         {
-            Popup("Result Popup", "ResultPopup", go => MapWorldPrefabs.BackKey(Btn(go, "ResultPopup", "closeButton")));
+            // The result popup is the won level's summary (ResultPopup.cs:7): the Victory captions.
+            Popup("Result Popup", "ResultPopup", go => { MapWorldPrefabs.BackKey(Btn(go, "ResultPopup", "closeButton")); go.AddComponent(FindType("Nut_ResultVictoryPopupLabel")); });
             Popup("Display Warrior Popup", "DisplayWarriorPopup", go =>
             {
                 Arr(go, "DisplayWarriorPopup", "stars", 6);
                 Arr(go, "DisplayWarriorPopup", "iconSoulFoce", 3);
                 MapTeamPrefabs.SellGroup(go);
+                go.AddComponent(FindType("Nut_DisplayWarriorPopupLabel"));
             });
             Popup("Widget - Leaderboard Popup", "Leaderboard.LeaderboardPopup", MapWorldPrefabs.Leaderboard);
-            Popup("Fusion Popup", "FusionPopup", go => { Slots(go, 7); MapTeamPrefabs.Roster(go); });
+            Popup("Fusion Popup", "FusionPopup", go => { Slots(go, 7); MapTeamPrefabs.Roster(go); go.AddComponent(FindType("Nut_FusionPopupLabel")); });
             Popup("Summoning Warrior Popup", "SummonWarriorPopup", go =>
             {
                 const string C = "SummonWarriorPopup";
@@ -174,8 +180,10 @@ namespace Host
                 Arr(go, C, "summonButtons", 2, "SummonOne", "SummonMulti");
                 foreach (UISprite sprite in (UISprite[])Arr(go, C, "summonButtonSprites", 2)) sprite.gameObject.AddComponent(FindType("AdjustSpriteDimensionByScale"));
                 Arr(go, C, "summonButtonPriceLabels", 2);
+                go.AddComponent(FindType("Nut_SummoningWarriorPopupLabel"));
+                Arr(go, "Nut_SummoningWarriorPopupLabel", "summonLabel", 2);
             });
-            Popup("Language Popup", "LanguagePopup");
+            Popup("Language Popup", "LanguagePopup", go => go.AddComponent(FindType("Nut_LanguagePopupLabel")));
             Popup("Widget - Quest Popup", "QuestPopup", MapProgressPrefabs.Quest);
             Popup("Cheats", "Cheats");
             Popup("Generic Popup", "GenericPopup");
@@ -200,7 +208,7 @@ namespace Host
                 go.AddComponent(FindType("SettingPopupLabel"));
                 MapWorldPrefabs.Setting(go);
             });
-            Popup("Team Setting Popup", "TeamSettingPopup", go => { Slots(go, 5); MapTeamPrefabs.Roster(go); });
+            Popup("Team Setting Popup", "TeamSettingPopup", go => { Slots(go, 5); MapTeamPrefabs.Roster(go); go.AddComponent(FindType("Nut_TeamSettingPopupLabel")); });
             Popup("Not Enough Coins Popup", "NotEnoughCoinsPopup");
             Popup("StagePreview Popup", "StagePreviewPopup");
             Popup("UnlockReward Popup", "UnlockWarriorSlotPopup");
@@ -228,13 +236,14 @@ namespace Host
                     GameObject slot = Obj("Charm" + i, charms.transform, "NGUI_Button");
                     foreach (string part in new[] { "0image", "1check", "2amount" }) Obj(part, slot.transform, "NGUI_Node");
                 }
+                go.AddComponent(FindType("Nut_TeamPreviewPopupLabel"));
             });
             Popup("World Unlocked Popup", "StarGatingPopup");
             Popup("Banner Popup", "BannerPopup", go => Slots(go, 5));
-            Popup("Pause Popup", "PausePopup");
+            Popup("Pause Popup", "PausePopup", go => go.AddComponent(FindType("Nut_PausePopupLabel")));
             Popup("Receive Warrior Popup", "ReceiveWarriorPopup");
             Popup("Reward Popup", "RewardPopup");
-            Popup("Revive Popup", "Nut_RevivePopup");
+            Popup("Revive Popup", "Nut_RevivePopup", go => go.AddComponent(FindType("Nut_RevivePopupLabel")));
             Popup("Warrior Unlock Popup", "WarriorUnlockPopup");
             Popup("Numpad Popup", "BonUI_NumpadPopup");
         }

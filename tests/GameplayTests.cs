@@ -46,6 +46,15 @@ namespace Tests
         }
 
         [Fact]
+        public void MinionsThePlayerPassedGoBackToThePool()
+        {
+            // Live minions stand at the scene root; the zone behind the player returns those it passed (without it, 15 after 20 s).
+            string output = Play("wait 20", "show");
+            Assert.Contains("+ enemy(Clone)\n", output);
+            Assert.InRange(Regex.Matches(output.Substring(output.LastIndexOf("scene: GamePlay")), "\nenemy\\(Clone\\)\n").Count, 0, 5);
+        }
+
+        [Fact]
         public void PauseStopsTheRunAndResumeClosesThePopup()
         {
             string output = Play("wait 5", "click pauseButton", "wait 1", "click resumeButton", "wait 2");
