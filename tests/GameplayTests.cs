@@ -99,7 +99,7 @@ namespace Tests
         public void EarthShieldTakesTheHitThatWouldKillTheHero()
         {
             // Seed 1: raised just before the boss's volley (raised earlier, a picked-up warrior spends it on a minion).
-            string output = PlayWithCharm(0, "wait 34", "click btn_shieldCharm", "wait 10", "wait 10");
+            string output = PlayWithCharm(0, new[] { "wait 34", "click btn_shieldCharm" }.Concat(Enumerable.Repeat("wait 2", 10)).ToArray());
             Assert.Contains("RUN_CLICK_SHIELDCHARM", output);
             Assert.Contains("+ " + Stars, output);
             Assert.DoesNotContain(Popups, output);
