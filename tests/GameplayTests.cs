@@ -46,6 +46,15 @@ namespace Tests
         }
 
         [Fact]
+        public void MinionsThePlayerPassedGoBackToThePool()
+        {
+            // Live minions stand at the scene root; the zone behind the player returns those it passed (without it, 15 after 20 s).
+            string output = Play("wait 20", "show");
+            Assert.Contains("+ enemy(Clone)\n", output);
+            Assert.InRange(Regex.Matches(output.Substring(output.LastIndexOf("scene: GamePlay")), "\nenemy\\(Clone\\)\n").Count, 0, 5);
+        }
+
+        [Fact]
         public void PauseStopsTheRunAndResumeClosesThePopup()
         {
             string output = Play("wait 5", "click pauseButton", "wait 1", "show", "wait 3", "show", "click resumeButton", "wait 2");
@@ -97,7 +106,7 @@ namespace Tests
         public void EarthShieldTakesTheHitThatWouldKillTheHero()
         {
             // Seed 1: raised just before the boss's volley (raised earlier, a picked-up warrior spends it on a minion).
-            string output = PlayWithCharm(0, "wait 34", "click btn_shieldCharm", "wait 10", "wait 10");
+            string output = PlayWithCharm(0, new[] { "wait 34", "click btn_shieldCharm" }.Concat(Enumerable.Repeat("wait 2", 10)).ToArray());
             Assert.Contains("RUN_CLICK_SHIELDCHARM", output);
             Assert.Contains("+ " + Stars, output);
             Assert.DoesNotContain(Popups, output);
