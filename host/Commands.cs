@@ -39,16 +39,23 @@ namespace Host
             }
         }
 
-        /// <summary>The active object with that name, or with that path's end (a/b/c).</summary>
-        public static GameObject Find(string name)
+        /// <summary>The active object with that name, or with that path's end (a/b/c); touch: one a touch reaches.</summary>
+        public static GameObject Find(string name, bool touch = false)
         {
             return EngineHost.AllObjects().FirstOrDefault(go => go != null && go.activeInHierarchy
-                && (go.name == name || Program.Path(go.transform).EndsWith("/" + name)));
+                && (go.name == name || Program.Path(go.transform).EndsWith("/" + name)) && (!touch || Touchable(go)));
+        }
+
+        /// <summary>As the interface library's raycast: an enabled collider, and its widget (where it has one) shown.</summary>
+        private static bool Touchable(GameObject go)
+        {
+            return (go.GetComponents<Collider>().Any(c => c.enabled) || go.GetComponents<Collider2D>().Any(c => c.enabled))
+                && go.GetComponents<UIWidget>().All(w => w.enabled && w.alpha > 0.001f);
         }
 
         public static string Click(string name)
         {
-            GameObject go = Find(name);
+            GameObject go = Find(name, true);
             if (go == null) return "no active object named " + name;
             go.SendMessage("OnHover", true, SendMessageOptions.DontRequireReceiver);
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
@@ -61,7 +68,7 @@ namespace Host
 
         public static string Drag(string name, string target)
         {
-            GameObject go = Find(name);
+            GameObject go = Find(name, true);
             GameObject to = Find(target);
             if (go == null || to == null) return "no active object named " + (go == null ? name : target);
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);

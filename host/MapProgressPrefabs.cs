@@ -18,20 +18,11 @@ namespace Host
                 Animator animator = slot.GetComponent<Animator>() ?? slot.gameObject.AddComponent<Animator>();
                 animator.runtimeAnimatorController = Resources.Load("Host/QuestSlot") as RuntimeAnimatorController;
                 GameObject claim = Obj("claimButton", slot.transform, "UISprite", "BoxCollider");
-                claim.AddComponent<ClaimButton>().slot = (MonoBehaviour)slot;
+                InspectorButton click = claim.AddComponent<InspectorButton>();
+                click.target = (MonoBehaviour)slot;
+                click.method = "ClaimReward";
                 Set(slot.gameObject, "QuestSlotContent", "buttonBackgroundSprite", claim.GetComponent<UISprite>());
             }
-        }
-    }
-
-    /// <summary>A quest slot's claim button: as in NGUI, a hidden button sprite takes no taps.</summary>
-    public class ClaimButton : MonoBehaviour
-    {
-        public MonoBehaviour slot;
-
-        private void OnClick()
-        {
-            if (GetComponent<UISprite>().enabled) slot.GetType().GetMethod("ClaimReward").Invoke(slot, null);
         }
     }
 }

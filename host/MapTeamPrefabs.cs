@@ -33,6 +33,12 @@ namespace Host
                 Obj("cellButton" + i, cell.transform, "NGUI_Button");
             }
             Set(holder, "TeamSettingWarriorHolderController", "warriorSlots", cells);
+            // The storage expander: its button takes the click on the collider the expander hides.
+            GameObject expander = Obj("slotExpander", holder.transform, "SlotExpander");
+            GameObject expand = Obj("slotExpanderButton", expander.transform, "BoxCollider", "SlotExpanderButton");
+            Set(expander, "SlotExpander", "buttonCollider", expand.GetComponent<BoxCollider>());
+            Set(expander, "SlotExpander", "slotExpanderButton", Comp(expand, "SlotExpanderButton"));
+            Set(holder, "TeamSettingWarriorHolderController", "slotExpander", Comp(expander, "SlotExpander"));
             Set(go, go.GetComponent(FindType("TeamSettingPopup")) != null ? "TeamSettingPopup" : "FusionPopup", "warriorHolderController", Comp(holder, "TeamSettingWarriorHolderController"));
             if (Comp(go, "FusionPopup") != null)
             {

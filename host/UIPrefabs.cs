@@ -241,7 +241,7 @@ namespace Host
 
         private static void Misc()
         {
-            Make("UI/Misc/DragableWarrior", "DragableWarriorUI", go => { Set(go, "DragableWarriorUI", "nodeChild", Obj("nodeChild", go.transform, "NGUI_Node").transform); go.AddComponent<ProxyName>(); });
+            Make("UI/Misc/DragableWarrior", "DragableWarriorUI", go => { Set(go, "DragableWarriorUI", "nodeChild", Obj("nodeChild", go.transform, "NGUI_Node").transform); go.AddComponent<ProxyName>(); go.AddComponent<BoxCollider>(); });
             Make("UI/Misc/WarriorUINode", "NGUI_Node", WarriorNode);
             Make("UI/Misc/WarriorUINodeTexture", "NGUI_Node", WarriorNode);
             Make("PopupElements/Widget - PlayerSlot", "Leaderboard.LBPlayerSlot", MapWorldPrefabs.PlayerSlot);

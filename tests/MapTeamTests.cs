@@ -97,19 +97,23 @@ namespace Tests
             Assert.Contains("+ UI Root/_20 Popup/main/" + Team + "pageAmountLabel: \"0/9\"", output);
         }
 
+        /// <summary>A device's save whose player has cleared stages 0-4, so the first chest (stage 4) is open.</summary>
+        private static string ChestSave()
+        {
+            string stages = string.Join(",", System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, 30), i =>
+                "{\"PREF_STAGE_STATUS\":" + (i < 5 ? 3 : i == 5 ? 1 : 0) + ",\"PREF_STAGE_PROGRESS\":0,\"PREF_STAGE_IS_MEGABOSS_KILLED\":false,\"PREF_CHEST_STATUS\":" + (i % 5 == 4 ? 1 : 0) + "}"));
+            return "{\"strings\":{\"PREF_PLAYER_STATUS_DATA\":\"" + ("[" + stages + "]").Replace("\"", "\\\"") + "\"}}";
+        }
+
         [Fact]
         public void ChestWarriorSoldAtOnceIsGoneFromTheServerCopyToo()
         {
-            // A device whose player has cleared stages 0-4, so the first chest (stage 4) is open.
-            string stages = string.Join(",", System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, 30), i =>
-                "{\"PREF_STAGE_STATUS\":" + (i < 5 ? 3 : i == 5 ? 1 : 0) + ",\"PREF_STAGE_PROGRESS\":0,\"PREF_STAGE_IS_MEGABOSS_KILLED\":false,\"PREF_CHEST_STATUS\":" + (i % 5 == 4 ? 1 : 0) + "}"));
             string url = GameServer.Server.Start();
             string device = "device-" + System.Guid.NewGuid().ToString("N");
             using (HostRun first = new HostRun(url, device))
             using (HostRun second = new HostRun(url, device))
             {
-                System.IO.File.WriteAllText(System.IO.Path.Combine(first.Folder, "playerprefs.json"),
-                    "{\"strings\":{\"PREF_PLAYER_STATUS_DATA\":\"" + ("[" + stages + "]").Replace("\"", "\\\"") + "\"}}");
+                System.IO.File.WriteAllText(System.IO.Path.Combine(first.Folder, "playerprefs.json"), ChestSave());
                 string output = first.Run("wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2",
                     "click dnaTreasureChest(Clone)", "wait 3", "click sellButton", "wait 1", "click yesButton", "wait 3");
                 Assert.Contains("+ UI Root/_90 Popup/main/Display Warrior Popup(Clone)/warriorNameLabel", output);
@@ -118,6 +122,19 @@ namespace Tests
                 string prefs = System.IO.File.ReadAllText(System.IO.Path.Combine(first.Folder, "playerprefs.json"));
                 Assert.Equal((2000 + price).ToString(), System.Text.RegularExpressions.Regex.Match(prefs, "SoftCash[^:]*:([0-9]+)").Groups[1].Value);
                 Assert.Contains(Team + "pageAmountLabel: \"0/8\"", output);
+            }
+        }
+
+        [Fact]
+        public void OpenedChestTakesNoSecondTap()
+        {
+            using (HostRun host = new HostRun())
+            {
+                System.IO.File.WriteAllText(System.IO.Path.Combine(host.Folder, "playerprefs.json"), ChestSave());
+                string output = host.Run("wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2", "click dnaTreasureChest(Clone)",
+                    "wait 3", "click Display Warrior Popup(Clone)/closeButton", "wait 3", "click dnaTreasureChest(Clone)", "wait 3");
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "\\+ .*Display Warrior Popup\\(Clone\\)/warriorNameLabel"));
+                Assert.Contains("no active object named dnaTreasureChest(Clone)", output);
             }
         }
 

@@ -108,8 +108,8 @@ namespace Tests
         [Fact]
         public void TournamentListsThePlayerShowsTheirTeamAndInviteSendsARequest()
         {
-            string output = Facebook(Skip, "wait 2", "click inviteFBFriendButton", "wait 3", "click inviteButton", "wait 1",
-                "click teamViewButton", "wait 2");
+            string output = Facebook(Skip, "wait 2", "click inviteFBFriendButton", "wait 3", "click FriendTab", "wait 1", "click inviteButton", "wait 1",
+                "click ForestTab", "wait 1", "click teamViewButton", "wait 2");
             Assert.Contains("POST /functions/GetTournamentLeaderboard -> 200", output);
             Assert.Contains("0Widget - TournamentPlayerSlot(Clone)/nameLabel: \"TEST USER\"", output);
             Assert.Contains("[Facebook] request to me: title=Come play with me!", output);
