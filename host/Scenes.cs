@@ -74,6 +74,7 @@ namespace Host
             noInternet.SetActive(false);
             GameObject retry = Button(Obj("NoInternetRetry", noInternet.transform, "GuiButton"), "Retry");
             GameObject skip = Button(Obj("NoInternetSkip", noInternet.transform, "GuiButton"), "Skip");
+            Set(retry, "GuiButton", "buttonType", GuiButton.ButtonType.NoInternetRetry);
             Set(skip, "GuiButton", "buttonType", GuiButton.ButtonType.NoInternetSkip);
             Set(checker, "StartUpChecker", "noInternetPopup", noInternet.transform);
             Set(checker, "StartUpChecker", "checkInternetButton", retry.transform);

@@ -102,6 +102,35 @@ namespace Tests
         }
 
         [Fact]
+        public void RetryRechecksAndOnceTheServerAnswersTheLoginShows()
+        {
+            // An update server that is down (503) at the first check and answers after that.
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            new System.Threading.Thread(() =>
+            {
+                for (int n = 0; ; n++)
+                {
+                    using (var client = listener.AcceptTcpClient())
+                    using (var stream = client.GetStream())
+                    {
+                        stream.Read(new byte[4096], 0, 4096);
+                        byte[] answer = System.Text.Encoding.ASCII.GetBytes((n == 0 ? "HTTP/1.1 503 Down" : "HTTP/1.1 200 OK")
+                            + "\r\nContent-Length: 14\r\nConnection: close\r\n\r\n{\"version\": 3}");
+                        stream.Write(answer, 0, answer.Length);
+                    }
+                }
+            }) { IsBackground = true }.Start();
+            using (HostRun host = new HostRun("http://127.0.0.1:" + ((System.Net.IPEndPoint)listener.LocalEndpoint).Port))
+            {
+                string output = host.Run("wait 8", "click NoInternetRetry", "wait 8");
+                Assert.Contains("+ UI Root/StartUpChecker/noInternetPopup/checkInternetLabel: \"No Internet Checking\"", output);
+                Assert.Contains("- UI Root/StartUpChecker/noInternetPopup\n", output);
+                Assert.Contains("+ UI Root/FBmanager/GuestLoginButton/Label: \"Guest\"", output);
+            }
+        }
+
+        [Fact]
         public void NoServerShowsTheNoInternetPopupAndTheLoginWaits()
         {
             using (HostRun host = new HostRun("http://127.0.0.1:9"))
