@@ -74,7 +74,13 @@ namespace Host
                 Set(go, "ShopContent", "centeringGroup", points.transform);
             });
             Content("Warrior Content", "WarriorContent");
-            Content("Summon Anim Content", "SummonAnimContent");
+            Content("Summon Anim Content", "SummonAnimContent", go =>
+            {
+                // Six warrior slots, each a locator with its button (slot 0 stays empty).
+                GameObject group = Obj("locatorGroup", go.transform);
+                for (int i = 0; i < 6; i++) Obj("slotButton", Obj("locator" + i, group.transform).transform, "NGUI_Button");
+                Set(go, "SummonAnimContent", "locatorGroup", group.transform);
+            });
             Content("Fusion Anim Content", "FusionAnimContent", go => { Arr(go, "FusionAnimContent", "bgs", 2); MapTeamPrefabs.FusionAnim(go); });
             Content("Coins Reward Content", "CoinsRewardContent");
             Content("Hero Content", "HeroContent", go =>

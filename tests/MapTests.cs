@@ -46,6 +46,22 @@ namespace Tests
         }
 
         [Fact]
+        public void MultiSummonShowsItsWarriorsAndEachOpensItsDetails()
+        {
+            using (HostRun host = new HostRun())
+            {
+                System.IO.File.WriteAllText(System.IO.Path.Combine(host.Folder, "playerprefs.json"),
+                    "{\"strings\":{\"VirtualPurse\":\"{\\\"SoftCash\\\":10000,\\\"HardCash\\\":10,\\\"Hearts\\\":5,\\\"BonusHearts\\\":0}\"}}");
+                string output = host.Run("wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2", "click Tab0Summon", "wait 1",
+                    "click SummonMulti", "wait 3", "click locator1/slotButton", "wait 2", "click backButton", "wait 2", "click locator5/slotButton", "wait 2");
+                Assert.Contains("amountLabels0: \"5,500\"", output);
+                Assert.Contains("Summon Anim Content(Clone)/locatorGroup/WarriorUINodeTexture(Clone)/elementLabel: \"Fire\"", output);
+                Assert.Contains("+ UI Root/_105 Panel/Warrior Content(Clone)/nameLabel: \"Spark\"", output);
+                Assert.Contains("+ UI Root/_105 Panel/Warrior Content(Clone)/nameLabel: \"Aqua\"", output);
+            }
+        }
+
+        [Fact]
         public void GemSummonWithTooFewGemsOffersTheShopAndSpendsNothing()
         {
             string output = Map("click Tab0Summon", "wait 1", "click gemSummonButton", "click SummonMulti", "wait 2");
