@@ -163,7 +163,24 @@ namespace Host
 
         private static void PopupContents()
         {
-            Popup("Result Popup", "ResultPopup", go => MapWorldPrefabs.BackKey(Btn(go, "ResultPopup", "closeButton")));
+            Popup("Result Popup", "ResultPopup", go =>
+            {
+                MapWorldPrefabs.BackKey(Btn(go, "ResultPopup", "closeButton"));
+                // The loot rows: ten images, five a grid, hidden until a run's loot shows in them.
+                GameObject loot = Obj("lootGroup", go.transform);
+                Set(go, "ResultPopup", "lootGroup", loot.transform);
+                GameObject[] rows = { Obj("gridUpper", loot.transform, "Bon_UIGrid"), Obj("gridLower", loot.transform, "Bon_UIGrid") };
+                Set(go, "ResultPopup", "gridUpper", Comp(rows[0], "Bon_UIGrid"));
+                Set(go, "ResultPopup", "gridLower", Comp(rows[1], "Bon_UIGrid"));
+                Array images = Array.CreateInstance(FindType("NGUI_Node"), 10);
+                for (int i = 0; i < 10; i++)
+                {
+                    GameObject image = Obj("loot" + i, rows[i / 5].transform, "NGUI_Node");
+                    image.SetActive(false);
+                    images.SetValue(Comp(image, "NGUI_Node"), i);
+                }
+                Set(go, "ResultPopup", "lootsImages", images);
+            });
             Popup("Display Warrior Popup", "DisplayWarriorPopup", go =>
             {
                 Arr(go, "DisplayWarriorPopup", "stars", 6);

@@ -39,11 +39,11 @@ namespace Tests
         }
 
         [Fact]
-        public void WonZoneDrawsThePathToTheNextStageAndMovesTheFlag()
+        public void WonZoneListsTheBossLootDrawsThePathToTheNextStageAndMovesTheFlag()
         {
-            // Seed 1: revived once, the hero clears zone 1 and falls in zone 2; the run ends with the result.
+            // Seed 1: revived once, the hero clears zone 1 (its boss drops soulforce past level 1) and falls in zone 2; the run ends with the result.
             string prefs;
-            string output = Seeded(null, null, out prefs, Login, ToRun, new[] { "wait 45", "click reviveButton", "wait 8", "wait 8", "wait 46", "wait 30",
+            string output = Seeded(new { PlayerXPData_XP = 100 }, null, out prefs, Login, ToRun, new[] { "wait 45", "click reviveButton", "wait 8", "wait 8", "wait 46", "wait 30",
                 "click cancelButton", "wait 15", "click closeButton", "wait 5", "wait 5" });
             // After the result the flag is hidden, the new dots are drawn, then the flag shows again.
             string path = output.Substring(output.LastIndexOf("+ UI Root/_100 Popup/main/Result Popup(Clone)"));
@@ -52,6 +52,7 @@ namespace Tests
             Assert.InRange(dot, 0, path.IndexOf("+ " + Map + "DotLineController/flagObject"));
             Assert.Contains("[{\"PREF_STAGE_STATUS\":3,\"PREF_STAGE_PROGRESS\":", prefs);
             Assert.Contains("},{\"PREF_STAGE_STATUS\":1,", prefs);
+            Assert.Contains("+ UI Root/_100 Popup/main/Result Popup(Clone)/lootGroup/gridUpper/loot0", output);
         }
 
         [Fact]
