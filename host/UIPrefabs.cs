@@ -85,7 +85,9 @@ namespace Host
             Content("Coins Reward Content", "CoinsRewardContent");
             Content("Hero Content", "HeroContent", go =>
             {
+                // Held off until the hero reaches an upgrade level (the code turns it on then).
                 Set(go, "HeroContent", "upgradeButton", Click(go, "upgradeButton", "HeroContent", "EvolveHero"));
+                go.transform.Find("upgradeButton").gameObject.SetActive(false);
                 Set(go, "HeroContent", "hero", Comp(Obj("hero", go.transform, "NGUI_Node", "Nut_FrontQueueRenderer"), "NGUI_Node"));
             });
             Content("Debugger Content", "DebuggerContent");

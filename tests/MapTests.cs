@@ -5,10 +5,14 @@ namespace Tests
     /// <summary>The Map scene jobs, driven from the program's start through the guest login.</summary>
     public class MapTests
     {
-        private static string Map(params string[] commands)
+        private static string Map(params string[] commands) { return Saved(null, commands); }
+
+        /// <summary>As Map, on a device whose save holds prefs (when given).</summary>
+        private static string Saved(string prefs, params string[] commands)
         {
             using (HostRun host = new HostRun())
             {
+                if (prefs != null) System.IO.File.WriteAllText(System.IO.Path.Combine(host.Folder, "playerprefs.json"), prefs);
                 string[] all = new string[commands.Length + 3];
                 all[0] = "wait 3";
                 all[1] = "click GuestLoginButton";
@@ -48,17 +52,13 @@ namespace Tests
         [Fact]
         public void MultiSummonShowsItsWarriorsAndEachOpensItsDetails()
         {
-            using (HostRun host = new HostRun())
-            {
-                System.IO.File.WriteAllText(System.IO.Path.Combine(host.Folder, "playerprefs.json"),
-                    "{\"strings\":{\"VirtualPurse\":\"{\\\"SoftCash\\\":10000,\\\"HardCash\\\":10,\\\"Hearts\\\":5,\\\"BonusHearts\\\":0}\"}}");
-                string output = host.Run("wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2", "click Tab0Summon", "wait 1",
-                    "click SummonMulti", "wait 3", "click locator1/slotButton", "wait 2", "click backButton", "wait 2", "click locator5/slotButton", "wait 2");
-                Assert.Contains("amountLabels0: \"5,500\"", output);
-                Assert.Contains("Summon Anim Content(Clone)/locatorGroup/WarriorUINodeTexture(Clone)/elementLabel: \"Fire\"", output);
-                Assert.Contains("+ UI Root/_105 Panel/Warrior Content(Clone)/nameLabel: \"Spark\"", output);
-                Assert.Contains("+ UI Root/_105 Panel/Warrior Content(Clone)/nameLabel: \"Aqua\"", output);
-            }
+            string output = Saved("{\"strings\":{\"VirtualPurse\":\"{\\\"SoftCash\\\":10000,\\\"HardCash\\\":10,\\\"Hearts\\\":5,\\\"BonusHearts\\\":0}\"}}",
+                "click SkipTutorialButton", "wait 2", "click Tab0Summon", "wait 1",
+                "click SummonMulti", "wait 3", "click locator1/slotButton", "wait 2", "click backButton", "wait 2", "click locator5/slotButton", "wait 2");
+            Assert.Contains("amountLabels0: \"5,500\"", output);
+            Assert.Contains("Summon Anim Content(Clone)/locatorGroup/WarriorUINodeTexture(Clone)/elementLabel: \"Fire\"", output);
+            Assert.Contains("+ UI Root/_105 Panel/Warrior Content(Clone)/nameLabel: \"Spark\"", output);
+            Assert.Contains("+ UI Root/_105 Panel/Warrior Content(Clone)/nameLabel: \"Aqua\"", output);
         }
 
         [Fact]
@@ -73,10 +73,10 @@ namespace Tests
         [Fact]
         public void SkipTutorialThenHeroUpgradeIsSavedAndPaidInCoins()
         {
-            string output = Map("click SkipTutorialButton", "wait 2", "click Tab2Hero", "wait 1", "click upgradeButton", "wait 1", "click yesButton", "wait 2");
+            string output = Saved(TitleTests.HeroAtTen, "click SkipTutorialButton", "wait 2", "click Tab2Hero", "wait 1", "click upgradeButton", "wait 1", "click yesButton", "wait 2");
             Assert.Contains("PUT /users/", output);
             Assert.Contains("Info Popup(Clone)/detailLabel", output);
-            Assert.Contains("_15 Panel/CoinsAndCash Status Bar(Clone)/amountLabels0: \"1,500\"", output);
+            Assert.Contains("_15 Panel/CoinsAndCash Status Bar(Clone)/amountLabels0: \"1,000\"", output);
         }
 
         [Fact]

@@ -7,6 +7,8 @@ namespace Tests
     public class TitleTests
     {
         private const string Login = "click GuestLoginButton";
+        /// <summary>A save whose hero stands at level 10, where it waits for a paid upgrade.</summary>
+        internal const string HeroAtTen = "{\"strings\":{\"PREF_HERO_DATA\":\"{\\\"level\\\":[10]}\"}}";
 
         [Fact]
         public void UpdateCheckPassesAndGuestLoginReachesTheMap()
@@ -52,12 +54,15 @@ namespace Tests
         {
             using (HostRun host = new HostRun())
             {
+                File.WriteAllText(Path.Combine(host.Folder, "playerprefs.json"), HeroAtTen);
                 host.Run("wait 3", Login, "wait 15", "click SkipTutorialButton", "wait 2", "click Tab2Hero", "wait 1",
                     "click upgradeButton", "wait 1", "click yesButton", "wait 2");
                 string output = host.Run("wait 3", Login, "wait 15", "click Tab2Hero", "wait 1", "show");
                 Assert.DoesNotContain("POST /users", output);
                 Assert.Contains("GET /login/", output);
-                Assert.Contains("Hero Content(Clone)/levelLabel: \"2\"", output);
+                Assert.Contains("Hero Content(Clone)/levelLabel: \"11\"", output);
+                // Past its upgrade level the hero offers none.
+                Assert.DoesNotContain("Hero Content(Clone)/upgradeButton", output);
             }
         }
 
@@ -69,10 +74,11 @@ namespace Tests
             using (HostRun first = new HostRun(url, device))
             using (HostRun second = new HostRun(url, device))
             {
+                File.WriteAllText(Path.Combine(first.Folder, "playerprefs.json"), HeroAtTen);
                 first.Run("wait 3", Login, "wait 15", "click SkipTutorialButton", "wait 2", "click Tab2Hero", "wait 1",
                     "click upgradeButton", "wait 1", "click yesButton", "wait 2");
                 string output = second.Run("wait 3", Login, "wait 15", "click Tab2Hero", "wait 1", "show");
-                Assert.Contains("Hero Content(Clone)/levelLabel: \"2\"", output);
+                Assert.Contains("Hero Content(Clone)/levelLabel: \"11\"", output);
             }
         }
 
