@@ -216,7 +216,11 @@ namespace Host
                 Arr(go, "LevelUpPopup", "itemAmounts", 3);
             });
             Popup("Widget - Expanding Slot Popup", "ConfirmExpandSlotPopup");
-            Popup("SummonWarriorTest Popup", "SummonWarriorTestPopup");
+            Popup("SummonWarriorTest Popup", "SummonWarriorTestPopup", go =>
+            {
+                Arr(go, "SummonWarriorTestPopup", "levelLabels", 2);
+                Arr(go, "SummonWarriorTestPopup", "plusButtons", 2);
+            });
             Popup("Widget - Heart Request Popup", "HeartRequestPopup", MapWorldPrefabs.HeartRequest);
             Popup("Setting Popup", "SettingPopup", go =>
             {
@@ -261,7 +265,7 @@ namespace Host
             Popup("Reward Popup", "RewardPopup");
             Popup("Revive Popup", "Nut_RevivePopup");
             Popup("Warrior Unlock Popup", "WarriorUnlockPopup");
-            Popup("Numpad Popup", "BonUI_NumpadPopup");
+            Popup("Numpad Popup", "BonUI_NumpadPopup", go => Arr(go, "BonUI_NumpadPopup", "digitButtons", 10));
         }
 
         private static void Misc()

@@ -62,6 +62,16 @@ namespace Tests
         }
 
         [Fact]
+        public void TestSummonAddsAWarriorOfTheLevelsTypedOnTheNumpad()
+        {
+            string output = Map("click SkipTutorialButton", "wait 2", "click Tab0Summon", "wait 1", "click manualSummon", "wait 1",
+                "click plusButtons0", "wait 1", "click digitButtons3", "click okButton", "wait 1", "click plusButtons1", "wait 1", "click digitButtons7",
+                "click okButton", "wait 1", "click summonButton", "wait 2", "click Receive Warrior Popup(Clone)/closeButton", "wait 2");
+            Assert.Contains("Receive Warrior Popup(Clone)/levelLabel: \"Level 3 : 7\"", output);
+            Assert.Contains("Team Setting Popup(Clone)/pageAmountLabel: \"1/8\"", output);
+        }
+
+        [Fact]
         public void GemSummonWithTooFewGemsOffersTheShopAndSpendsNothing()
         {
             string output = Map("click Tab0Summon", "wait 1", "click gemSummonButton", "click SummonMulti", "wait 2");
