@@ -23,6 +23,24 @@ namespace Host
                 click.method = "ClaimReward";
                 Set(slot.gameObject, "QuestSlotContent", "buttonBackgroundSprite", claim.GetComponent<UISprite>());
             }
+            // The close button, wired in the inspector to Hide; the back key presses it too.
+            GameObject close = Scenes.Button(Obj("closeButton", go.transform, "NGUI_Button"), "closeButton");
+            HandlerButton handler = close.AddComponent<HandlerButton>();
+            handler.target = (MonoBehaviour)Comp(go, "QuestPopup");
+            handler.method = "Hide";
+            MapWorldPrefabs.BackKey(close);
+        }
+    }
+
+    /// <summary>A button wired in the inspector through its NGUI_Button's delegate, which the back key calls too.</summary>
+    public class HandlerButton : MonoBehaviour
+    {
+        public MonoBehaviour target;
+        public string method;
+
+        private void Awake()
+        {
+            GetComponent<NGUI_Button>().buttonClickedDelegate = () => target.GetType().GetMethod(method).Invoke(target, null);
         }
     }
 }

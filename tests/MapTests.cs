@@ -110,6 +110,16 @@ namespace Tests
         }
 
         [Fact]
+        public void QuestPopupClosesByItsButtonAndTheLeaderboardByTheBackKey()
+        {
+            string output = Map("click SkipTutorialButton", "wait 2", "click questButton", "wait 2", "click Widget - Quest Popup(Clone)/closeButton", "wait 2",
+                "click inviteFBFriendButton", "wait 3", "key back", "wait 2", "click questButton", "wait 2", "key back", "wait 2");
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(output, "- UI Root/_40 Popup/main/Widget - Quest Popup\\(Clone\\)\n").Count);
+            Assert.Contains("- UI Root/_90 Popup/main/Widget - Leaderboard Popup(Clone)\n", output);
+            Assert.DoesNotContain("Mini Info Popup(Clone)", output);
+        }
+
+        [Fact]
         public void RealMoneyGemsAreRefusedWithoutALicence()
         {
             string output = Map("click SkipTutorialButton", "wait 2", "click Tab3Shop", "wait 2", "click _Slot -08/Button Currency", "wait 3", "show");
