@@ -23,12 +23,10 @@ namespace Host
                 click.method = "ClaimReward";
                 Set(slot.gameObject, "QuestSlotContent", "buttonBackgroundSprite", claim.GetComponent<UISprite>());
             }
-            // The close button, wired in the inspector to Hide; the back key presses it too.
-            GameObject close = Scenes.Button(Obj("closeButton", go.transform, "NGUI_Button"), "closeButton");
-            HandlerButton handler = close.AddComponent<HandlerButton>();
+            // The close button, wired in the inspector to Hide (the back key presses it too).
+            HandlerButton handler = Scenes.Button(Obj("closeButton", go.transform, "NGUI_Button"), "closeButton").AddComponent<HandlerButton>();
             handler.target = (MonoBehaviour)Comp(go, "QuestPopup");
             handler.method = "Hide";
-            MapWorldPrefabs.BackKey(close);
         }
     }
 

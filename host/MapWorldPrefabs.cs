@@ -38,12 +38,11 @@ namespace Host
             Set(go, "Tutorial.UI.TutorialClickPlayContent", "playButton", play.transform);
         }
 
-        /// <summary>The leaderboard's tabs (one per TournamentTab), its invite button (wired in the inspector) and its close button (the back key's).</summary>
+        /// <summary>The leaderboard's tabs (one per TournamentTab) and its invite button (wired in the inspector).</summary>
         public static void Leaderboard(GameObject go)
         {
             const string C = "Leaderboard.LeaderboardPopup";
             Set(go, C, "inviteButtonCollider", UIPrefabs.Click(go, "inviteButton", C, "ShowInviteDialog").GetComponent<BoxCollider>());
-            BackKey(UIPrefabs.Btn(go, C, "closeButton"));
             Type tabs = FindType("TournamentTab");
             foreach (string name in Enum.GetNames(tabs))
             {

@@ -328,7 +328,11 @@ namespace Host
 
         private static void Popup(string name, string component, Action<GameObject> setup = null)
         {
-            Popups.Add(Make("UI/WidgetPopupContent/" + name, component, setup));
+            GameObject go = Make("UI/WidgetPopupContent/" + name, component, setup);
+            // Unless set up otherwise, the popup's close (else back) button is the one the back key presses.
+            Transform close = go.transform.Find("closeButton") ?? go.transform.Find("backButton");
+            if (close != null && Comp(close.gameObject, "NGUI_Button") != null && go.GetComponentInChildren(FindType("NG_InputAndroidBackButton"), true) == null) MapWorldPrefabs.BackKey(close.gameObject);
+            Popups.Add(go);
         }
 
         /// <summary>A prefab with the component, set up, wired and dressed, registered at path.</summary>
