@@ -18,20 +18,27 @@ namespace Host
                 Animator animator = slot.GetComponent<Animator>() ?? slot.gameObject.AddComponent<Animator>();
                 animator.runtimeAnimatorController = Resources.Load("Host/QuestSlot") as RuntimeAnimatorController;
                 GameObject claim = Obj("claimButton", slot.transform, "UISprite", "BoxCollider");
-                claim.AddComponent<ClaimButton>().slot = (MonoBehaviour)slot;
+                InspectorButton click = claim.AddComponent<InspectorButton>();
+                click.target = (MonoBehaviour)slot;
+                click.method = "ClaimReward";
                 Set(slot.gameObject, "QuestSlotContent", "buttonBackgroundSprite", claim.GetComponent<UISprite>());
             }
+            // The close button, wired in the inspector to Hide (the back key presses it too).
+            HandlerButton handler = Scenes.Button(Obj("closeButton", go.transform, "NGUI_Button"), "closeButton").AddComponent<HandlerButton>();
+            handler.target = (MonoBehaviour)Comp(go, "QuestPopup");
+            handler.method = "Hide";
         }
     }
 
-    /// <summary>A quest slot's claim button: as in NGUI, a hidden button sprite takes no taps.</summary>
-    public class ClaimButton : MonoBehaviour
+    /// <summary>A button wired in the inspector through its NGUI_Button's delegate, which the back key calls too.</summary>
+    public class HandlerButton : MonoBehaviour
     {
-        public MonoBehaviour slot;
+        public MonoBehaviour target;
+        public string method;
 
-        private void OnClick()
+        private void Awake()
         {
-            if (GetComponent<UISprite>().enabled) slot.GetType().GetMethod("ClaimReward").Invoke(slot, null);
+            GetComponent<NGUI_Button>().buttonClickedDelegate = () => target.GetType().GetMethod(method).Invoke(target, null);
         }
     }
 }

@@ -76,12 +76,20 @@ namespace Host
                 Set(go, "ShopContent", "centeringGroup", points.transform);
             });
             Content("Warrior Content", "WarriorContent", go => go.AddComponent(FindType("Nut_WarriorContentLabel")));
-            Content("Summon Anim Content", "SummonAnimContent");
+            Content("Summon Anim Content", "SummonAnimContent", go =>
+            {
+                // Six warrior slots, each a locator with its button (slot 0 stays empty).
+                GameObject group = Obj("locatorGroup", go.transform);
+                for (int i = 0; i < 6; i++) Obj("slotButton", Obj("locator" + i, group.transform).transform, "NGUI_Button");
+                Set(go, "SummonAnimContent", "locatorGroup", group.transform);
+            });
             Content("Fusion Anim Content", "FusionAnimContent", go => { Arr(go, "FusionAnimContent", "bgs", 2); MapTeamPrefabs.FusionAnim(go); });
             Content("Coins Reward Content", "CoinsRewardContent");
             Content("Hero Content", "HeroContent", go =>
             {
+                // Held off until the hero reaches an upgrade level (the code turns it on then).
                 Set(go, "HeroContent", "upgradeButton", Click(go, "upgradeButton", "HeroContent", "EvolveHero"));
+                go.transform.Find("upgradeButton").gameObject.SetActive(false);
                 Set(go, "HeroContent", "hero", Comp(Obj("hero", go.transform, "NGUI_Node", "Nut_FrontQueueRenderer"), "NGUI_Node"));
                 go.AddComponent(FindType("Nut_HeroContentLabel"));
             });
@@ -162,7 +170,25 @@ namespace Host
         private static void PopupContents()
         {
             // The result popup is the won level's summary (ResultPopup.cs:7): the Victory captions.
-            Popup("Result Popup", "ResultPopup", go => { MapWorldPrefabs.BackKey(Btn(go, "ResultPopup", "closeButton")); go.AddComponent(FindType("Nut_ResultVictoryPopupLabel")); });
+            Popup("Result Popup", "ResultPopup", go =>
+            {
+                MapWorldPrefabs.BackKey(Btn(go, "ResultPopup", "closeButton"));
+                go.AddComponent(FindType("Nut_ResultVictoryPopupLabel"));
+                // The loot rows: ten images, five a grid, hidden until a run's loot shows in them.
+                GameObject loot = Obj("lootGroup", go.transform);
+                Set(go, "ResultPopup", "lootGroup", loot.transform);
+                GameObject[] rows = { Obj("gridUpper", loot.transform, "Bon_UIGrid"), Obj("gridLower", loot.transform, "Bon_UIGrid") };
+                Set(go, "ResultPopup", "gridUpper", Comp(rows[0], "Bon_UIGrid"));
+                Set(go, "ResultPopup", "gridLower", Comp(rows[1], "Bon_UIGrid"));
+                Array images = Array.CreateInstance(FindType("NGUI_Node"), 10);
+                for (int i = 0; i < 10; i++)
+                {
+                    GameObject image = Obj("loot" + i, rows[i / 5].transform, "NGUI_Node");
+                    image.SetActive(false);
+                    images.SetValue(Comp(image, "NGUI_Node"), i);
+                }
+                Set(go, "ResultPopup", "lootsImages", images);
+            });
             Popup("Display Warrior Popup", "DisplayWarriorPopup", go =>
             {
                 Arr(go, "DisplayWarriorPopup", "stars", 6);
@@ -197,7 +223,11 @@ namespace Host
                 Arr(go, "LevelUpPopup", "itemAmounts", 3);
             });
             Popup("Widget - Expanding Slot Popup", "ConfirmExpandSlotPopup");
-            Popup("SummonWarriorTest Popup", "SummonWarriorTestPopup");
+            Popup("SummonWarriorTest Popup", "SummonWarriorTestPopup", go =>
+            {
+                Arr(go, "SummonWarriorTestPopup", "levelLabels", 2);
+                Arr(go, "SummonWarriorTestPopup", "plusButtons", 2);
+            });
             Popup("Widget - Heart Request Popup", "HeartRequestPopup", MapWorldPrefabs.HeartRequest);
             Popup("Setting Popup", "SettingPopup", go =>
             {
@@ -243,12 +273,12 @@ namespace Host
             Popup("Reward Popup", "RewardPopup");
             Popup("Revive Popup", "Nut_RevivePopup", go => go.AddComponent(FindType("Nut_RevivePopupLabel")));
             Popup("Warrior Unlock Popup", "WarriorUnlockPopup");
-            Popup("Numpad Popup", "BonUI_NumpadPopup");
+            Popup("Numpad Popup", "BonUI_NumpadPopup", go => Arr(go, "BonUI_NumpadPopup", "digitButtons", 10));
         }
 
         private static void Misc()
         {
-            Make("UI/Misc/DragableWarrior", "DragableWarriorUI", go => { Set(go, "DragableWarriorUI", "nodeChild", Obj("nodeChild", go.transform, "NGUI_Node").transform); go.AddComponent<ProxyName>(); });
+            Make("UI/Misc/DragableWarrior", "DragableWarriorUI", go => { Set(go, "DragableWarriorUI", "nodeChild", Obj("nodeChild", go.transform, "NGUI_Node").transform); go.AddComponent<ProxyName>(); go.AddComponent<BoxCollider>(); });
             Make("UI/Misc/WarriorUINode", "NGUI_Node", WarriorNode);
             Make("UI/Misc/WarriorUINodeTexture", "NGUI_Node", WarriorNode);
             Make("PopupElements/Widget - PlayerSlot", "Leaderboard.LBPlayerSlot", MapWorldPrefabs.PlayerSlot);
@@ -306,7 +336,11 @@ namespace Host
 
         private static void Popup(string name, string component, Action<GameObject> setup = null)
         {
-            Popups.Add(Make("UI/WidgetPopupContent/" + name, component, setup));
+            GameObject go = Make("UI/WidgetPopupContent/" + name, component, setup);
+            // Unless set up otherwise, the popup's close (else back) button is the one the back key presses.
+            Transform close = go.transform.Find("closeButton") ?? go.transform.Find("backButton");
+            if (close != null && Comp(close.gameObject, "NGUI_Button") != null && go.GetComponentInChildren(FindType("NG_InputAndroidBackButton"), true) == null) MapWorldPrefabs.BackKey(close.gameObject);
+            Popups.Add(go);
         }
 
         /// <summary>A prefab with the component, set up, wired and dressed, registered at path.</summary>

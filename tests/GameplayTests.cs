@@ -66,11 +66,13 @@ namespace Tests
         }
 
         [Fact]
-        public void RevivedWithGemsTheHeroClearsTheZoneTheNextReviveCostsMoreThanHeHasAndTheMapDrawsThePath()
+        public void RevivedWithGemsTheHeroClearsTheZoneTheNextReviveCostsMoreThanHeHasTheResultListsTheLootAndTheMapDrawsThePath()
         {
             // Seed 1: the boss's volley kills the hero; 10 gems, the first revive costs 5, the second 10; cancel then ends the run.
+            // Past level 1 the zone's boss drops loot, which the result lists.
             using (HostRun host = new HostRun())
             {
+                File.WriteAllText(Path.Combine(host.Folder, "playerprefs.json"), "{\"ints\":{\"PlayerXPData_XP\":100}}");
                 string output = host.Run(ToRun.Concat(new[] { "wait 45", "click reviveButton", "wait 8", "wait 8", "wait 46", "show", "click reviveButton", "wait 2",
                     "click Shop Content(Clone)/backButton", "wait 2", "click cancelButton", "wait 15", "click closeButton", "wait 5", "wait 5" }).ToArray());
                 Assert.Contains("+ " + Popups + "/priceLabel: \"5\"", output);
@@ -89,6 +91,7 @@ namespace Tests
                 string prefs = File.ReadAllText(Path.Combine(host.Folder, "playerprefs.json")).Replace("\\u0022", "\"");
                 Assert.Contains("[{\"PREF_STAGE_STATUS\":3,\"PREF_STAGE_PROGRESS\":", prefs);
                 Assert.Contains("},{\"PREF_STAGE_STATUS\":1,", prefs);
+                Assert.Contains("+ UI Root/_100 Popup/main/Result Popup(Clone)/lootGroup/gridUpper/loot0", output);
             }
         }
 

@@ -100,16 +100,12 @@ namespace Tests
         [Fact]
         public void ChestWarriorSoldAtOnceIsGoneFromTheServerCopyToo()
         {
-            // A device whose player has cleared stages 0-4, so the first chest (stage 0) is open.
-            string stages = string.Join(",", System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, 30), i =>
-                "{\"PREF_STAGE_STATUS\":" + (i < 5 ? 3 : i == 5 ? 1 : 0) + ",\"PREF_STAGE_PROGRESS\":0,\"PREF_STAGE_IS_MEGABOSS_KILLED\":false,\"PREF_CHEST_STATUS\":" + (i == 0 ? 1 : 0) + "}"));
             string url = GameServer.Server.Start();
             string device = "device-" + System.Guid.NewGuid().ToString("N");
             using (HostRun first = new HostRun(url, device))
             using (HostRun second = new HostRun(url, device))
             {
-                System.IO.File.WriteAllText(System.IO.Path.Combine(first.Folder, "playerprefs.json"),
-                    "{\"strings\":{\"PREF_PLAYER_STATUS_DATA\":\"" + ("[" + stages + "]").Replace("\"", "\\\"") + "\"}}");
+                ChestSave(first, 5, "");
                 string output = first.Run("wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2",
                     "click Sprite - Chest(Clone)", "wait 3", "click sellButton", "wait 1", "click yesButton", "wait 3");
                 Assert.Contains("+ UI Root/_90 Popup/main/Display Warrior Popup(Clone)/warriorNameLabel", output);
@@ -121,13 +117,13 @@ namespace Tests
             }
         }
 
-        /// <summary>A save (preferences file) with stages 0 to cleared-1 cleared and their chests unlocked, and the given ints.</summary>
-        private static void ChestSave(HostRun host, int cleared, string ints)
+        /// <summary>A save (preferences file) with stages 0 to cleared-1 cleared and their chests (stages 0 and 9) unlocked, and the given ints and strings.</summary>
+        private static void ChestSave(HostRun host, int cleared, string ints, string strings = "")
         {
             string stages = string.Join(",", System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, 30), i =>
-                "{\"PREF_STAGE_STATUS\":" + (i < cleared ? 3 : i == cleared ? 1 : 0) + ",\"PREF_STAGE_PROGRESS\":0,\"PREF_STAGE_IS_MEGABOSS_KILLED\":false,\"PREF_CHEST_STATUS\":" + (i % 5 == 4 && i < cleared ? 2 : 0) + "}"));
+                "{\"PREF_STAGE_STATUS\":" + (i < cleared ? 3 : i == cleared ? 1 : 0) + ",\"PREF_STAGE_PROGRESS\":0,\"PREF_STAGE_IS_MEGABOSS_KILLED\":false,\"PREF_CHEST_STATUS\":" + ((i == 0 || i == 9) && i < cleared ? 2 : 0) + "}"));
             System.IO.File.WriteAllText(System.IO.Path.Combine(host.Folder, "playerprefs.json"),
-                "{\"ints\":{" + ints + "},\"strings\":{\"PREF_PLAYER_STATUS_DATA\":\"" + ("[" + stages + "]").Replace("\"", "\\\"") + "\"}}");
+                "{\"ints\":{" + ints + "},\"strings\":{" + strings + "\"PREF_PLAYER_STATUS_DATA\":\"" + ("[" + stages + "]").Replace("\"", "\\\"") + "\"}}");
         }
 
         [Fact]
@@ -136,9 +132,9 @@ namespace Tests
             using (HostRun host = new HostRun())
             {
                 ChestSave(host, 10, "");
-                host.Run("wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2", "click dnaTreasureChest(Clone)", "wait 3");
+                host.Run("wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2", "click Sprite - Chest(Clone)", "wait 3");
                 string output = host.Run("wait 3", "click GuestLoginButton", "wait 15");
-                Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "dnaTreasureChest\\(Clone\\)/aura"));
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "Sprite - Chest\\(Clone\\)/aura"));
             }
         }
 
@@ -147,12 +143,25 @@ namespace Tests
         {
             using (HostRun host = new HostRun())
             {
-                ChestSave(host, 5, "\"PREF_WARRIOR_SLOTS\":0");
-                host.Run("wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2", "click dnaTreasureChest(Clone)", "wait 2",
+                ChestSave(host, 5, "\"PREF_WARRIOR_SLOTS\":0", "\"PREF_HERO_DATA\":\"{\\\"level\\\":[10]}\",");
+                host.Run("wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2", "click Sprite - Chest(Clone)", "wait 2",
                     "click expandButton", "wait 3", "click Tab2Hero", "wait 1", "click upgradeButton", "wait 1", "click yesButton", "wait 2");
                 string output = host.Run("wait 3", "click GuestLoginButton", "wait 15", "click Tab1Team", "wait 2");
                 Assert.Contains("CoinsAndCash Status Bar(Clone)/amountLabels1: \"9\"", output);
                 Assert.Contains(Team + "pageAmountLabel: \"0/1\"", output);
+            }
+        }
+
+        [Fact]
+        public void OpenedChestTakesNoSecondTap()
+        {
+            using (HostRun host = new HostRun())
+            {
+                ChestSave(host, 5, "");
+                string output = host.Run("wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2", "click Sprite - Chest(Clone)",
+                    "wait 3", "click Display Warrior Popup(Clone)/closeButton", "wait 3", "click Sprite - Chest(Clone)", "wait 3");
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "\\+ .*Display Warrior Popup\\(Clone\\)/warriorNameLabel"));
+                Assert.Contains("no active object named Sprite - Chest(Clone)", output);
             }
         }
 

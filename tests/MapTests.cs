@@ -7,10 +7,14 @@ namespace Tests
     /// <summary>The Map scene jobs, driven from the program's start through the guest login.</summary>
     public class MapTests
     {
-        private static string Map(params string[] commands)
+        private static string Map(params string[] commands) { return Saved(null, commands); }
+
+        /// <summary>As Map, on a device whose save holds prefs (when given).</summary>
+        private static string Saved(string prefs, params string[] commands)
         {
             using (HostRun host = new HostRun())
             {
+                if (prefs != null) System.IO.File.WriteAllText(System.IO.Path.Combine(host.Folder, "playerprefs.json"), prefs);
                 string[] all = new string[commands.Length + 3];
                 all[0] = "wait 3";
                 all[1] = "click GuestLoginButton";
@@ -52,6 +56,28 @@ namespace Tests
         }
 
         [Fact]
+        public void MultiSummonShowsItsWarriorsAndEachOpensItsDetails()
+        {
+            string output = Saved("{\"strings\":{\"VirtualPurse\":\"{\\\"SoftCash\\\":10000,\\\"HardCash\\\":10,\\\"Hearts\\\":5,\\\"BonusHearts\\\":0}\"}}",
+                "click SkipTutorialButton", "wait 2", "click Tab0Summon", "wait 1",
+                "click SummonMulti", "wait 3", "click locator1/slotButton", "wait 2", "click backButton", "wait 2", "click locator5/slotButton", "wait 2");
+            Assert.Contains("amountLabels0: \"5,500\"", output);
+            Assert.Contains("Summon Anim Content(Clone)/locatorGroup/WarriorUINodeTexture(Clone)/elementLabel: \"Fire\"", output);
+            Assert.Contains("+ UI Root/_105 Panel/Warrior Content(Clone)/nameLabel: \"Spark\"", output);
+            Assert.Contains("+ UI Root/_105 Panel/Warrior Content(Clone)/nameLabel: \"Aqua\"", output);
+        }
+
+        [Fact]
+        public void TestSummonAddsAWarriorOfTheLevelsTypedOnTheNumpad()
+        {
+            string output = Map("click SkipTutorialButton", "wait 2", "click Tab0Summon", "wait 1", "click manualSummon", "wait 1",
+                "click plusButtons0", "wait 1", "click digitButtons3", "click okButton", "wait 1", "click plusButtons1", "wait 1", "click digitButtons7",
+                "click okButton", "wait 1", "click summonButton", "wait 2", "click Receive Warrior Popup(Clone)/closeButton", "wait 2");
+            Assert.Contains("Receive Warrior Popup(Clone)/levelLabel: \"Level 3 : 7\"", output);
+            Assert.Contains("Team Setting Popup(Clone)/pageAmountLabel: \"1/8\"", output);
+        }
+
+        [Fact]
         public void GemSummonWithTooFewGemsOffersTheShopAndSpendsNothing()
         {
             string output = Map("click Tab0Summon", "wait 1", "click gemSummonButton", "click SummonMulti", "wait 2");
@@ -63,10 +89,10 @@ namespace Tests
         [Fact]
         public void SkipTutorialThenHeroUpgradeIsSavedAndPaidInCoins()
         {
-            string output = Map("click SkipTutorialButton", "wait 2", "click Tab2Hero", "wait 1", "click upgradeButton", "wait 1", "click yesButton", "wait 2");
+            string output = Saved(TitleTests.HeroAtTen, "click SkipTutorialButton", "wait 2", "click Tab2Hero", "wait 1", "click upgradeButton", "wait 1", "click yesButton", "wait 2");
             Assert.Contains("PUT /users/", output);
             Assert.Contains("Info Popup(Clone)/detailLabel", output);
-            Assert.Contains("_15 Panel/CoinsAndCash Status Bar(Clone)/amountLabels0: \"1,500\"", output);
+            Assert.Contains("_15 Panel/CoinsAndCash Status Bar(Clone)/amountLabels0: \"1,000\"", output);
         }
 
         [Fact]
@@ -87,6 +113,16 @@ namespace Tests
             Assert.Contains("_40 Popup/main/Widget - Quest Popup(Clone)", output);
             Assert.Contains("_90 Popup/main/Widget - Leaderboard Popup(Clone)", output);
             Assert.DoesNotContain("[Exception]", output);
+        }
+
+        [Fact]
+        public void QuestPopupClosesByItsButtonAndTheLeaderboardByTheBackKey()
+        {
+            string output = Map("click SkipTutorialButton", "wait 2", "click questButton", "wait 2", "click Widget - Quest Popup(Clone)/closeButton", "wait 2",
+                "click inviteFBFriendButton", "wait 3", "key back", "wait 2", "click questButton", "wait 2", "key back", "wait 2");
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(output, "- UI Root/_40 Popup/main/Widget - Quest Popup\\(Clone\\)\n").Count);
+            Assert.Contains("- UI Root/_90 Popup/main/Widget - Leaderboard Popup(Clone)\n", output);
+            Assert.DoesNotContain("Mini Info Popup(Clone)", output);
         }
 
         [Fact]

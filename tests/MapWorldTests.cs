@@ -92,6 +92,7 @@ namespace Tests
             using (HostRun host = new HostRun())
             {
                 // The hero upgrade's upload carries the purse, and with it the language.
+                File.WriteAllText(Path.Combine(host.Folder, "playerprefs.json"), TitleTests.HeroAtTen);
                 host.Run(Login("GuestLoginButton", new[] { Skip, "wait 2", "click gearButton", "wait 1", "click languageButton", "wait 1", "click thaiButton",
                     "click Language Popup(Clone)/closeButton", "click Setting Popup(Clone)/closeButton", "wait 1",
                     "click Tab2Hero", "wait 1", "click upgradeButton", "wait 1", "click yesButton", "wait 2" }));
@@ -122,8 +123,8 @@ namespace Tests
         [Fact]
         public void TournamentListsThePlayerShowsTheirTeamAndInviteSendsARequest()
         {
-            string output = Facebook(Skip, "wait 2", "click inviteFBFriendButton", "wait 3", "click inviteButton", "wait 1",
-                "click teamViewButton", "wait 2");
+            string output = Facebook(Skip, "wait 2", "click inviteFBFriendButton", "wait 3", "click FriendTab", "wait 1", "click inviteButton", "wait 1",
+                "click ForestTab", "wait 1", "click teamViewButton", "wait 2");
             Assert.Contains("POST /functions/GetTournamentLeaderboard -> 200", output);
             Assert.Contains("0Widget - TournamentPlayerSlot(Clone)/nameLabel: \"TEST USER\"", output);
             Assert.Contains("[Facebook] request to me: title=Come play with me!", output);

@@ -7,6 +7,8 @@ namespace Tests
     public class TitleTests
     {
         private const string Login = "click GuestLoginButton";
+        /// <summary>A save whose hero stands at level 10, where it waits for a paid upgrade.</summary>
+        internal const string HeroAtTen = "{\"strings\":{\"PREF_HERO_DATA\":\"{\\\"level\\\":[10]}\"}}";
 
         [Fact]
         public void UpdateCheckPassesAndGuestLoginReachesTheMap()
@@ -38,12 +40,15 @@ namespace Tests
         {
             using (HostRun host = new HostRun())
             {
+                File.WriteAllText(Path.Combine(host.Folder, "playerprefs.json"), HeroAtTen);
                 host.Run("wait 3", Login, "wait 15", "click SkipTutorialButton", "wait 2", "click Tab2Hero", "wait 1",
                     "click upgradeButton", "wait 1", "click yesButton", "wait 2");
                 string output = host.Run("wait 3", Login, "wait 15", "click Tab2Hero", "wait 1", "show");
                 Assert.DoesNotContain("POST /users", output);
                 Assert.Contains("GET /login/", output);
-                Assert.Contains("Hero Content(Clone)/levelLabel: \"2\"", output);
+                Assert.Contains("Hero Content(Clone)/levelLabel: \"11\"", output);
+                // Past its upgrade level the hero offers none.
+                Assert.DoesNotContain("Hero Content(Clone)/upgradeButton", output);
             }
         }
 
@@ -55,11 +60,12 @@ namespace Tests
             using (HostRun first = new HostRun(url, device))
             using (HostRun second = new HostRun(url, device))
             {
+                File.WriteAllText(Path.Combine(first.Folder, "playerprefs.json"), HeroAtTen);
                 first.Run("wait 3", Login, "wait 15", "click SkipTutorialButton", "wait 2", "click Tab2Hero", "wait 1",
                     "click upgradeButton", "wait 1", "click yesButton", "wait 2");
                 string output = second.Run("wait 3", Login, "wait 15", "click Tab2Hero", "wait 1", "show");
-                Assert.Contains("Hero Content(Clone)/levelLabel: \"2\"", output);
-                Assert.Contains("Hero Content(Clone)/expLabel: \"0/100\"", output);
+                Assert.Contains("Hero Content(Clone)/levelLabel: \"11\"", output);
+                Assert.Contains("Hero Content(Clone)/expLabel: \"0/", output);
             }
         }
 
@@ -76,6 +82,35 @@ namespace Tests
                 Assert.Contains("DataCenterConnection Popup(Clone)/failedTextLabel: \"Failed Sync Data\"", output);
                 Assert.Equal(2, Regex.Matches(output, "GET /login/").Count);
                 Assert.DoesNotContain("scene: MapScene", output);
+            }
+        }
+
+        [Fact]
+        public void RetryRechecksAndOnceTheServerAnswersTheLoginShows()
+        {
+            // An update server that is down (503) at the first check and answers after that.
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            new System.Threading.Thread(() =>
+            {
+                for (int n = 0; ; n++)
+                {
+                    using (var client = listener.AcceptTcpClient())
+                    using (var stream = client.GetStream())
+                    {
+                        stream.Read(new byte[4096], 0, 4096);
+                        byte[] answer = System.Text.Encoding.ASCII.GetBytes((n == 0 ? "HTTP/1.1 503 Down" : "HTTP/1.1 200 OK")
+                            + "\r\nContent-Length: 14\r\nConnection: close\r\n\r\n{\"version\": 3}");
+                        stream.Write(answer, 0, answer.Length);
+                    }
+                }
+            }) { IsBackground = true }.Start();
+            using (HostRun host = new HostRun("http://127.0.0.1:" + ((System.Net.IPEndPoint)listener.LocalEndpoint).Port))
+            {
+                string output = host.Run("wait 8", "click NoInternetRetry", "wait 8");
+                Assert.Contains("+ UI Root/StartUpChecker/noInternetPopup/checkInternetLabel: \"No Internet Checking\"", output);
+                Assert.Contains("- UI Root/StartUpChecker/noInternetPopup\n", output);
+                Assert.Contains("+ UI Root/FBmanager/GuestLoginButton/Label: \"Guest\"", output);
             }
         }
 
