@@ -9,7 +9,7 @@ namespace Host
     {
         /// <summary>
         /// The GamePlay scene: the run's managers, the player pivot (camera, hero, team slots, the
-        /// triggers that run ahead of the player), the boss with its behaviour sequence, and the HUD
+        /// triggers that run ahead of the player), the boss with its behaviours, and the HUD
         /// and popups shown over the run. The world is a vertical scroller: the pivot runs up +y.
         /// </summary>
         private static void BuildGameplay()
@@ -169,7 +169,7 @@ namespace Host
             Activate(root);
         }
 
-        /// <summary>The boss (2D sprite boss, controllers from Characters/Boss), its drop and one behaviour sequence.</summary>
+        /// <summary>The boss (2D sprite boss, controllers from Characters/Boss), its drop, muzzles, waypoints and behaviours.</summary>
         private static void Boss(GameObject root, GameObject pivot, GamePlayMapManager map)
         {
             // The boss runs with the player pivot, a few units ahead of the hero.
@@ -195,23 +195,178 @@ namespace Host
             dropper.transformDrop = Slots(drop.transform, 0.5f, 3);
             dropper.soulForceDrop = new GameObject[3];
 
-            // Behaviour 0: walk in, idle, shoot three volleys, summon a pattern, idle; the round ends when it runs out.
+            // The muzzles: front below the boss, left and right apart at its sides.
+            boss.shootingSetup_Front = Obj("shootingSetup_Front", bossGo.transform);
+            boss.shootingSetup_Front.transform.localPosition = new Vector3(0f, -0.8f, 0f);
+            boss.shootingSetup_Left = Obj("shootingSetup_Left", bossGo.transform);
+            boss.shootingSetup_Left.transform.localPosition = new Vector3(-0.9f, -0.5f, 0f);
+            boss.shootingSetup_Right = Obj("shootingSetup_Right", bossGo.transform);
+            boss.shootingSetup_Right.transform.localPosition = new Vector3(0.9f, -0.5f, 0f);
+
+            // The boss's waypoints run with it: rows A (far) to I (the hero's row), columns 1-3 the left, middle and right lanes.
+            GameObject waypoints = Obj("WaypointManager", pivot.transform, "WaypointManager");
+            for (int row = 0; row < 9; row++)
+            {
+                Transform[] nodes = new Transform[3];
+                for (int lane = 0; lane < 3; lane++)
+                {
+                    nodes[lane] = Obj((char)('A' + row) + (lane + 1).ToString(), waypoints.transform).transform;
+                    nodes[lane].localPosition = new Vector3((lane - 1) * 1.5f, 8f - row, 0f);
+                }
+                Set(waypoints, "WaypointManager", "node" + (char)('A' + row), nodes);
+            }
+
+            // The behaviours the level data's bossbehaviour picks; the round ends when one runs out (or the boss dies).
             GameObject manager = Obj("SequenceManager", root.transform, "SequenceManager");
-            GameObject controller = Obj("Behaviour0", manager.transform, "SequenceSystem.SequenceList", "SequenceSystem.SequenceController");
-            SequenceController sc = controller.GetComponent<SequenceController>();
-            sc.bossName = "BOSS";
-            sc.StartAction = Idle(controller, "Start", 1f);
-            sc.EndAction = Idle(controller, "End", 0.5f);
-            GameObject seq = Obj("Sequence0", controller.transform, "SequenceSystem.BossActionList", "SequenceSystem.Sequence");
-            controller.GetComponent<SequenceList>().SequenceControllers.Add(seq.GetComponent<Sequence>());
-            List<BossAction> actions = seq.GetComponent<BossActionList>().BossActions;
-            actions.Add(Idle(seq, "Idle", 1.5f));
-            actions.Add(Shoot(seq, "Shoot"));
-            actions.Add(Idle(seq, "Idle2", 1.5f));
-            actions.Add(Shoot(seq, "Shoot2"));
-            actions.Add(Idle(seq, "Idle3", 2f));
-            manager.GetComponent<SequenceManager>().SequenceControllers = new[] { sc };
+            // 0: summons a minion column on each side, then shoots three volleys, twice.
+            SequenceController archer = Behaviour(manager, "Behaviour0", "Forest Archer");
+            archer.StartAction = Idle(archer.gameObject, "Start", 1f);
+            GameObject seq = Seq(archer, "Sequence0");
+            Summon summon = Step(seq, Action<Summon>(seq, "Summon"));
+            summon.SummonType = Summon.SummonObject.Minions;
+            summon.actionSpeed = BossAction.ActionSpeed.Medium;
+            summon.minionProperties = new Summon.MinionProperties { isFlipingColumn = true, MinionAmount = 2, releaseDelay = 1.5f };
+            Step(seq, Shoot(seq, "Shoot"));
+            Step(seq, Idle(seq, "Idle2", 1.5f));
+            Step(seq, Shoot(seq, "Shoot2"));
+            Step(seq, Idle(seq, "Idle3", 2f));
+
+            // 1: walks to a side lane, rushes down it, jumps onto the far row and punches the ground; twice.
+            SequenceController brute = Behaviour(manager, "Behaviour1", "Charging Brute");
+            brute.StartAction = Walk<MoveToStart>(brute.gameObject, "Start", Waypoint.C2);
+            seq = Seq(brute, "Charge");
+            seq.AddComponent<LoopForCertainTimes>().loopAmount = 1;
+            seq.GetComponent<Sequence>().sequenceCondition = seq.GetComponent<LoopForCertainTimes>();
+            Step(seq, Walk<MoveTo>(seq, "MoveToSide", Waypoint.C1, Waypoint.C3));
+            Step(seq, Idle(seq, "Idle", 0.5f));
+            RushTo rush = Step(seq, Action<RushTo>(seq, "RushTo"));
+            rush.actionSpeed = BossAction.ActionSpeed.Fast;
+            rush.backwardSpeed = BossAction.ActionSpeed.Medium;
+            rush.delayBeforeRushing = 1f;
+            rush.delayAfterRushing = 0.5f;
+            JumpTo jump = Step(seq, Action<JumpTo>(seq, "JumpTo"));
+            jump.targetNode = new[] { Waypoint.B1, Waypoint.B2, Waypoint.B3 };
+            jump.isAttack = true;
+            jump.jumpDuration = 1.5f;
+            PlayAnimation punch = Step(seq, Action<PlayAnimation>(seq, "PunchGround"));
+            punch.bossAnimation = PlayAnimation.BossAnimation.PunchingGround;
+            punch.animationDuration = 1f;
+
+            // 2: summons minion columns and a pattern, keeps summoning for a while, then shoots until its HP is under half.
+            SequenceController summoner = Behaviour(manager, "Behaviour2", "Horn Summoner");
+            summoner.StartAction = Walk<MoveToStart>(summoner.gameObject, "Start", Waypoint.A2);
+            seq = Seq(summoner, "Summon");
+            summon = Step(seq, Action<Summon>(seq, "Summon"));
+            summon.SummonType = Summon.SummonObject.Minions;
+            summon.actionSpeed = BossAction.ActionSpeed.Fast;
+            summon.minionProperties = new Summon.MinionProperties { MinionAmount = 2, releaseDelay = 1f };
+            Step(seq, Action<SpawnPattern>(seq, "SpawnPattern")).patternHexCode = new[] { "102", "202" };
+            Step(seq, Idle(seq, "Idle", 2f));
+            SummonStart summonStart = Step(seq, Action<SummonStart>(seq, "SummonStart"));
+            summonStart.SummonType = Summon.SummonObject.Minions;
+            summonStart.actionSpeed = BossAction.ActionSpeed.Medium;
+            summonStart.SummonReleaseColumn = SummonReleaseColumn.Right;
+            summonStart.minionProperties = new Summon.MinionProperties { MinionAmount = 1, releaseDelay = 2f };
+            Step(seq, Idle(seq, "Idle2", 3f));
+            Step(seq, Action<SummonStop>(seq, "SummonStop"));
+            seq = Seq(summoner, "Volley");
+            seq.AddComponent<LoopUntilHPReach>().percentage = 50;
+            seq.GetComponent<Sequence>().sequenceCondition = seq.GetComponent<LoopUntilHPReach>();
+            ShootingSetup setup = Step(seq, Action<ShootingSetup>(seq, "ShootingSetup"));
+            setup.bulletType = BossController.BossBulletMovement.Spread;
+            setup.timeWaitForSeconds = 1f;
+            Step(seq, Action<ShootBulletStart>(seq, "ShootBulletStart"));
+            Step(seq, Idle(seq, "Idle", 2f));
+            Step(seq, Action<ShootBulletStop>(seq, "ShootBulletStop"));
+            Step(seq, Idle(seq, "Idle2", 1f));
+
+            // 3: flies up, rains fireballs while circling, lands, raises a barrier and shoots from its muzzles.
+            SequenceController caller = Behaviour(manager, "Behaviour3", "Fire Caller");
+            caller.StartAction = Walk<MoveToStart>(caller.gameObject, "Start", Waypoint.C2);
+            seq = Seq(caller, "Sky");
+            FlyStart fly = Step(seq, Action<FlyStart>(seq, "FlyStart"));
+            fly.isWaitUntilFly = true;
+            fly.delayAfterFly = 0.5f;
+            SpawnFireball fireballs = Step(seq, Action<SpawnFireball>(seq, "SpawnFireball"));
+            fireballs.isShowWarning = true;
+            fireballs.warningTime = 1f;
+            fireballs.blinkingInterval = 0.2f;
+            fireballs.travelTime = 2f;
+            fireballs.fireballProperties = new[]
+            {
+                new SpawnFireball.FireballProperty { minSpawningPosition = -2f, maxSpawningPosition = -1f, minTargetPosition = -2f, maxTargetPosition = -1f },
+                new SpawnFireball.FireballProperty { minSpawningPosition = 1f, maxSpawningPosition = 2f, minTargetPosition = 1f, maxTargetPosition = 2f }
+            };
+            Step(seq, Idle(seq, "Idle", 1f));
+            SummonStart rain = Step(seq, Action<SummonStart>(seq, "SummonStart"));
+            rain.SummonType = Summon.SummonObject.Fireballs;
+            rain.actionSpeed = BossAction.ActionSpeed.Slow;
+            rain.fireballProperties = new Summon.FireballProperties { releaseDelay = 0.6f };
+            rain.AfterSummonDelay = 2f;
+            MoveCircle circle = Step(seq, Action<MoveCircle>(seq, "MoveCircle"));
+            circle.actionSpeed = circle.moveBackActionSpeed = BossAction.ActionSpeed.Medium;
+            Step(seq, Action<SummonStop>(seq, "SummonStop"));
+            Step(seq, Action<FlyStop>(seq, "FlyStop")).isWaitUntilLanding = true;
+            seq = Seq(caller, "Guard");
+            CreateBarrier barrier = Step(seq, Action<CreateBarrier>(seq, "CreateBarrier"));
+            barrier.ShieldElementData = new[]
+            {
+                new BarrierController.ShieldElementData { element = Element.Fire, duration = 2f, color = Color.red },
+                new BarrierController.ShieldElementData { element = Element.Water, duration = 2f, color = Color.blue }
+            };
+            barrier.hp = 100;
+            barrier.time = 6f;
+            barrier.isDestrucable = true;
+            SpawnBullet spawn = Step(seq, Muzzles(Action<SpawnBullet>(seq, "SpawnBullet"), 2));
+            spawn.shootingDuration = 4f;
+            Step(seq, Muzzles(Action<SpawnBulletStart>(seq, "SpawnBulletStart"), 2)).shootingDuration = 3f;
+            Step(seq, Idle(seq, "Idle", 3f));
+            Step(seq, Action<SpawnBulletStop>(seq, "SpawnBulletStop"));
+
+            manager.GetComponent<SequenceManager>().SequenceControllers = new[] { archer, brute, summoner, caller };
             manager.GetComponent<SequenceManager>().ExtraSequenceControllers = new SequenceController[0];
+        }
+
+        /// <summary>A behaviour with its boss name and an idle end; the caller adds its start action and sequences.</summary>
+        private static SequenceController Behaviour(GameObject manager, string name, string bossName)
+        {
+            GameObject controller = Obj(name, manager.transform, "SequenceSystem.SequenceList", "SequenceSystem.SequenceController");
+            SequenceController sc = controller.GetComponent<SequenceController>();
+            sc.bossName = bossName;
+            sc.EndAction = Idle(controller, "End", 0.5f);
+            return sc;
+        }
+
+        private static GameObject Seq(SequenceController controller, string name)
+        {
+            GameObject seq = Obj(name, controller.transform, "SequenceSystem.BossActionList", "SequenceSystem.Sequence");
+            controller.GetComponent<SequenceList>().SequenceControllers.Add(seq.GetComponent<Sequence>());
+            return seq;
+        }
+
+        private static T Step<T>(GameObject seq, T action) where T : BossAction
+        {
+            seq.GetComponent<BossActionList>().BossActions.Add(action);
+            return action;
+        }
+
+        private static T Walk<T>(GameObject parent, string name, params Waypoint[] nodes) where T : MoveTo
+        {
+            T walk = Action<T>(parent, name);
+            walk.targetNode = nodes;
+            walk.actionSpeed = BossAction.ActionSpeed.Medium;
+            // Close enough to stand in the lane: the boss's body is two units wide.
+            walk.movementThreshold = 0.05f;
+            return walk;
+        }
+
+        /// <summary>Every muzzle shoots count bullets.</summary>
+        private static T Muzzles<T>(T spawn, int count) where T : SpawnBullet
+        {
+            spawn.frontBulletProperty = new BossController.AdvanceBulletProperty { isSpawn = true, bulletAmount = count };
+            spawn.leftBulletProperty = new BossController.AdvanceBulletProperty { isSpawn = true, bulletAmount = count };
+            spawn.rightBulletProperty = new BossController.AdvanceBulletProperty { isSpawn = true, bulletAmount = count };
+            return spawn;
         }
 
         private static Idle Idle(GameObject parent, string name, float seconds)

@@ -66,6 +66,8 @@ namespace Host
                 UILabel label = go.GetComponent<UILabel>();
                 string line = Path(go.transform);
                 if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) line += ": \"" + label.text.Replace("\n", "\\n") + "\"";
+                // Where the boss stands: its lane (x) and how far ahead of the hero (y).
+                if (go.GetComponent<BossController>() != null) line += string.Format(" at x {0:0.0}, {1:0.0} ahead", go.transform.localPosition.x, go.transform.localPosition.y);
                 lines.Add(line);
             }
             return string.Join("\n", lines);

@@ -63,13 +63,12 @@ namespace Tests
         }
 
         [Fact]
-        public void RevivedWithGemsTheHeroClearsTheZoneAndTheNextReviveCostsMoreThanHeHas()
+        public void RevivedWithGemsTheRunGoesOnAndTheNextReviveCostsMoreThanHeHas()
         {
-            // Seed 1: the boss's volley kills the hero; 10 gems, the first revive costs 5, the second 10.
-            string output = Play("wait 45", "click reviveButton", "wait 8", "wait 8", "wait 46", "show", "click reviveButton", "wait 2");
+            // Seed 1: the hero falls in the third zone's run and again 20 s after the revive; 10 gems, the first revive costs 5, the second 10.
+            string output = Play("wait 113", "click reviveButton", "wait 22", "click reviveButton", "wait 2");
             Assert.Contains("+ " + Popups + "/priceLabel: \"5\"", output);
-            Assert.Contains("+ " + Stars, output);
-            Assert.Contains("- " + Stars, output);
+            Assert.Contains("- " + Popups + "/priceLabel: \"5\"", output);
             Assert.Contains(Popups + "/priceLabel: \"10\"", output);
             Assert.Contains(Popups + "/ownedAmountLabel: \"5\"", output);
             Assert.Contains("+ UI Root/_45 Panel/Shop Content(Clone)", output);
@@ -79,7 +78,7 @@ namespace Tests
         [Fact]
         public void CancelOnTheReviveOfferEndsTheRunWithTheResult()
         {
-            string output = Play("wait 45", "click cancelButton", "wait 12");
+            string output = Play("wait 113", "click cancelButton", "wait 12");
             Assert.Contains("POST /functions/SaveScore -> 200", output);
             Assert.Contains("+ UI Root/_100 Popup/main/Result Popup(Clone)", output);
             Assert.Contains("+ UI Root/_110 Popup/main/Levelup Popup(Clone)", output);
@@ -87,12 +86,23 @@ namespace Tests
         }
 
         [Fact]
+        public void TheFirstBossSummonsAMinionColumnOnEachSide()
+        {
+            // Seed 1: the first zone's boss comes at about 29 s and summons before it shoots; no other minion comes in its round.
+            string[] shows = Play("wait 31", "show", "wait 5", "show").Split("\nscene: GamePlay\n");
+            int Minions(string screen) => screen.Split('\n').Count(line => line == "enemy(Clone)");
+            Assert.Contains("bossLabel: \"Forest Archer\"", shows[shows.Length - 2]);
+            Assert.True(Minions(shows[shows.Length - 1]) >= Minions(shows[shows.Length - 2]) + 6);
+            Assert.DoesNotContain("[Exception]", string.Join("", shows));
+        }
+
+        [Fact]
         public void EarthShieldTakesTheHitThatWouldKillTheHero()
         {
-            // Seed 1: raised just before the boss's volley (raised earlier, a picked-up warrior spends it on a minion).
-            string output = PlayWithCharm(0, "wait 34", "click btn_shieldCharm", "wait 10", "wait 10");
+            // Seed 1: the second zone's boss rushes down the right lane at about 73 s; the hero steps into it with the shield up (without it, the rush kills him).
+            string output = PlayWithCharm(0, "wait 72", "swipe right", "click btn_shieldCharm", "wait 10", "wait 10");
             Assert.Contains("RUN_CLICK_SHIELDCHARM", output);
-            Assert.Contains("+ " + Stars, output);
+            Assert.Contains("- PlayerPivot/shieldFx", output);
             Assert.DoesNotContain(Popups, output);
             Assert.DoesNotContain("[Exception]", output);
         }

@@ -274,7 +274,7 @@ public class BossController : Boss, IGetHitHandler, IGetCustomHitHandler {
 			DeActivateSummonParticle();
 			ToggleAirCollider(false);
 			ChangeAnimationState(SpriteHolder.AnimationState.Idle);
-			action.DoAction(EventArgs.Empty);
+			// No call back: SummonStop.StartAction raises its end itself, and its DoAction would raise it a second time.
 		} else if (action is ShootBullet) {
 			ShootBullet shoot = (ShootBullet)action;
 			StartShooting(shoot, shoot.FrontBulletProperty, shoot.LeftBulletProperty, shoot.RightBulletProperty, shoot.animationSpeed);

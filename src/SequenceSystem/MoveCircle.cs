@@ -231,8 +231,8 @@ namespace SequenceSystem
             // On even legs, x moves linearly toward the node and y follows the cubic curve. On odd
             // legs the roles of x and y swap.
             bool isEven = (currentTarget % 2) == 0;
-            float _startCubic = isEven ? bossTransform.position.y : bossTransform.position.x;
-            float _cubicProgress = isEven ? bossTransform.position.x : bossTransform.position.y;
+            float _startCubic = isEven ? bossTransform.localPosition.y : bossTransform.localPosition.x;
+            float _cubicProgress = isEven ? bossTransform.localPosition.x : bossTransform.localPosition.y;
             // The curve values are measured from the boss position when the leg starts. For
             // example, a start of (0,0) and a target of (4,2) on an even leg give a distance of 2
             // on y and a max progress of 4 on x.
@@ -244,14 +244,15 @@ namespace SequenceSystem
                 if (!GamePlayMapManager.GAME_PAUSED)
                 {
                     float _deltaTime = Time.deltaTime;
-                    Vector3 _bossCachePosition = bossTransform.position;
-                    Vector3 _targetCachePosition = targetNode[currentTarget].position;
+                    // In the parent's space, as the other moves do, so the curve holds while the parent runs on.
+                    Vector3 _bossCachePosition = bossTransform.localPosition;
+                    Vector3 _targetCachePosition = bossTransform.localPosition + (targetNode[currentTarget].position - bossTransform.position);
                     if (isEven)
                     {
 
                         // Vector2.MoveTowards drops z, so the boss ends up at z = 0 on every
                         // frame.
-                        bossTransform.position = Vector2.MoveTowards(_bossCachePosition,
+                        bossTransform.localPosition = Vector2.MoveTowards(_bossCachePosition,
                             _targetCachePosition,
                             speed * _deltaTime
                         ).WithY(EaseInCubic(_startCubic,
@@ -261,7 +262,7 @@ namespace SequenceSystem
                     }
                     else
                     {
-                        bossTransform.position = Vector2.MoveTowards(_bossCachePosition,
+                        bossTransform.localPosition = Vector2.MoveTowards(_bossCachePosition,
                             _targetCachePosition,
                             speed * _deltaTime
                         ).WithX(EaseInCubic(_startCubic,
@@ -283,8 +284,8 @@ namespace SequenceSystem
                             isEven = (++currentTarget % 2) == 0;
                             _cubicDistance = GetCubicDistance(bossTransform.position, targetNode[currentTarget].position, isEven);
                             _cubicMaxProgress = GetCubicMaxProgress(bossTransform.position, targetNode[currentTarget].position, isEven);
-                            _cubicProgress = isEven ? bossTransform.position.x : bossTransform.position.y;
-                            _startCubic = isEven ? bossTransform.position.y : bossTransform.position.x;
+                            _cubicProgress = isEven ? bossTransform.localPosition.x : bossTransform.localPosition.y;
+                            _startCubic = isEven ? bossTransform.localPosition.y : bossTransform.localPosition.x;
                         }
                     }
                 }
