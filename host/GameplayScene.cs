@@ -231,7 +231,7 @@ namespace Host
             Step(seq, Shoot(seq, "Shoot2"));
             Step(seq, Idle(seq, "Idle3", 2f));
 
-            // 1: walks to a side lane, rushes down it, jumps onto the far row and punches the ground; twice.
+            // 1: walks to a side lane, rushes down it, jumps onto the far row, punches the ground, drops a coin pattern and a fireball on the left; twice.
             SequenceController brute = Behaviour(manager, "Behaviour1", "Charging Brute");
             brute.StartAction = Walk<MoveToStart>(brute.gameObject, "Start", Waypoint.C2);
             seq = Seq(brute, "Charge");
@@ -251,6 +251,13 @@ namespace Host
             PlayAnimation punch = Step(seq, Action<PlayAnimation>(seq, "PunchGround"));
             punch.bossAnimation = PlayAnimation.BossAnimation.PunchingGround;
             punch.animationDuration = 1f;
+            Step(seq, Action<SpawnPattern>(seq, "SpawnPattern")).patternHexCode = new[] { "602" };
+            SpawnFireball meteor = Step(seq, Action<SpawnFireball>(seq, "SpawnFireball"));
+            meteor.isShowWarning = true;
+            meteor.warningTime = 1f;
+            meteor.blinkingInterval = 0.2f;
+            meteor.travelTime = 2f;
+            meteor.fireballProperties = new[] { new SpawnFireball.FireballProperty { minSpawningPosition = -2f, maxSpawningPosition = -1f, minTargetPosition = -2f, maxTargetPosition = -1f } };
 
             // 2: summons minion columns and a pattern, keeps summoning for a while, then shoots until its HP is under half.
             SequenceController summoner = Behaviour(manager, "Behaviour2", "Horn Summoner");

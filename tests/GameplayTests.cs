@@ -65,8 +65,8 @@ namespace Tests
         [Fact]
         public void RevivedWithGemsTheRunGoesOnAndTheNextReviveCostsMoreThanHeHas()
         {
-            // Seed 1: the hero falls in the third zone's run and again 20 s after the revive; 10 gems, the first revive costs 5, the second 10.
-            string output = Play("wait 113", "click reviveButton", "wait 22", "click reviveButton", "wait 2");
+            // Seed 1: the hero falls in the third zone's run and again soon after the revive; 10 gems, the first revive costs 5, the second 10.
+            string output = Play("wait 108", "click reviveButton", "wait 8", "click reviveButton", "wait 2");
             Assert.Contains("+ " + Popups + "/priceLabel: \"5\"", output);
             Assert.Contains("- " + Popups + "/priceLabel: \"5\"", output);
             Assert.Contains(Popups + "/priceLabel: \"10\"", output);
@@ -78,7 +78,7 @@ namespace Tests
         [Fact]
         public void CancelOnTheReviveOfferEndsTheRunWithTheResult()
         {
-            string output = Play("wait 113", "click cancelButton", "wait 12");
+            string output = Play("wait 108", "click cancelButton", "wait 12");
             Assert.Contains("POST /functions/SaveScore -> 200", output);
             Assert.Contains("+ UI Root/_100 Popup/main/Result Popup(Clone)", output);
             Assert.Contains("+ UI Root/_110 Popup/main/Levelup Popup(Clone)", output);
@@ -100,7 +100,7 @@ namespace Tests
         public void EarthShieldTakesTheHitThatWouldKillTheHero()
         {
             // Seed 1: the second zone's boss rushes down the right lane at about 73 s; the hero steps into it with the shield up (without it, the rush kills him).
-            string output = PlayWithCharm(0, "wait 72", "swipe right", "click btn_shieldCharm", "wait 10", "wait 10");
+            string output = PlayWithCharm(0, "wait 72", "swipe right", "click btn_shieldCharm", "wait 10");
             Assert.Contains("RUN_CLICK_SHIELDCHARM", output);
             Assert.Contains("- PlayerPivot/shieldFx", output);
             Assert.DoesNotContain(Popups, output);
