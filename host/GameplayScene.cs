@@ -128,7 +128,6 @@ namespace Host
             pm._gamePlayMapManager = map;
             RamaDyingParticle dying = Obj("RamaDyingParticle", root.transform, "RamaDyingParticle").GetComponent<RamaDyingParticle>();
             dying.particlePrefab = GameplayPrefabs.DyingFx;
-            Obj("BarrierController", root.transform, "BarrierController", "BoxCollider");
             GameObject intro = Obj("IntroCutSceneManager", root.transform, "IntroCutSceneManager");
             GameObject content = Obj("content", intro.transform);
             content.transform.localPosition = new Vector3(0f, -5f, 0f);
@@ -194,6 +193,13 @@ namespace Host
             dropper.listItemDrop = new[] { GameplayPrefabs.Coin };
             dropper.transformDrop = Slots(drop.transform, 0.5f, 3);
             dropper.soulForceDrop = new GameObject[3];
+
+            // The boss's barrier stands just in front of it; its collider's object is named "enemy" (bullets of another element pass it).
+            GameObject shield = Obj("enemy", bossGo.transform, "BarrierController", "BoxCollider");
+            shield.transform.localPosition = new Vector3(0f, -1.2f, 0f);
+            shield.GetComponent<BoxCollider>().isTrigger = true;
+            shield.GetComponent<BoxCollider>().size = new Vector3(2.4f, 0.4f, 10f);
+            shield.GetComponent<BarrierController>().shieldCollider = shield.GetComponent<BoxCollider>();
 
             // The muzzles: front below the boss, left and right apart at its sides.
             boss.shootingSetup_Front = Obj("shootingSetup_Front", bossGo.transform);
