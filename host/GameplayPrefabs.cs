@@ -149,6 +149,10 @@ namespace Host
             {
                 Prefabs.Prefab("_Prefabs/Soulforce/InGame/" + id, "SoulForceItems");
             }
+            // The mega boss (id 5) as a 3D model: its mesh (which a warp fades) and its own animator with the boss controller.
+            BossModel megaBoss = Prefabs.Prefab("_Prefabs/Boss/BossID5", "BossModel", "Animator").GetComponent<BossModel>();
+            megaBoss.renderers = new Renderer[] { Child(megaBoss, "mesh", "SkinnedMeshRenderer").GetComponent<SkinnedMeshRenderer>() };
+            megaBoss.runtimeAnimatorController = Resources.Load("Characters/Boss/05 - TossagunBossAnimator") as RuntimeAnimatorController;
         }
 
         /// <summary>What the HUD contents (registered with the interface prefabs) need beyond their wiring: the score's two count labels.</summary>

@@ -178,6 +178,7 @@ namespace Host
             GameObject sprite = Obj("spriteHolder", bossGo.transform, "SpriteHolder", "Animator", "SpriteRenderer");
             boss.spriteHolder = sprite.GetComponent<SpriteHolder>();
             boss.spriteHolder.is3DBossList = new bool[11];
+            boss.spriteHolder.is3DBossList[5] = true;
             boss.bulletPrefabs = new[] { GameplayPrefabs.BossBullet, GameplayPrefabs.BossBulletSpread };
             boss.poisonParticle = GameplayPrefabs.HitFx;
             boss.fireballPrefab = GameplayPrefabs.Fireball;
@@ -336,7 +337,25 @@ namespace Host
             Step(seq, Idle(seq, "Idle", 3f));
             Step(seq, Action<SpawnBulletStop>(seq, "SpawnBulletStop"));
 
-            manager.GetComponent<SequenceManager>().SequenceControllers = new[] { archer, brute, summoner, caller };
+            // 4 (the 3D mega boss): warps to a far corner, shoots, warps to a side lane, summons; twice.
+            SequenceController warper = Behaviour(manager, "Behaviour4", "Tossakan");
+            warper.StartAction = Walk<MoveToStart>(warper.gameObject, "Start", Waypoint.C2);
+            seq = Seq(warper, "Warp");
+            seq.AddComponent<LoopForCertainTimes>().loopAmount = 1;
+            seq.GetComponent<Sequence>().sequenceCondition = seq.GetComponent<LoopForCertainTimes>();
+            WarpTo warp = Step(seq, Action<WarpTo>(seq, "WarpToCorner"));
+            warp.targetNode = new[] { Waypoint.A1, Waypoint.A3 };
+            warp.actionSpeed = BossAction.ActionSpeed.Medium;
+            Step(seq, Shoot(seq, "Shoot"));
+            warp = Step(seq, Action<WarpTo>(seq, "WarpToSide"));
+            warp.targetNode = new[] { Waypoint.C1, Waypoint.C3 };
+            warp.actionSpeed = BossAction.ActionSpeed.Medium;
+            summon = Step(seq, Action<Summon>(seq, "Summon"));
+            summon.SummonType = Summon.SummonObject.Minions;
+            summon.actionSpeed = BossAction.ActionSpeed.Medium;
+            summon.minionProperties = new Summon.MinionProperties { MinionAmount = 1, releaseDelay = 1f };
+
+            manager.GetComponent<SequenceManager>().SequenceControllers = new[] { archer, brute, summoner, caller, warper };
             manager.GetComponent<SequenceManager>().ExtraSequenceControllers = new SequenceController[0];
         }
 
