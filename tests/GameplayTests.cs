@@ -147,14 +147,14 @@ namespace Tests
         [Fact]
         public void TheWorldStarRowStopsAtTheFirstEarlierZoneWithoutStars()
         {
-            // Saved: zones 1-3 and 5 have stars, zone 4 none; the run clears zone 1 (seed 1, one revive).
+            // Saved: zones 1-3 and 5 have stars, zone 4 none; the run clears zone 1 (seed 1) and shows the row at about 43 s.
             string stages = string.Join(",", Enumerable.Range(0, 30).Select(i => "{\"PREF_STAGE_STATUS\":" + (i < 5 ? 3 : i == 5 ? 1 : 0)
                 + ",\"PREF_STAGE_PROGRESS\":" + (i < 3 ? 2 : i == 4 ? 3 : 0) + ",\"PREF_STAGE_IS_MEGABOSS_KILLED\":false,\"PREF_CHEST_STATUS\":0}"));
             using (HostRun host = new HostRun())
             {
                 File.WriteAllText(Path.Combine(host.Folder, "playerprefs.json"),
                     "{\"strings\":{\"PREF_PLAYER_STATUS_DATA\":\"" + ("[" + stages + "]").Replace("\"", "\\\"") + "\"}}");
-                string output = host.Run(ToRun.Concat(new[] { "wait 45", "click reviveButton", "wait 8", "wait 8", "wait 46" }).ToArray());
+                string output = host.Run(ToRun.Concat(new[] { "wait 43.3", "show" }).ToArray());
                 Assert.Contains(Stars + "/zone2/zoneNumber: \"3\"", output);
                 Assert.DoesNotContain(Stars + "/zone3/zoneNumber: ", output);
                 Assert.DoesNotContain(Stars + "/zone4/zoneNumber: ", output);
