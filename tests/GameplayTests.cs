@@ -68,12 +68,12 @@ namespace Tests
         [Fact]
         public void RevivedWithGemsTheHeroClearsTheZoneTheNextReviveCostsMoreThanHeHasTheResultListsTheLootAndTheMapDrawsThePath()
         {
-            // Seed 1: the boss's volley kills the hero; 10 gems, the first revive costs 5, the second 10; cancel then ends the run.
+            // Seed 1: the hero clears two zones and falls in the third zone's run, and again soon after the revive; 10 gems, the first revive costs 5, the second 10; cancel then ends the run.
             // Past level 1 the zone's boss drops loot, which the result lists.
             using (HostRun host = new HostRun())
             {
                 File.WriteAllText(Path.Combine(host.Folder, "playerprefs.json"), "{\"ints\":{\"PlayerXPData_XP\":100}}");
-                string output = host.Run(ToRun.Concat(new[] { "wait 45", "click reviveButton", "wait 8", "wait 8", "wait 46", "show", "click reviveButton", "wait 2",
+                string output = host.Run(ToRun.Concat(new[] { "wait 42", "wait 69", "click reviveButton", "wait 19", "click reviveButton", "wait 2",
                     "click Shop Content(Clone)/backButton", "wait 2", "click cancelButton", "wait 15", "click closeButton", "wait 5", "wait 5" }).ToArray());
                 Assert.Contains("+ " + Popups + "/priceLabel: \"5\"", output);
                 Assert.Contains("+ " + Stars, output);
@@ -98,7 +98,7 @@ namespace Tests
         [Fact]
         public void CancelOnTheReviveOfferEndsTheRunWithTheResult()
         {
-            string output = Play("wait 45", "click cancelButton", "wait 12");
+            string output = Play("wait 111", "click cancelButton", "wait 12");
             Assert.Contains("POST /functions/SaveScore -> 200", output);
             Assert.Contains("+ UI Root/_100 Popup/main/Result Popup(Clone)", output);
             Assert.Contains("+ UI Root/_110 Popup/main/Levelup Popup(Clone)", output);
@@ -106,12 +106,23 @@ namespace Tests
         }
 
         [Fact]
+        public void TheFirstBossSummonsAMinionColumnOnEachSide()
+        {
+            // Seed 1: the first zone's boss comes at about 29 s and summons at about 33 s, before it shoots; no other minion comes in its round.
+            string[] shows = Play("wait 31", "show", "wait 2", "show").Split("\nscene: GamePlay\n");
+            int Minions(string screen) => screen.Split('\n').Count(line => line == "enemy(Clone)");
+            Assert.Contains("bossLabel: \"Forest Archer\"", shows[shows.Length - 2]);
+            Assert.True(Minions(shows[shows.Length - 1]) >= Minions(shows[shows.Length - 2]) + 3);
+            Assert.DoesNotContain("[Exception]", string.Join("", shows));
+        }
+
+        [Fact]
         public void EarthShieldTakesTheHitThatWouldKillTheHero()
         {
-            // Seed 1: raised just before the boss's volley (raised earlier, a picked-up warrior spends it on a minion).
-            string output = PlayWithCharm(0, new[] { "wait 34", "click btn_shieldCharm" }.Concat(Enumerable.Repeat("wait 2", 10)).ToArray());
+            // Seed 1: the second zone's boss rushes down the right lane at about 73 s; the hero steps into it with the shield up (without it, the rush kills him).
+            string output = PlayWithCharm(0, "wait 72", "swipe right", "click btn_shieldCharm", "wait 10");
             Assert.Contains("RUN_CLICK_SHIELDCHARM", output);
-            Assert.Contains("+ " + Stars, output);
+            Assert.Contains("- PlayerPivot/shieldFx", output);
             Assert.DoesNotContain(Popups, output);
             Assert.DoesNotContain("[Exception]", output);
         }
@@ -168,14 +179,14 @@ namespace Tests
         [Fact]
         public void TheWorldStarRowStopsAtTheFirstEarlierZoneWithoutStars()
         {
-            // Saved: zones 1-3 and 5 have stars, zone 4 none; the run clears zone 1 (seed 1, one revive).
+            // Saved: zones 1-3 and 5 have stars, zone 4 none; the run clears zone 1 (seed 1) and shows the row at about 43 s.
             string stages = string.Join(",", Enumerable.Range(0, 30).Select(i => "{\"PREF_STAGE_STATUS\":" + (i < 5 ? 3 : i == 5 ? 1 : 0)
                 + ",\"PREF_STAGE_PROGRESS\":" + (i < 3 ? 2 : i == 4 ? 3 : 0) + ",\"PREF_STAGE_IS_MEGABOSS_KILLED\":false,\"PREF_CHEST_STATUS\":0}"));
             using (HostRun host = new HostRun())
             {
                 File.WriteAllText(Path.Combine(host.Folder, "playerprefs.json"),
                     "{\"strings\":{\"PREF_PLAYER_STATUS_DATA\":\"" + ("[" + stages + "]").Replace("\"", "\\\"") + "\"}}");
-                string output = host.Run(ToRun.Concat(new[] { "wait 45", "click reviveButton", "wait 8", "wait 8", "wait 46" }).ToArray());
+                string output = host.Run(ToRun.Concat(new[] { "wait 43.3", "show" }).ToArray());
                 Assert.Contains(Stars + "/zone2/zoneNumber: \"3\"", output);
                 Assert.DoesNotContain(Stars + "/zone3/zoneNumber: ", output);
                 Assert.DoesNotContain(Stars + "/zone4/zoneNumber: ", output);
