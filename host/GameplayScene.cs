@@ -48,10 +48,7 @@ namespace Host
             bulletBox.transform.localPosition = new Vector3(0f, 11f, 0f);
             bulletBox.GetComponent<BoxCollider>().size = new Vector3(20f, 1f, 10f);
             // The zone ahead of the player where minions wake and start to move.
-            GameObject activator = Obj("MinionActivator", pivot.transform, "MinionActivator", "BoxCollider");
-            activator.transform.localPosition = new Vector3(0f, 7f, 0f);
-            activator.GetComponent<BoxCollider>().size = new Vector3(20f, 1f, 10f);
-            activator.GetComponent<BoxCollider>().isTrigger = true;
+            Zone(pivot, "MinionActivator", "MinionActivator", 7f);
             // The other zones that run with the player: backward minions turn 4 ahead and are lost 9 ahead; what
             // appears (10 ahead) wakes, and what the player passed (3 behind) goes back to the pool.
             Zone(pivot, "MinionChangeDirection", "MinionChangeDirection", 4f);

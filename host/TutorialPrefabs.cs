@@ -13,32 +13,32 @@ namespace Host
         {
             const string C = "Tutorial.UI.TutorialSummoningContent";
             GameObject lobby = Group(go, C, "tutorialClickSummonButton");
-            Set(go, C, "summonMenuButton", Button(go, C, lobby, "summonMenuButton", "ClickOnSummonButton").transform);
+            Set(go, C, "summonMenuButton", UIPrefabs.Click(go, "summonMenuButton", C, "ClickOnSummonButton", lobby).transform);
             GameObject window = Group(go, C, "tutorialSummoningWindow");
-            Set(go, C, "summoningBuyButton", Button(go, C, window, "summoningBuyButton", "ClickTutorialBuySummonButton"));
-            Set(go, C, "summoningBackButton", Button(go, C, window, "summoningBackButton", "ClickTutorialBackFromSummonWindow"));
+            Set(go, C, "summoningBuyButton", UIPrefabs.Click(go, "summoningBuyButton", C, "ClickTutorialBuySummonButton", window));
+            Set(go, C, "summoningBackButton", UIPrefabs.Click(go, "summoningBackButton", C, "ClickTutorialBackFromSummonWindow", window));
         }
 
         public static void TeamSetting(GameObject go)
         {
             const string C = "Tutorial.UI.TutorialTeamSettingContent";
-            Set(go, C, "playButton", Button(go, C, Group(go, C, "playButtonPhase"), "playButton", "TriggerPlayButton").transform);
-            Set(go, C, "teamSlot", Button(go, C, Group(go, C, "teamSlotButtonPhase"), "teamSlot", "TriggerTeamSlotButton").transform);
+            Set(go, C, "playButton", UIPrefabs.Click(go, "playButton", C, "TriggerPlayButton", Group(go, C, "playButtonPhase")).transform);
+            Set(go, C, "teamSlot", UIPrefabs.Click(go, "teamSlot", C, "TriggerTeamSlotButton", Group(go, C, "teamSlotButtonPhase")).transform);
             GameObject drag = Group(go, C, "dragAndDropPhase");
             foreach (string block in new[] { "fusionBlock", "summonBlock", "backBlock", "leftInventoryBlock", "rightInventoryBlock", "plusCoinsBlock", "plusGemsBlock" })
             {
                 Set(go, C, block, Obj(block, drag.transform, "BoxCollider").transform);
             }
-            Set(go, C, "backButton", Button(go, C, Group(go, C, "backButtonPhase"), "backButton", "TriggerBackButton").transform);
+            Set(go, C, "backButton", UIPrefabs.Click(go, "backButton", C, "TriggerBackButton", Group(go, C, "backButtonPhase")).transform);
         }
 
         public static void Fusion(GameObject go)
         {
             const string C = "Tutorial.UI.TutorialFusionContent";
-            Set(go, C, "teamSettingTransform", Button(go, C, Group(go, C, "teamSettingUIGroup"), "teamSettingButton", "ClickOnTeamSettingButton").transform);
-            Set(go, C, "fusionPopupButtonTransform", Button(go, C, Group(go, C, "fusionUIGroup"), "fusionPopupButton", "ClickOnFusionButton").transform);
+            Set(go, C, "teamSettingTransform", UIPrefabs.Click(go, "teamSettingButton", C, "ClickOnTeamSettingButton", Group(go, C, "teamSettingUIGroup")).transform);
+            Set(go, C, "fusionPopupButtonTransform", UIPrefabs.Click(go, "fusionPopupButton", C, "ClickOnFusionButton", Group(go, C, "fusionUIGroup")).transform);
             GameObject drag = Group(go, C, "dragUIGroup");
-            Set(go, C, "backButtonAfterFusion", Button(go, C, drag, "backButtonAfterFusion", "ClickOnBackButtonAfterFusion"));
+            Set(go, C, "backButtonAfterFusion", UIPrefabs.Click(go, "backButtonAfterFusion", C, "ClickOnBackButtonAfterFusion", drag));
         }
 
         /// <summary>A phase group: a child of the overlay set into the content's field.</summary>
@@ -47,16 +47,6 @@ namespace Host
             GameObject group = Obj(field, go.transform);
             Set(go, component, field, group);
             return group;
-        }
-
-        /// <summary>An overlay button in group whose click calls the content's handler.</summary>
-        private static GameObject Button(GameObject go, string component, GameObject group, string name, string method)
-        {
-            GameObject b = Scenes.Button(Obj(name, group.transform), name);
-            InspectorButton click = b.AddComponent<InspectorButton>();
-            click.target = (MonoBehaviour)Comp(go, component);
-            click.method = method;
-            return b;
         }
     }
 }

@@ -88,8 +88,9 @@ namespace Host
             Content("Hero Content", "HeroContent", go =>
             {
                 // Held off until the hero reaches an upgrade level (the code turns it on then).
-                Set(go, "HeroContent", "upgradeButton", Click(go, "upgradeButton", "HeroContent", "EvolveHero"));
-                go.transform.Find("upgradeButton").gameObject.SetActive(false);
+                GameObject upgrade = Click(go, "upgradeButton", "HeroContent", "EvolveHero");
+                Set(go, "HeroContent", "upgradeButton", upgrade);
+                upgrade.SetActive(false);
                 Set(go, "HeroContent", "hero", Comp(Obj("hero", go.transform, "NGUI_Node", "Nut_FrontQueueRenderer"), "NGUI_Node"));
                 go.AddComponent(FindType("Nut_HeroContentLabel"));
             });
@@ -394,10 +395,10 @@ namespace Host
             return b;
         }
 
-        /// <summary>An inspector-wired button: a click calls the method on the owner's component.</summary>
-        public static GameObject Click(GameObject owner, string name, string component, string method)
+        /// <summary>An inspector-wired button (under parent, else the owner): a click calls the method on the owner's component.</summary>
+        public static GameObject Click(GameObject owner, string name, string component, string method, GameObject parent = null)
         {
-            GameObject b = Scenes.Button(Obj(name, owner.transform, "BoxCollider"), name);
+            GameObject b = Scenes.Button(Obj(name, (parent ?? owner).transform, "BoxCollider"), name);
             InspectorButton click = b.AddComponent<InspectorButton>();
             click.target = (MonoBehaviour)Comp(owner, component);
             click.method = method;
