@@ -72,7 +72,7 @@ namespace Tests
             // Past level 1 the zone's boss drops loot, which the result lists.
             using (HostRun host = new HostRun())
             {
-                File.WriteAllText(Path.Combine(host.Folder, "playerprefs.json"), "{\"ints\":{\"PlayerXPData_XP\":100}}");
+                File.WriteAllText(host.PrefsFile, "{\"ints\":{\"PlayerXPData_XP\":100}}");
                 string output = host.Run(ToRun.Concat(new[] { "wait 42", "wait 69", "click reviveButton", "wait 19", "click reviveButton", "wait 2",
                     "click Shop Content(Clone)/backButton", "wait 2", "click cancelButton", "wait 15", "click closeButton", "wait 5", "wait 5" }).ToArray());
                 Assert.Contains("+ " + Popups + "/priceLabel: \"5\"", output);
@@ -88,7 +88,7 @@ namespace Tests
                 int hidden = path.IndexOf("- " + Map + "flagObject"), dot = path.IndexOf("+ " + Map + "node(Clone)");
                 Assert.InRange(hidden, 0, dot);
                 Assert.InRange(dot, 0, path.IndexOf("+ " + Map + "flagObject"));
-                string prefs = File.ReadAllText(Path.Combine(host.Folder, "playerprefs.json")).Replace("\\u0022", "\"");
+                string prefs = File.ReadAllText(host.PrefsFile).Replace("\\u0022", "\"");
                 Assert.Contains("[{\"PREF_STAGE_STATUS\":3,\"PREF_STAGE_PROGRESS\":", prefs);
                 Assert.Contains("},{\"PREF_STAGE_STATUS\":1,", prefs);
                 Assert.Contains("+ UI Root/_100 Popup/main/Result Popup(Clone)/lootGroup/gridUpper/loot0", output);
@@ -166,7 +166,7 @@ namespace Tests
                 Assert.Contains("- " + Guide + "swipeTutorial", output);
                 Assert.Contains("+ " + Guide + "rescueTutorial/tooltipButton", output);
                 Assert.Contains(Popups + "/priceLabel: \"0\"", output);
-                Assert.Contains("TUTORIAL_END\\u0022:true", File.ReadAllText(Path.Combine(host.Folder, "playerprefs.json")));
+                Assert.Contains("TUTORIAL_END\\u0022:true", File.ReadAllText(host.PrefsFile));
                 // The last step's event, then the upload of the ended guide, then a map button answers again.
                 string after = output.Substring(output.LastIndexOf("TUTORIAL_OLDWARRIORINFO_CLICK_BACK"));
                 Assert.Contains("PUT /users/", after);
@@ -184,7 +184,7 @@ namespace Tests
                 + ",\"PREF_STAGE_PROGRESS\":" + (i < 3 ? 2 : i == 4 ? 3 : 0) + ",\"PREF_STAGE_IS_MEGABOSS_KILLED\":false,\"PREF_CHEST_STATUS\":0}"));
             using (HostRun host = new HostRun())
             {
-                File.WriteAllText(Path.Combine(host.Folder, "playerprefs.json"),
+                File.WriteAllText(host.PrefsFile,
                     "{\"strings\":{\"PREF_PLAYER_STATUS_DATA\":\"" + ("[" + stages + "]").Replace("\"", "\\\"") + "\"}}");
                 string output = host.Run(ToRun.Concat(new[] { "wait 43.3", "show" }).ToArray());
                 Assert.Contains(Stars + "/zone2/zoneNumber: \"3\"", output);

@@ -14,6 +14,9 @@ namespace Tests
 
         private readonly string serverUrl;
 
+        /// <summary>The run's preferences file (GAME_PREFS_PATH): a test seeds a save in it or reads the save after.</summary>
+        public string PrefsFile { get { return Path.Combine(Folder, "playerprefs.json"); } }
+
         /// <summary>Further settings for the run (e.g. GAME_DEVICE_ID, GAME_FB_USER_ID).</summary>
         public readonly System.Collections.Generic.Dictionary<string, string> Env = new System.Collections.Generic.Dictionary<string, string>();
 
@@ -38,7 +41,7 @@ namespace Tests
                 WorkingDirectory = Folder,
                 UseShellExecute = false,
             };
-            start.Environment["GAME_PREFS_PATH"] = Path.Combine(Folder, "playerprefs.json");
+            start.Environment["GAME_PREFS_PATH"] = PrefsFile;
             start.Environment["GAME_DATA_PATH"] = Path.Combine(Folder, "data");
             if (!start.Environment.ContainsKey("GAME_RANDOM_SEED") || string.IsNullOrEmpty(start.Environment["GAME_RANDOM_SEED"])) start.Environment["GAME_RANDOM_SEED"] = "1";
             if (serverUrl == null) start.Environment.Remove("GAME_SERVER_URL");

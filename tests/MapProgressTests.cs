@@ -22,7 +22,7 @@ namespace Tests
         {
             using (HostRun host = new HostRun())
             {
-                string file = Path.Combine(host.Folder, "playerprefs.json");
+                string file = host.PrefsFile;
                 File.WriteAllText(file, JsonSerializer.Serialize(new Dictionary<string, object> { { "ints", ints ?? new { } }, { "strings", strings ?? new { } } }));
                 string output = host.Run(commands.SelectMany(c => c).ToArray());
                 prefs = File.ReadAllText(file).Replace("\\u0022", "\"");

@@ -111,7 +111,7 @@ namespace Tests
                 Assert.Contains("+ UI Root/_90 Popup/main/Display Warrior Popup(Clone)/warriorNameLabel", output);
                 int price = int.Parse(System.Text.RegularExpressions.Regex.Match(output, "sellPriceLabel: \"(\\d+)\"").Groups[1].Value);
                 output = second.Run("wait 3", "click GuestLoginButton", "wait 15", "click Tab1Team", "wait 2");
-                string prefs = System.IO.File.ReadAllText(System.IO.Path.Combine(first.Folder, "playerprefs.json"));
+                string prefs = System.IO.File.ReadAllText(first.PrefsFile);
                 Assert.Equal((2000 + price).ToString(), System.Text.RegularExpressions.Regex.Match(prefs, "SoftCash[^:]*:([0-9]+)").Groups[1].Value);
                 Assert.Contains(Team + "pageAmountLabel: \"0/8\"", output);
             }
@@ -122,7 +122,7 @@ namespace Tests
         {
             string stages = string.Join(",", System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, 30), i =>
                 "{\"PREF_STAGE_STATUS\":" + (i < cleared ? 3 : i == cleared ? 1 : 0) + ",\"PREF_STAGE_PROGRESS\":0,\"PREF_STAGE_IS_MEGABOSS_KILLED\":false,\"PREF_CHEST_STATUS\":" + ((i == 0 || i == 9) && i < cleared ? 2 : 0) + "}"));
-            System.IO.File.WriteAllText(System.IO.Path.Combine(host.Folder, "playerprefs.json"),
+            System.IO.File.WriteAllText(host.PrefsFile,
                 "{\"ints\":{" + ints + "},\"strings\":{" + strings + "\"PREF_PLAYER_STATUS_DATA\":\"" + ("[" + stages + "]").Replace("\"", "\\\"") + "\"}}");
         }
 

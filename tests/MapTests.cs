@@ -14,7 +14,7 @@ namespace Tests
         {
             using (HostRun host = new HostRun())
             {
-                if (prefs != null) System.IO.File.WriteAllText(System.IO.Path.Combine(host.Folder, "playerprefs.json"), prefs);
+                if (prefs != null) System.IO.File.WriteAllText(host.PrefsFile, prefs);
                 string[] all = new string[commands.Length + 3];
                 all[0] = "wait 3";
                 all[1] = "click GuestLoginButton";

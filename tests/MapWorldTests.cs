@@ -80,7 +80,7 @@ namespace Tests
                 Assert.DoesNotContain("FBlogoutButton", output);
                 Assert.Contains("SETTINGS_CLICK_TURNOFF_SOUND", output);
                 Assert.Contains("Banner Popup(Clone)/currentWorldLabel: \"ป่า\"", output);
-                string prefs = File.ReadAllText(Path.Combine(host.Folder, "playerprefs.json"));
+                string prefs = File.ReadAllText(host.PrefsFile);
                 Assert.Matches("isSFXEnable[^0-9]+0", prefs);
                 Assert.Matches("sensitivityIndex[^0-9]+2", prefs);
             }
@@ -92,7 +92,7 @@ namespace Tests
             using (HostRun host = new HostRun())
             {
                 // The hero upgrade's upload carries the purse, and with it the language.
-                File.WriteAllText(Path.Combine(host.Folder, "playerprefs.json"), TitleTests.HeroAtTen);
+                File.WriteAllText(host.PrefsFile, TitleTests.HeroAtTen);
                 host.Run(Login("GuestLoginButton", new[] { Skip, "wait 2", "click gearButton", "wait 1", "click languageButton", "wait 1", "click thaiButton",
                     "click Language Popup(Clone)/closeButton", "click Setting Popup(Clone)/closeButton", "wait 1",
                     "click Tab2Hero", "wait 1", "click upgradeButton", "wait 1", "click yesButton", "wait 2" }));
@@ -178,7 +178,7 @@ namespace Tests
                 Assert.Contains("heartGroup/heart3", map);
                 Assert.DoesNotContain("heartGroup/heart4", map);
                 Assert.Matches("HeartBar Content\\(Clone\\)/timeLabel: \"19:[0-5][0-9]\"", map);
-                Assert.Matches("appRateCounter[^0-9]+1", File.ReadAllText(Path.Combine(host.Folder, "playerprefs.json")));
+                Assert.Matches("appRateCounter[^0-9]+1", File.ReadAllText(host.PrefsFile));
             }
         }
 

@@ -40,7 +40,7 @@ namespace Tests
         {
             using (HostRun host = new HostRun())
             {
-                File.WriteAllText(Path.Combine(host.Folder, "playerprefs.json"), HeroAtTen);
+                File.WriteAllText(host.PrefsFile, HeroAtTen);
                 host.Run("wait 3", Login, "wait 15", "click SkipTutorialButton", "wait 2", "click Tab2Hero", "wait 1",
                     "click upgradeButton", "wait 1", "click yesButton", "wait 2");
                 string output = host.Run("wait 3", Login, "wait 15", "click Tab2Hero", "wait 1", "show");
@@ -60,7 +60,7 @@ namespace Tests
             using (HostRun first = new HostRun(url, device))
             using (HostRun second = new HostRun(url, device))
             {
-                File.WriteAllText(Path.Combine(first.Folder, "playerprefs.json"), HeroAtTen);
+                File.WriteAllText(first.PrefsFile, HeroAtTen);
                 first.Run("wait 3", Login, "wait 15", "click SkipTutorialButton", "wait 2", "click Tab2Hero", "wait 1",
                     "click upgradeButton", "wait 1", "click yesButton", "wait 2");
                 string output = second.Run("wait 3", Login, "wait 15", "click Tab2Hero", "wait 1", "show");
@@ -75,7 +75,7 @@ namespace Tests
             using (HostRun host = new HostRun())
             {
                 // A save from a server that no longer knows this player.
-                File.WriteAllText(Path.Combine(host.Folder, "playerprefs.json"),
+                File.WriteAllText(host.PrefsFile,
                     "{\"strings\":{\"PARSE_USERDATA\":\"{\\\"objectId\\\":\\\"gone\\\",\\\"sessionToken\\\":\\\"r:gone\\\"}\"}}");
                 string output = host.Run("wait 3", Login, "wait 15", "show", "click retryButton", "wait 5", "show");
                 Assert.Contains("GET /login/?username=", output);
