@@ -489,6 +489,7 @@ public class SummonWarriorPopup : BonUI_PopupContent
                                 }
                                 var freeSummonTime = UNIXTimestamp.ConvertTimestampToDateTime(timeStamp);
                                 PlayerData.instance.SetNextFreeSummonTime(freeSummonTime);
+                                PlayerData.instance.SaveDataToPlayerPref();
                                 CheckFreeSummoningTime();
                             }
                             VirtualPurse.instance.currencyDict[cashType].Spend(priceAmount);

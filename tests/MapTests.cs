@@ -44,11 +44,13 @@ namespace Tests
         }
 
         [Fact]
-        public void FreeSummonTakenIsNotOfferedAgainOnTheNextLogin()
+        public void FreeSummonTakenIsNotOfferedAgainOnTheNextLoginNorAfterAPaidSummon()
         {
             using (HostRun host = new HostRun())
             {
-                host.Run("wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2", "click Tab0Summon", "wait 1", "click SummonOne", "wait 3");
+                // The paid summon's upload carries the next free time the free summon set.
+                host.Run("wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2", "click Tab0Summon", "wait 1", "click SummonOne", "wait 3",
+                    "click backButton", "wait 1", "click SummonOne", "wait 3");
                 string output = host.Run("wait 3", "click GuestLoginButton", "wait 15", "click Tab0Summon", "wait 1");
                 Assert.DoesNotContain("summonButtonPriceLabels0: \"Free Summon\"", output);
                 Assert.Contains("freeSummonTimeLabel: \"Free Summon Time ", output);
