@@ -53,7 +53,7 @@ namespace Host
                 foreach (string b in new[] { "plusHeartButton", "mailButton", "gearButton", "questButton", "inviteFBFriendButton", "dailyBonusButton" }) Btn(go, "HeartBarContent", b);
             });
             Content("MapSelect Content", "MapSelectContent", MapSelect);
-            Content("Shop Content", "ShopContent", go =>
+            CloseKey(Content("Shop Content", "ShopContent", go =>
             {
                 // One shop cell: the named nodes and the buy button the grid panel looks up.
                 GameObject dna = Obj("shopDNA", go.transform);
@@ -74,8 +74,8 @@ namespace Host
                 GameObject points = Obj("centeringGroup", go.transform);
                 for (int i = 0; i < 4; i++) Obj("point" + i, points.transform);
                 Set(go, "ShopContent", "centeringGroup", points.transform);
-            });
-            Content("Warrior Content", "WarriorContent", go => go.AddComponent(FindType("Nut_WarriorContentLabel")));
+            }), 45);
+            CloseKey(Content("Warrior Content", "WarriorContent", go => go.AddComponent(FindType("Nut_WarriorContentLabel"))), 105);
             Content("Summon Anim Content", "SummonAnimContent", go =>
             {
                 // Six warrior slots, each a locator with its button (slot 0 stays empty).
@@ -85,7 +85,7 @@ namespace Host
             });
             Content("Fusion Anim Content", "FusionAnimContent", go => { Arr(go, "FusionAnimContent", "bgs", 2); MapTeamPrefabs.FusionAnim(go); });
             Content("Coins Reward Content", "CoinsRewardContent");
-            Content("Hero Content", "HeroContent", go =>
+            CloseKey(Content("Hero Content", "HeroContent", go =>
             {
                 // Held off until the hero reaches an upgrade level (the code turns it on then).
                 GameObject upgrade = Click(go, "upgradeButton", "HeroContent", "EvolveHero");
@@ -93,17 +93,23 @@ namespace Host
                 upgrade.SetActive(false);
                 Set(go, "HeroContent", "hero", Comp(Obj("hero", go.transform, "NGUI_Node", "Nut_FrontQueueRenderer"), "NGUI_Node"));
                 go.AddComponent(FindType("Nut_HeroContentLabel"));
-            });
+            }), 25);
             Content("Debugger Content", "DebuggerContent");
             Content("ScoreLabel Content", "ScoreLabelHUD", go => { Arr(go, "ScoreLabelHUD", "labels", 2); go.AddComponent(FindType("Nut_HudScoreLabel")); });
             Content("CoinsLabel Content", "CoinsLabelHUD");
-            Content("PauseButton Content", "PauseButtonHUD");
+            Content("PauseButton Content", "PauseButtonHUD", go =>
+            {
+                // The back key is the pause button's own: it pauses as the button does, and the HUD holds both off together.
+                GameObject pause = Btn(go, "PauseButtonHUD", "pauseButton");
+                Set(go, "PauseButtonHUD", "buttonCollider", pause.GetComponent<BoxCollider>());
+                Set(go, "PauseButtonHUD", "backButtonTrigger", MapWorldPrefabs.BackKey(pause));
+            });
             Content("BossName Content", "BossNameManager");
             Content("SkillButton Content", "SkillButttonHUD");
             Content("StarLineGui Content", "StarLineGUIManager");
             Content("Warning Content", "WarningContent", go => Arr(go, "WarningContent", "patternSprites", 2));
             Content("FadeScreen Content", "FadeScreenUIContent");
-            Content("Confirm Sell Popup", "ConfirmSellPopup");
+            CloseKey(Content("Confirm Sell Popup", "ConfirmSellPopup"), 95);
             Content("HintLabel Content", "UIContent");
             Content("BlackOut Content", "BlackOutContent");
             Content("Widget - Tutorial Team Setting", "Tutorial.UI.TutorialTeamSettingContent", TutorialPrefabs.TeamSetting);
@@ -337,11 +343,20 @@ namespace Host
 
         private static void Popup(string name, string component, Action<GameObject> setup = null)
         {
-            GameObject go = Make("UI/WidgetPopupContent/" + name, component, setup);
-            // Unless set up otherwise, the popup's close (else back) button is the one the back key presses.
+            Popups.Add(CloseKey(Make("UI/WidgetPopupContent/" + name, component, setup)));
+        }
+
+        /// <summary>
+        /// Unless set up otherwise, the screen's close (else back) button is the one the back key presses. A content
+        /// holds its own panel at the depth it is shown on: it is made at the scene root and only then moved onto the
+        /// scene's panel, so the key (which takes its depth as it is switched on) would rank lowest from its first show.
+        /// </summary>
+        private static GameObject CloseKey(GameObject go, int depth = -1)
+        {
+            if (depth >= 0) go.AddComponent<UIPanel>().depth = depth;
             Transform close = go.transform.Find("closeButton") ?? go.transform.Find("backButton");
             if (close != null && Comp(close.gameObject, "NGUI_Button") != null && go.GetComponentInChildren(FindType("NG_InputAndroidBackButton"), true) == null) MapWorldPrefabs.BackKey(close.gameObject);
-            Popups.Add(go);
+            return go;
         }
 
         /// <summary>A prefab with the component, set up, wired and dressed, registered at path.</summary>

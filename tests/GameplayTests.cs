@@ -66,6 +66,21 @@ namespace Tests
         }
 
         [Fact]
+        public void BackKeyLeavesTheShopForTheMapAndPausesTheRun()
+        {
+            // Play is only reached once the key has closed the shop; in the run the key is the pause button's.
+            string[] shop = { "click Tab3Shop", "wait 2", "key back", "wait 2" };
+            using (HostRun host = new HostRun())
+            {
+                string output = host.Run(ToRun.Take(5).Concat(shop).Concat(ToRun.Skip(5)).Concat(new[] { "wait 5", "key back", "wait 1" }).ToArray());
+                Assert.Contains("+ UI Root/_45 Panel/Shop Content(Clone)\n", output);
+                Assert.DoesNotContain("Mini Info Popup", output);
+                Assert.Contains("+ UI Root/_90 Popup/main/Pause Popup(Clone)/resumeButton", output);
+                Assert.DoesNotContain("[Exception]", output);
+            }
+        }
+
+        [Fact]
         public void RevivedWithGemsTheHeroClearsTheZoneTheNextReviveCostsMoreThanHeHasTheResultListsTheLootAndTheMapDrawsThePath()
         {
             // Seed 1: the hero clears two zones and falls in the third zone's run, and again soon after the revive; 10 gems, the first revive costs 5, the second 10; cancel then ends the run.
