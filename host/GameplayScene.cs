@@ -43,12 +43,16 @@ namespace Host
             team.frontParent = Obj("front", pivot.transform).transform;
             team.backSlots = Slots(team.backParent, -1.2f);
             team.frontSlots = Slots(team.frontParent, -0.6f);
-            GameObject bulletBox = Obj("BulletBox", pivot.transform, "BoxCollider");
-            bulletBox.tag = "BulletBox";
-            bulletBox.transform.localPosition = new Vector3(0f, 11f, 0f);
-            bulletBox.GetComponent<BoxCollider>().size = new Vector3(20f, 1f, 10f);
-            // The zone ahead of the player where minions wake and start to move.
-            Zone(pivot, "MinionActivator", "MinionActivator", 7f);
+            // The bullets' bounds: the warriors' bullets leave 11 ahead, the boss's behind the team rows.
+            foreach (float y in new[] { 11f, -4f })
+            {
+                GameObject bulletBox = Obj("BulletBox", pivot.transform, "BoxCollider");
+                bulletBox.tag = "BulletBox";
+                bulletBox.transform.localPosition = new Vector3(0f, y, 0f);
+                bulletBox.GetComponent<BoxCollider>().size = new Vector3(20f, 1f, 10f);
+            }
+            // The zone where minions wake and start to move: from the player to 7.5 ahead, so those that appear nearer wake too.
+            Zone(pivot, "MinionActivator", "MinionActivator", 3.75f, 7.5f);
             // The other zones that run with the player: backward minions turn 4 ahead and are lost 9 ahead; what
             // appears (10 ahead) wakes, and what the player passed (3 behind) goes back to the pool.
             Zone(pivot, "MinionChangeDirection", "MinionChangeDirection", 4f);
@@ -460,11 +464,11 @@ namespace Host
             return prefab == null ? null : prefab.GetComponent<T>();
         }
 
-        private static GameObject Zone(GameObject pivot, string name, string component, float y)
+        private static GameObject Zone(GameObject pivot, string name, string component, float y, float depth = 1f)
         {
             GameObject zone = Obj(name, pivot.transform, component, "BoxCollider");
             zone.transform.localPosition = new Vector3(0f, y, 0f);
-            zone.GetComponent<BoxCollider>().size = new Vector3(20f, 1f, 10f);
+            zone.GetComponent<BoxCollider>().size = new Vector3(20f, depth, 10f);
             zone.GetComponent<BoxCollider>().isTrigger = true;
             return zone;
         }

@@ -55,6 +55,16 @@ namespace Tests
         }
 
         [Fact]
+        public void AMinionThatAppearsNearerThanTheActivatorStripWakesAndIsShot()
+        {
+            // Seed 1: in the left lane a minion appears about 4.7 ahead, past the strip 7 ahead; it wakes there, the hero shoots it and picks up the
+            // coin it drops (left asleep, it could not be hit and ran him down at about 5 s).
+            string output = Play("swipe left", "wait 8");
+            Assert.Matches(new Regex("coinsLabel: \"[1-9]"), output);
+            Assert.DoesNotContain(Popups, output);
+        }
+
+        [Fact]
         public void PauseStopsTheRunAndResumeClosesThePopup()
         {
             string output = Play("wait 5", "click pauseButton", "wait 1", "show", "wait 3", "show", "click resumeButton", "wait 2");
@@ -68,12 +78,12 @@ namespace Tests
         [Fact]
         public void RevivedWithGemsTheHeroClearsTheZoneTheNextReviveCostsMoreThanHeHasTheResultListsTheLootAndTheMapDrawsThePath()
         {
-            // Seed 1: the hero clears two zones and falls in the third zone's run, and again soon after the revive; 10 gems, the first revive costs 5, the second 10; cancel then ends the run.
+            // Seed 1: the hero clears two zones (the first zone's stars show at about 36-40 s) and falls in the third zone's run, and again soon after the revive; 10 gems, the first revive costs 5, the second 10; cancel then ends the run.
             // Past level 1 the zone's boss drops loot, which the result lists.
             using (HostRun host = new HostRun())
             {
                 File.WriteAllText(host.PrefsFile, "{\"ints\":{\"PlayerXPData_XP\":100}}");
-                string output = host.Run(ToRun.Concat(new[] { "wait 42", "wait 69", "click reviveButton", "wait 19", "click reviveButton", "wait 2",
+                string output = host.Run(ToRun.Concat(new[] { "wait 38", "wait 73", "click reviveButton", "wait 19", "click reviveButton", "wait 2",
                     "click Shop Content(Clone)/backButton", "wait 2", "click cancelButton", "wait 15", "click closeButton", "wait 5", "wait 5" }).ToArray());
                 Assert.Contains("+ " + Popups + "/priceLabel: \"5\"", output);
                 Assert.Contains("+ " + Stars, output);
@@ -98,7 +108,8 @@ namespace Tests
         [Fact]
         public void CancelOnTheReviveOfferEndsTheRunWithTheResult()
         {
-            string output = Play("wait 111", "click cancelButton", "wait 12");
+            // Seed 1: the hero clears four zones and falls in the fifth at about 164 s.
+            string output = Play("wait 166", "click cancelButton", "wait 12");
             Assert.Contains("POST /functions/SaveScore -> 200", output);
             Assert.Contains("+ UI Root/_100 Popup/main/Result Popup(Clone)", output);
             Assert.Contains("+ UI Root/_110 Popup/main/Levelup Popup(Clone)", output);
@@ -108,8 +119,14 @@ namespace Tests
         [Fact]
         public void TheFirstBossSummonsAMinionColumnOnEachSide()
         {
-            // Seed 1: the first zone's boss comes at about 29 s and summons at about 33 s, before it shoots; no other minion comes in its round.
-            string[] shows = Play("wait 31", "show", "wait 2", "show").Split("\nscene: GamePlay\n");
+            // Seed 7: the first zone's boss comes at about 29 s and summons at about 33 s, before it shoots; no other minion comes in its round.
+            // (Seed 1's team, grown by then, kills it before it summons.)
+            string[] shows;
+            using (HostRun host = new HostRun())
+            {
+                host.Env["GAME_RANDOM_SEED"] = "7";
+                shows = host.Run(ToRun.Concat(new[] { "wait 31", "show", "wait 2", "show" }).ToArray()).Split("\nscene: GamePlay\n");
+            }
             int Minions(string screen) => screen.Split('\n').Count(line => line == "enemy(Clone)");
             Assert.Contains("bossLabel: \"Forest Archer\"", shows[shows.Length - 2]);
             Assert.True(Minions(shows[shows.Length - 1]) >= Minions(shows[shows.Length - 2]) + 3);
@@ -119,8 +136,8 @@ namespace Tests
         [Fact]
         public void EarthShieldTakesTheHitThatWouldKillTheHero()
         {
-            // Seed 1: the second zone's boss rushes down the right lane at about 73 s; the hero steps into it with the shield up (without it, the rush kills him).
-            string output = PlayWithCharm(0, "wait 72", "swipe right", "click btn_shieldCharm", "wait 10");
+            // Seed 1: the second zone's boss rushes down the right lane at about 69 s; the hero steps into it with the shield up (without it, the rush kills him).
+            string output = PlayWithCharm(0, "wait 68.5", "swipe right", "click btn_shieldCharm", "wait 10");
             Assert.Contains("RUN_CLICK_SHIELDCHARM", output);
             Assert.Contains("- PlayerPivot/shieldFx", output);
             Assert.DoesNotContain(Popups, output);
@@ -153,7 +170,10 @@ namespace Tests
             const string Guide = "UI Root/_95 Panel/Widget - Tutorial Swipe and Pickup(Clone)/";
             string[] start = { "wait 3", "click GuestLoginButton", "wait 15", "click playButton", "wait 3", "click playButton", "wait 2", "click playButton",
                 "wait 10", "swipe right", "swipe left", "swipe right", "wait 3", "click tooltipButton" };
-            string[] revives = Enumerable.Range(0, 8).SelectMany(i => new[] { "wait 8", "click reviveButton" }).ToArray();
+            // Left in the right lane by the guide, the hero falls to the first boss's right column about 37 s after the tooltip (the free revive), then steps back to the
+            // middle lane, clears the zone and falls in the next, which ends the guided run.
+            string[] revives = new[] { "wait 41", "click reviveButton", "swipe left" }
+                .Concat(Enumerable.Range(0, 6).SelectMany(i => new[] { "wait 8", "click reviveButton" })).ToArray();
             string[] map = { "wait 30", "wait 30", "click Result Popup(Clone)/closeButton", "wait 10",
                 "click Sprite - Chest(Clone)", "wait 3", "click Display Warrior Popup(Clone)/closeButton", "wait 3",
                 "click summonMenuButton", "wait 2", "click summoningBuyButton", "wait 5", "click Warrior Content(Clone)/backButton", "wait 2", "click summoningBackButton", "wait 3",
@@ -179,14 +199,14 @@ namespace Tests
         [Fact]
         public void TheWorldStarRowStopsAtTheFirstEarlierZoneWithoutStars()
         {
-            // Saved: zones 1-3 and 5 have stars, zone 4 none; the run clears zone 1 (seed 1) and shows the row at about 43 s.
+            // Saved: zones 1-3 and 5 have stars, zone 4 none; the run clears zone 1 (seed 1) and shows the row at about 39 s.
             string stages = string.Join(",", Enumerable.Range(0, 30).Select(i => "{\"PREF_STAGE_STATUS\":" + (i < 5 ? 3 : i == 5 ? 1 : 0)
                 + ",\"PREF_STAGE_PROGRESS\":" + (i < 3 ? 2 : i == 4 ? 3 : 0) + ",\"PREF_STAGE_IS_MEGABOSS_KILLED\":false,\"PREF_CHEST_STATUS\":0}"));
             using (HostRun host = new HostRun())
             {
                 File.WriteAllText(host.PrefsFile,
                     "{\"strings\":{\"PREF_PLAYER_STATUS_DATA\":\"" + ("[" + stages + "]").Replace("\"", "\\\"") + "\"}}");
-                string output = host.Run(ToRun.Concat(new[] { "wait 43.3", "show" }).ToArray());
+                string output = host.Run(ToRun.Concat(new[] { "wait 38.8", "show" }).ToArray());
                 Assert.Contains(Stars + "/zone2/zoneNumber: \"3\"", output);
                 Assert.DoesNotContain(Stars + "/zone3/zoneNumber: ", output);
                 Assert.DoesNotContain(Stars + "/zone4/zoneNumber: ", output);
