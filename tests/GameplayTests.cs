@@ -180,6 +180,20 @@ namespace Tests
         }
 
         [Fact]
+        public void AClonePickupClonesATopLevelWarriorOfTheTeam()
+        {
+            // Seed 4: the stone warrior of the top level (internal 29) in the team is still alive when the hero takes a clone orb at about 8 s.
+            using (HostRun host = new HostRun())
+            {
+                host.Env["GAME_RANDOM_SEED"] = "4";
+                File.WriteAllText(host.PrefsFile, "{\"strings\":{\"PREF_WARRIOR_DATA\":\"[{\\\"level\\\":29,\\\"type\\\":0,\\\"team\\\":0}]\"}}");
+                string output = host.Run(ToRun.Concat(new[] { "wait 10" }).ToArray());
+                Assert.Contains("+ PlayerPivot/companion_stone(Clone)(Clone)\n", output);
+                Assert.DoesNotContain("[Exception]", output);
+            }
+        }
+
+        [Fact]
         public void GuidedFirstSessionRunsThroughEveryModuleToTheEnd()
         {
             const string Guide = "UI Root/_95 Panel/Widget - Tutorial Swipe and Pickup(Clone)/";

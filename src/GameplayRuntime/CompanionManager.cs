@@ -102,7 +102,7 @@ public class CompanionManager : MonoBehaviour {
 
 		CompanienController controller = companion.GetComponent<CompanienController>();
 		controller.teamIndexPosition = index;
-		controller.level = internalLevel + 1;
+		controller.level = internalLevel;
 		controller.followingTarget = target;
 
 		companion.GetComponent<Companion>().Init(GameStats.GetWarriorData(type, internalLevel));
