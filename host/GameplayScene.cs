@@ -51,6 +51,8 @@ namespace Host
                 bulletBox.transform.localPosition = new Vector3(0f, y, 0f);
                 bulletBox.GetComponent<BoxCollider>().size = new Vector3(20f, 1f, 10f);
             }
+            // The bombs' dead line, where the warriors' bullets end: a bomb that met nothing explodes there.
+            Zone(pivot, "DeadLineBulletBomb", "BoxCollider", 11f);
             // The zone where minions wake and start to move: from the player to 7.5 ahead, so those that appear nearer wake too.
             Zone(pivot, "MinionActivator", "MinionActivator", 3.75f, 7.5f);
             // The other zones that run with the player: backward minions turn 4 ahead and are lost 9 ahead; what

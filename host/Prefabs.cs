@@ -11,7 +11,7 @@ namespace Host
             Animations.RegisterControllers();
             Prefab("UI/Popup/DataCenterConnection Popup", "DataCenterConnectionPopup");
             Prefab("UI/Popup/RetrievingGameData Popup", "RetrievingGameDataPopup");
-            Prefab("UI/Popup/Info Popup", "InfoPopup");
+            MapWorldPrefabs.BackKey(Prefab("UI/Popup/Info Popup", "InfoPopup").transform.Find("escButton").gameObject);
             Prefab("UI/Misc/Vignette", "UI2DSprite", "BoxCollider");
             RegisterBillingSetting();
             EngineHost.RegisterResource("UI/Textures/white16", new Texture2D(16, 16));

@@ -78,8 +78,9 @@ namespace Tests
         [Fact]
         public void BackKeyLeavesTheShopForTheMapAndPausesTheRun()
         {
-            // Play is only reached once the key has closed the shop; in the run the key is the pause button's.
-            string[] shop = { "click Tab3Shop", "wait 2", "key back", "wait 2" };
+            // Play is only reached once the key has closed the shop, not with the buy confirmation on it; in the run the key is the pause button's.
+            string[] shop = { "click Tab3Shop", "wait 2", "click _Slot -04/Button Currency", "wait 2", "key back", "wait 2",
+                "click Info Popup(Clone)/closeButton", "wait 2", "key back", "wait 2" };
             using (HostRun host = new HostRun())
             {
                 string output = host.Run(ToRun.Take(5).Concat(shop).Concat(ToRun.Skip(5)).Concat(new[] { "wait 5", "key back", "wait 1" }).ToArray());
@@ -189,6 +190,20 @@ namespace Tests
                 File.WriteAllText(host.PrefsFile, "{\"strings\":{\"PREF_WARRIOR_DATA\":\"[{\\\"level\\\":29,\\\"type\\\":0,\\\"team\\\":0}]\"}}");
                 string output = host.Run(ToRun.Concat(new[] { "wait 10" }).ToArray());
                 Assert.Contains("+ PlayerPivot/companion_stone(Clone)(Clone)\n", output);
+                Assert.DoesNotContain("[Exception]", output);
+            }
+        }
+
+        [Fact]
+        public void BombsThatMeetNothingExplodeAtTheDeadLineAndGoBackToThePool()
+        {
+            // Seed 1: five bomb warriors in the team; a bomb that meets nothing explodes at the dead line, so few are out at a time.
+            using (HostRun host = new HostRun())
+            {
+                File.WriteAllText(host.PrefsFile, "{\"strings\":{\"PREF_WARRIOR_DATA\":\"[" + string.Join(",", Enumerable.Range(0, 5).Select(i => "{\\\"level\\\":29,\\\"type\\\":2,\\\"team\\\":" + i + "}")) + "]\"}}");
+                string output = host.Run(ToRun.Concat(new[] { "wait 40", "show" }).ToArray());
+                Assert.Contains("- GamePlay/BulletPool/bullet_bomb(Clone)\n", output);
+                Assert.InRange(Regex.Matches(output, "\nGamePlay/BulletPool/bullet_bomb\\(Clone\\)\n").Count, 0, 5);
                 Assert.DoesNotContain("[Exception]", output);
             }
         }
