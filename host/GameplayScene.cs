@@ -250,8 +250,7 @@ namespace Host
             SequenceController brute = Behaviour(manager, "Behaviour1", "Charging Brute");
             brute.StartAction = Walk<MoveToStart>(brute.gameObject, "Start", Waypoint.C2);
             seq = Seq(brute, "Charge");
-            seq.AddComponent<LoopForCertainTimes>().loopAmount = 1;
-            seq.GetComponent<Sequence>().sequenceCondition = seq.GetComponent<LoopForCertainTimes>();
+            Loop<LoopForCertainTimes>(seq).loopAmount = 1;
             Step(seq, Walk<MoveTo>(seq, "MoveToSide", Waypoint.C1, Waypoint.C3));
             Step(seq, Idle(seq, "Idle", 0.5f));
             RushTo rush = Step(seq, Action<RushTo>(seq, "RushTo"));
@@ -267,12 +266,8 @@ namespace Host
             punch.bossAnimation = PlayAnimation.BossAnimation.PunchingGround;
             punch.animationDuration = 1f;
             Step(seq, Action<SpawnPattern>(seq, "SpawnPattern")).patternHexCode = new[] { "602" };
-            SpawnFireball meteor = Step(seq, Action<SpawnFireball>(seq, "SpawnFireball"));
-            meteor.isShowWarning = true;
-            meteor.warningTime = 1f;
-            meteor.blinkingInterval = 0.2f;
-            meteor.travelTime = 2f;
-            meteor.fireballProperties = new[] { new SpawnFireball.FireballProperty { minSpawningPosition = -2f, maxSpawningPosition = -1f, minTargetPosition = -2f, maxTargetPosition = -1f } };
+            SpawnFireball.FireballProperty leftLanes = new SpawnFireball.FireballProperty { minSpawningPosition = -2f, maxSpawningPosition = -1f, minTargetPosition = -2f, maxTargetPosition = -1f };
+            Fireballs(seq, leftLanes);
 
             // 2: summons minion columns and a pattern, keeps summoning for a while, then shoots until its HP is under half.
             SequenceController summoner = Behaviour(manager, "Behaviour2", "Horn Summoner");
@@ -292,8 +287,7 @@ namespace Host
             Step(seq, Idle(seq, "Idle2", 3f));
             Step(seq, Action<SummonStop>(seq, "SummonStop"));
             seq = Seq(summoner, "Volley");
-            seq.AddComponent<LoopUntilHPReach>().percentage = 50;
-            seq.GetComponent<Sequence>().sequenceCondition = seq.GetComponent<LoopUntilHPReach>();
+            Loop<LoopUntilHPReach>(seq).percentage = 50;
             ShootingSetup setup = Step(seq, Action<ShootingSetup>(seq, "ShootingSetup"));
             setup.bulletType = BossController.BossBulletMovement.Spread;
             setup.timeWaitForSeconds = 1f;
@@ -309,16 +303,7 @@ namespace Host
             FlyStart fly = Step(seq, Action<FlyStart>(seq, "FlyStart"));
             fly.isWaitUntilFly = true;
             fly.delayAfterFly = 0.5f;
-            SpawnFireball fireballs = Step(seq, Action<SpawnFireball>(seq, "SpawnFireball"));
-            fireballs.isShowWarning = true;
-            fireballs.warningTime = 1f;
-            fireballs.blinkingInterval = 0.2f;
-            fireballs.travelTime = 2f;
-            fireballs.fireballProperties = new[]
-            {
-                new SpawnFireball.FireballProperty { minSpawningPosition = -2f, maxSpawningPosition = -1f, minTargetPosition = -2f, maxTargetPosition = -1f },
-                new SpawnFireball.FireballProperty { minSpawningPosition = 1f, maxSpawningPosition = 2f, minTargetPosition = 1f, maxTargetPosition = 2f }
-            };
+            Fireballs(seq, leftLanes, new SpawnFireball.FireballProperty { minSpawningPosition = 1f, maxSpawningPosition = 2f, minTargetPosition = 1f, maxTargetPosition = 2f });
             Step(seq, Idle(seq, "Idle", 1f));
             SummonStart rain = Step(seq, Action<SummonStart>(seq, "SummonStart"));
             rain.SummonType = Summon.SummonObject.Fireballs;
@@ -349,8 +334,7 @@ namespace Host
             SequenceController warper = Behaviour(manager, "Behaviour4", "Tossakan");
             warper.StartAction = Walk<MoveToStart>(warper.gameObject, "Start", Waypoint.C2);
             seq = Seq(warper, "Warp");
-            seq.AddComponent<LoopForCertainTimes>().loopAmount = 1;
-            seq.GetComponent<Sequence>().sequenceCondition = seq.GetComponent<LoopForCertainTimes>();
+            Loop<LoopForCertainTimes>(seq).loopAmount = 1;
             WarpTo warp = Step(seq, Action<WarpTo>(seq, "WarpToCorner"));
             warp.targetNode = new[] { Waypoint.A1, Waypoint.A3 };
             warp.actionSpeed = BossAction.ActionSpeed.Medium;
@@ -382,6 +366,25 @@ namespace Host
             GameObject seq = Obj(name, controller.transform, "SequenceSystem.BossActionList", "SequenceSystem.Sequence");
             controller.GetComponent<SequenceList>().SequenceControllers.Add(seq.GetComponent<Sequence>());
             return seq;
+        }
+
+        /// <summary>The sequence repeats while this condition holds.</summary>
+        private static T Loop<T>(GameObject seq) where T : SequenceCondition
+        {
+            T condition = seq.AddComponent<T>();
+            seq.GetComponent<Sequence>().sequenceCondition = condition;
+            return condition;
+        }
+
+        /// <summary>The next step: fireballs, one a lane range, each shown a second ahead by a blinking warning, falling for two.</summary>
+        private static void Fireballs(GameObject seq, params SpawnFireball.FireballProperty[] lanes)
+        {
+            SpawnFireball fireballs = Step(seq, Action<SpawnFireball>(seq, "SpawnFireball"));
+            fireballs.isShowWarning = true;
+            fireballs.warningTime = 1f;
+            fireballs.blinkingInterval = 0.2f;
+            fireballs.travelTime = 2f;
+            fireballs.fireballProperties = lanes;
         }
 
         private static T Step<T>(GameObject seq, T action) where T : BossAction
