@@ -99,9 +99,13 @@ public class AdsController : GarnoviaMonoBehaviour
     {
         if (onAdMobClosed != null)
         {
-            // The closed ad object is destroyed here, but ShowAds has already replaced the field
-            // with a freshly loaded one, so this destroys the new ad rather than the shown one.
-            adMobInterstitial.Destroy();
+            // The closed ad object (the event sender) is destroyed here, not the field, which
+            // ShowAds has already replaced with a freshly loaded one.
+            InterstitialAd closedAd = sender as InterstitialAd;
+            if (closedAd != null)
+            {
+                closedAd.Destroy();
+            }
             onAdMobClosed();
         }
     }
