@@ -102,6 +102,8 @@ public class BannerPopup : BonUI_PopupContent
         bannerPopup.SetFont();
         bannerPopup.SetHighScore(score);
         bannerPopup.SetTeamPower(hero, teams);
+        bannerPopup.heroImage.spriteName = HeroContent.heroImageSpriteNames[HeroData.GetEvolutionLevel(hero.level) - 1];
+        bannerPopup.heroLabel.text = HeroData.GetEvolutionText(hero.level);
         // level is 1-based here and is shifted down by one before the lookup.
         bannerPopup.SetLockSlot(PlayerData.instance.playerXpData.GetCodeOfTeamSlotAvailable("11111", level - 1));
         bannerPopup.SetUpWarriosSlotUI(teams);
@@ -128,9 +130,8 @@ public class BannerPopup : BonUI_PopupContent
 
         for (int i = 0; i < teamSettingSlotController.locatorSprites.Length; i++)
         {
-            // This compares the slot index with the number of worlds in the dictionary, not with
-            // the length of that world's team list.
-            if (i <= backupTeams.Count)
+            // This compares the slot index with the length of the current world's team list.
+            if (i < backupTeams[SwitchWorld.instance.worldStage.ToString()].Count)
             {
                 CombatDataCenter.CompanionUnit unitWarrior = backupTeams[SwitchWorld.instance.worldStage.ToString()][i];
 

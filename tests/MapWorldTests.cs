@@ -65,6 +65,7 @@ namespace Tests
             Assert.Equal(1, Count(output, "+ UI Root/_100 Popup/main/Banner Popup(Clone)\n"));
             Assert.Contains("Banner Popup(Clone)/currentWorldLabel: \"Forest\"", output);
             Assert.Contains("Banner Popup(Clone)/highScoreValueLabel: \"0\"", output);
+            Assert.Contains("Banner Popup(Clone)/locatorNodes4: \"Lv 10\"", output);
             // Only the first world is open: no arrow leads to another.
             Assert.Contains("no active object named MapSwitchRight", output);
         }
@@ -129,6 +130,7 @@ namespace Tests
             Assert.Contains("0Widget - TournamentPlayerSlot(Clone)/nameLabel: \"TEST USER\"", output);
             Assert.Contains("[Facebook] request to me: title=Come play with me!", output);
             Assert.Contains("+ UI Root/_100 Popup/main/Banner Popup(Clone)/currentWorldLabel: \"Forest\"", output);
+            Assert.Contains("Banner Popup(Clone)/heroLabel: \"RAMA\"", output);
         }
 
         [Fact]
