@@ -79,6 +79,7 @@ public class CBLightning : PoolObject
 			StopCoroutine("Fx");
 			line.renderer.enabled = false;
 			Hide();
+			PoolManager.DespawnObject(this);
 			return;
 		}
 		
@@ -89,6 +90,7 @@ public class CBLightning : PoolObject
 			StopCoroutine("Fx");
 			line.renderer.enabled = false;
 			Hide();
+			PoolManager.DespawnObject(this);
 			return;
 		}
 		
