@@ -80,6 +80,7 @@ public class CenteringMap : MonoBehaviour {
         successParticle.SetActive(true);
 
 		// Stages 0 to 2 centre on firstStagePoint rather than their own transform.
+		this.checkGoToFirst = false;
 		if(centerStage < 3)
         {
             this.checkGoToFirst = true;
