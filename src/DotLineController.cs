@@ -137,7 +137,7 @@ public class DotLineController : MonoBehaviour
 					BonSinglatonTemplate<PlayerData>.instance.SetChestStatus(chest-1, Stage.ChestStatus.Unlock);
 				}
 				if(currentChestIndex == GlobalData.WORLD_LENGTH[currentZone] 
-				    && MapSceneController.instance.CheckingChestCriteria( chest ,GlobalData.WORLD_LENGTH[currentZone] == chest) 
+				    && MapSceneController.instance.CheckingChestCriteria( chest ,GlobalData.WORLD_LENGTH[currentZone] + (currentZone*10) == chest) 
 				   && BonSinglatonTemplate<PlayerData>.instance.GetStageStatus(chest) == Stage.EntityStatus.Complete){
 					MapSelectContent.instance.SetUnlockChest(chest);
 				}
