@@ -73,7 +73,7 @@ public class DotLineController2 : MonoBehaviour
 
 		// Starts a new dot fading every 1/speed seconds while earlier ones keep fading, so several
 		// dots fade in together.
-		while(fillNodeList.Count > 0 || runIndex <= endNodeIndex){
+		while(fillNodeList.Count > 0 || runIndex < endNodeIndex){
 
 			if(runIndex < endNodeIndex){
 				tickPos += Time.deltaTime * speed;
