@@ -41,8 +41,9 @@ public class EQEQAnimationManager : MonoBehaviour {
 	void AnimationUpdate()
 	{
 		_accumTime += deltaTime;
-		// The clip is driven by hand, so its own playback speed is ignored.
-		_currState.normalizedTime = _accumTime / _currState.length;
+		// The clip is driven by hand at durationSpiritOrb times its own pace, so its own
+		// playback speed is ignored and it is played whole by the time it finishes.
+		_currState.normalizedTime = _accumTime * durationSpiritOrb / _currState.length;
 
 		// Finishes after half the clip length in real seconds because durationSpiritOrb is 2; e.g.
 		// a 1 s clip ends after 0.5 s.
