@@ -294,6 +294,9 @@ public class Enemy : PoolObject, IGetCustomHitHandler, IGetHitHandler
                 {
                     _base_hp = (int)(hp = _gameplayMapManager.CurrentWorld.minionbackhp[_gameplayMapManager.CurrentZone]);
                 }
+
+                InitailizeStrongEnemy();
+                hp = _base_hp;
             }
         }
 
