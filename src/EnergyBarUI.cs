@@ -23,7 +23,7 @@ public class EnergyBarUI : MonoBehaviour {
 	}
 
 	public void SetBar(int amount, int max, System.Action<Vector3> setBarCallback = null){
-		// Converts the count to an index-style bound: amount 3 lights cells 0 and 1 only.
+		// Converts the count to the index of the last lit cell: amount 3 lights cells 0 to 2.
 		amount --;
 
 		pool.DespawnAll();
@@ -40,10 +40,10 @@ public class EnergyBarUI : MonoBehaviour {
 
 			NGUI_Node node = go.transform.GetOrAddComponent<NGUI_Node>();
 			node.uiWidget.width = Mathf.RoundToInt(newWidth);
-			node.Alpha 	= ( i < amount) ? 1 : 0.25f;
+			node.Alpha 	= ( i <= amount) ? 1 : 0.25f;
 
 			// The callback gets the position of the last lit cell.
-			if(i == amount - 1 && setBarCallback != null)
+			if(i == amount && setBarCallback != null)
 				setBarCallback(go.transform.position);
 		}
 
