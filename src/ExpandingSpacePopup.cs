@@ -62,8 +62,8 @@ public class ExpandingSpacePopup : BonUI_PopupContent
             var rightButtonTransform = popup.fusionButton.transform;
             // Uses the world z of the button for the new local position.
             rightButtonTransform.localPosition = new Vector3(0, PARAM_RIGHT_BUTTON_POSITION_Y, rightButtonTransform.position.z);
-            // The expand button is moved far off screen rather than deactivated, since it is set
-            // active again at the end of Show.
+            // The expand button is moved far off screen rather than deactivated, since it stays
+            // active at the end of Show whenever an expand delegate is given.
             popup.expandButton.transform.Translate(0, PARAM_HIDE_LEFT_BUTTON_POSITION_Y, 0);
         }
         else
@@ -107,11 +107,6 @@ public class ExpandingSpacePopup : BonUI_PopupContent
         }
         
         popup.fusionButton.gameObject.SetActive(fuseButtonDelegate != null);
-        
-        // Both buttons end active whatever the delegates were, so the two SetActive calls above
-        // have no lasting effect.
-        popup.expandButton.gameObject.SetActive(true);
-        popup.fusionButton.gameObject.SetActive(true);
     }
     
     public void SetTextureAndValue(int expandingAmount)

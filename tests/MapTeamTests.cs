@@ -94,6 +94,7 @@ namespace Tests
         {
             string output = Map("click Tab1Team", "wait 2", "click slotExpanderButton", "wait 1", "click expandButton", "wait 2");
             Assert.Contains("+ UI Root/_15 Panel/CoinsAndCash Status Bar(Clone)/amountLabels1: \"9\"", output);
+            Assert.DoesNotContain("Expanding Popup(Clone)/fusionButton", output);
             Assert.Contains("+ UI Root/_20 Popup/main/" + Team + "pageAmountLabel: \"0/9\"", output);
         }
 
