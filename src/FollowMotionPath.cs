@@ -34,8 +34,8 @@ public class FollowMotionPath : MonoBehaviour
 			// backwards.
 			uv = ((uv < 0) ? 1+uv : uv) % 1f;
 		}
-		else if(uv > 1){
-			// Without looping the object stops past the end, but this step still uses uv above 1.
+		else if(uv > 1 || uv < 0){
+			// Without looping the object stops past either end, but this step still uses uv outside 0 to 1.
 			enabled = false;
 		}
 		
