@@ -57,10 +57,9 @@ public class FusionDataLoader : MonoBehaviour {
             object _dataObject = _listObject[i];
             Dictionary<string, object> _dictObject = _dataObject as Dictionary<string, object>;
 
-            // T is int here, so xp values are rounded to int before widening to float: 1.5 becomes
-            // 2 and 2.5 becomes 2.
-            _dataEvol.xpIn[i] = ParseObject(_dictObject[PARAM_XPIN], 0);
-            _dataEvol.xpOut[i] = ParseObject(_dictObject[PARAM_XPOUT], 0);
+            // T is float here, so xp values keep their fractional part.
+            _dataEvol.xpIn[i] = ParseObject(_dictObject[PARAM_XPIN], 0f);
+            _dataEvol.xpOut[i] = ParseObject(_dictObject[PARAM_XPOUT], 0f);
             _dataEvol.fusionCost[i] = ParseObject(_dictObject[PARAM_FUSIONCOST], 0);
             _dataEvol.sellCost[i] = ParseObject(_dictObject[PARAM_SELLCOST], 0);
             _dataEvol.evoCost[i] = ParseObject(_dictObject[PARAM_EVOCOST], 0);
@@ -84,7 +83,7 @@ public class FusionDataLoader : MonoBehaviour {
             object _dataObject = _listObject[i];
             Dictionary<string, object> _dictObject = _dataObject as Dictionary<string, object>;
 
-            _soulforceData.baseXp[i] = ParseObject(_dictObject[PARAM_BASE_XP], 0);
+            _soulforceData.baseXp[i] = ParseObject(_dictObject[PARAM_BASE_XP], 0f);
             _soulforceData.sellPrice[i] = ParseObject(_dictObject[PARAM_SELL_PRICE], 0);
         }
 
