@@ -47,13 +47,12 @@ public class FusionInfoDataProvider
 		if (starLevel >= FusionManager.MAX_LEVEL)
 			return values;
 		
-		// Any non-negative level reaches here, so externalLevel is only used for a negative
-		// starLevel; otherwise the preview is "-".
+		// Without an externalLevel, or at the same level, the preview is "-".
 		if(starLevel >= 0)
 		{
 			values[1] = "-";			
 		}
-		else if(externalLevel == 0 || starLevel == externalLevel)
+		if(externalLevel == 0 || starLevel == externalLevel)
 		{
 			values[1] = "-";
 			return values;
@@ -100,7 +99,7 @@ public class FusionInfoDataProvider
 		{
 			values[1] = "-";			
 		}
-		else if(externalLevel == 0 || unitLastResult.level == externalLevel)
+		if(externalLevel == 0 || unitLastResult.level == externalLevel)
 		{
 			values[1] = "-";
 			return values;
