@@ -633,6 +633,15 @@ public class FusionPopup : BonUI_PopupContent
 				isBaseUnitUpdate = false;
 			}
 
+			// A soulforce unit in the target slot cannot be swapped into the base slot.
+			int occupantIndex = GetStoredIndexFromFusionIndex(dropIndex);
+			if (occupantIndex != -1 && _mUnit.positionInFusionIndex == TeamSettingSlotController.BASE_WARRIOR &&
+				CombatDataCenter.IsSoulforce(companionList[occupantIndex].type))
+			{
+				obj.SnapBack();
+				return;
+			}
+
 			// Swap: whatever unit holds the target slot moves to the dragged unit's old slot. A
 			// unit from the bottom grid has -1 there, so the displaced unit just leaves the slots.
 			for (int i = 0; i < companionList.Count; i++)

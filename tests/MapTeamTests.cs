@@ -90,6 +90,21 @@ namespace Tests
         }
 
         [Fact]
+        public void TheBaseDraggedOntoASoulforceMaterialStaysTheBase()
+        {
+            using (HostRun host = new HostRun())
+            {
+                System.IO.File.WriteAllText(host.PrefsFile, "{\"strings\":{\"PREF_WARRIOR_DATA\":\"[{\\\"level\\\":0,\\\"type\\\":0},{\\\"level\\\":0,\\\"type\\\":11}]\"}}");
+                string output = host.Run("wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2", "click Tab1Team", "wait 2",
+                    "click fusionButton", "wait 2", "drag DragableWarrior0 locators6", "wait 1", "drag DragableWarrior1 locators0", "wait 1",
+                    "drag DragableWarrior14 locators0", "wait 1");
+                Assert.Contains("fusionDataDisplayWindow/levelLabel: \"Level 2\"", output);
+                Assert.DoesNotContain("- UI Root/_20 Popup/main/Fusion Popup(Clone)/fusionDataDisplayWindow/levelLabel: \"Level 2\"", output);
+                Assert.DoesNotContain("[Exception]", output);
+            }
+        }
+
+        [Fact]
         public void StorageIsExpandedForAGem()
         {
             string output = Map("click Tab1Team", "wait 2", "click slotExpanderButton", "wait 1", "click expandButton", "wait 2");
