@@ -527,7 +527,7 @@ public sealed class GamePlayMapManager : GarnoviaMonoBehaviour
         // resumes.
         if (lvl_isGameEnd || lvl_isInBossRound || !_ReadyToSpawn)
         {
-            lvl_totalBossRoundDistance = (int)_playerTransform.position.y - 10 - currentDistance;
+            lvl_totalBossRoundDistance = (int)_playerTransform.position.y - 10 - currentDistance - lvl_totoalStageRoundDistance;
             return;
         }
         else
@@ -639,7 +639,7 @@ public sealed class GamePlayMapManager : GarnoviaMonoBehaviour
         Rama_Base.isShooting = false;
         // Index 15 of spawnAbleContents is despawned by reusing the pickup offset constant as an
         // index.
-        poolManager.DespawnAllType(poolManager.spawnAbleContents[PARAM_OBJECT_SPAWN_PICKUP_OFFSET]);
+        poolManager.DespawnAllIndex(PARAM_OBJECT_SPAWN_PICKUP_OFFSET);
 
 
         TimerAlarm.LazyTimer(victoryDelayTime, (() => {
@@ -863,9 +863,9 @@ public sealed class GamePlayMapManager : GarnoviaMonoBehaviour
         CurrentZone++;
 
         PlayerData.SetCurrentLevel(CurrentZone);
-        // The finished stage's distance becomes the offset that CheckDistance subtracts. The next
+        // The finished stage's distance is added to the offset that CheckDistance subtracts. The next
         // zone's currentDistance then starts again from about 0.
-        lvl_totoalStageRoundDistance = currentDistance;
+        lvl_totoalStageRoundDistance += currentDistance;
         SetLevelTheme();
         
         bossController.spriteHolder.Init(CurrentWorld.bosstype[CurrentZone]);
