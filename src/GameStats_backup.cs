@@ -486,11 +486,11 @@ public class GameStats_backup : MonoBehaviour {
 			// A non-object array element makes dataEntry null, and the indexing below then throws.
 			// A missing key throws KeyNotFoundException.
 			dataEntry =  data[i] as Dictionary<string,object>;	
-			stoneWarriors[i] = new StoneWarriorData((int)dataEntry["_internal_lvl"],
-				(int)dataEntry["_lvl"],
-				(float)dataEntry["_attack_speed"],
-				(float)dataEntry["_attack_power"],dataEntry["_name"].ToString(),
-				(int)dataEntry["_arrow_count"]);
+			stoneWarriors[i] = new StoneWarriorData(System.Convert.ToInt32(dataEntry["_internal_lvl"]),
+				System.Convert.ToInt32(dataEntry["_lvl"]),
+				System.Convert.ToSingle(dataEntry["_attack_speed"]),
+				System.Convert.ToSingle(dataEntry["_attack_power"]),dataEntry["_name"].ToString(),
+				System.Convert.ToInt32(dataEntry["_arrow_count"]));
 		}
 
 
@@ -499,11 +499,11 @@ public class GameStats_backup : MonoBehaviour {
 		for(int i =0; i<data.Count; i++)
 		{
 			dataEntry =  data[i] as Dictionary<string,object>;	
-			poisonWarriors[i] = new PoisonWarriorData((int)dataEntry["_internal_lvl"],
-				(int)dataEntry["_lvl"],
-				(float)dataEntry["_attack_speed"],
-				(float)dataEntry["_attack_power"],dataEntry["_name"].ToString(),
-				(int)dataEntry["_hp_reduction_procentage"]);
+			poisonWarriors[i] = new PoisonWarriorData(System.Convert.ToInt32(dataEntry["_internal_lvl"]),
+				System.Convert.ToInt32(dataEntry["_lvl"]),
+				System.Convert.ToSingle(dataEntry["_attack_speed"]),
+				System.Convert.ToSingle(dataEntry["_attack_power"]),dataEntry["_name"].ToString(),
+				System.Convert.ToInt32(dataEntry["_hp_reduction_procentage"]));
 		}
 
 				
@@ -512,11 +512,11 @@ public class GameStats_backup : MonoBehaviour {
 		for(int i =0; i<data.Count; i++)
 		{
 			dataEntry =  data[i] as Dictionary<string,object>;	
-			bombWarriors[i] = new BombWarriorData((int)dataEntry["_internal_lvl"],
-				(int)dataEntry["_lvl"],
-				(float)dataEntry["_attack_speed"],
-				(float)dataEntry["_attack_power"],dataEntry["_name"].ToString(),
-				(int)dataEntry["_extra_radius_procentage"]);
+			bombWarriors[i] = new BombWarriorData(System.Convert.ToInt32(dataEntry["_internal_lvl"]),
+				System.Convert.ToInt32(dataEntry["_lvl"]),
+				System.Convert.ToSingle(dataEntry["_attack_speed"]),
+				System.Convert.ToSingle(dataEntry["_attack_power"]),dataEntry["_name"].ToString(),
+				System.Convert.ToInt32(dataEntry["_extra_radius_procentage"]));
 		}
 
 				
@@ -525,11 +525,11 @@ public class GameStats_backup : MonoBehaviour {
 		for(int i =0; i<data.Count; i++)
 		{
 			dataEntry =  data[i] as Dictionary<string,object>;	
-			iceWarriors[i] = new IceWarriorData((int)dataEntry["_internal_lvl"],
-				(int)dataEntry["_lvl"],
-				(float)dataEntry["_attack_speed"],
-				(float)dataEntry["_attack_power"],dataEntry["_name"].ToString(),
-				(int)dataEntry["_diffusion_damage_procentage"]);
+			iceWarriors[i] = new IceWarriorData(System.Convert.ToInt32(dataEntry["_internal_lvl"]),
+				System.Convert.ToInt32(dataEntry["_lvl"]),
+				System.Convert.ToSingle(dataEntry["_attack_speed"]),
+				System.Convert.ToSingle(dataEntry["_attack_power"]),dataEntry["_name"].ToString(),
+				System.Convert.ToInt32(dataEntry["_diffusion_damage_procentage"]));
 		}
 
 							
@@ -538,11 +538,11 @@ public class GameStats_backup : MonoBehaviour {
 		for(int i =0; i<data.Count; i++)
 		{
 			dataEntry =  data[i] as Dictionary<string,object>;	
-			lightingWarriors[i] = new LightingWarriorData((int)dataEntry["_internal_lvl"],
-				(int)dataEntry["_lvl"],
-				(float)dataEntry["_attack_speed"],
-				(float)dataEntry["_attack_power"],dataEntry["_name"].ToString(),
-				(int)dataEntry["_beams"]);
+			lightingWarriors[i] = new LightingWarriorData(System.Convert.ToInt32(dataEntry["_internal_lvl"]),
+				System.Convert.ToInt32(dataEntry["_lvl"]),
+				System.Convert.ToSingle(dataEntry["_attack_speed"]),
+				System.Convert.ToSingle(dataEntry["_attack_power"]),dataEntry["_name"].ToString(),
+				System.Convert.ToInt32(dataEntry["_beams"]));
 		}
 
 								
@@ -552,11 +552,11 @@ public class GameStats_backup : MonoBehaviour {
 		for(int i =0; i<data.Count; i++)
 		{
 			dataEntry =  data[i] as Dictionary<string,object>;	
-			windWarriors[i] = new WindWarriorData((int)dataEntry["_internal_lvl"],
-				(int)dataEntry["_lvl"],
-				(float)dataEntry["_attack_speed"],
-				(float)dataEntry["_attack_power"],dataEntry["_name"].ToString(),
-				(int)dataEntry["_chance_to_destroy_obstacle"]);
+			windWarriors[i] = new WindWarriorData(System.Convert.ToInt32(dataEntry["_internal_lvl"]),
+				System.Convert.ToInt32(dataEntry["_lvl"]),
+				System.Convert.ToSingle(dataEntry["_attack_speed"]),
+				System.Convert.ToSingle(dataEntry["_attack_power"]),dataEntry["_name"].ToString(),
+				System.Convert.ToInt32(dataEntry["_chance_to_destroy_obstacle"]));
 		}
 
 	}
