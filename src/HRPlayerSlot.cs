@@ -82,7 +82,7 @@ public class HRPlayerSlot : GarnoviaMonoBehaviour
 
     private void GetImageCompletionHandler(string errorString, object responseObject)
     {
-        if (string.IsNullOrEmpty(errorString))
+        if (!string.IsNullOrEmpty(errorString))
         {   
             //decrement retry count 
             if ((--(_retryAmount)) > 0){
