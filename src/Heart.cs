@@ -220,9 +220,8 @@ public class Heart : GarnoviaBehaviour
         int timestamp = this.heartTimestamp;
         int utcTimestamp = _timestamp;
         int currentTimestamp = UNIXTimestamp.GetUNIXTimestampInt(DateTime.UtcNow);
-        int _maxTime = Mathf.Max(timestamp, currentTimestamp);
-        // This counts from the later of the stored time and now up to _timestamp, so a _timestamp
-        // that is not in the future gives 0 or fewer hearts.
+        int _maxTime = Mathf.Min(timestamp, currentTimestamp);
+        // This counts from the earlier of the stored time and now up to _timestamp.
         int restTime = utcTimestamp - _maxTime;
         int _max = Mathf.RoundToInt(float.Parse((restTime / hearthRegenTime).ToString()));
 
@@ -379,9 +378,8 @@ public class Heart : GarnoviaBehaviour
 
         _isAddHeart = isAddHeart;
 
-        // Seconds until the next heart, based on the time since the last refresh. With regen 300
-        // and 1000 s elapsed: 300 - 1000 - 900 = -1600. If hearts were added, the timestamp has
-        // moved, but restTime is still the old value.
-        return hearthRegenTime - restTime - (heartAdd * hearthRegenTime);
+        // Seconds until the next heart, based on the time since the last refresh, which moves
+        // when hearts are added.
+        return hearthRegenTime - (utcTimestamp - this.heartTimestamp);
     }
 }
