@@ -440,14 +440,14 @@ public class HeroData
 			{
 				return; 
 			}
-			// Not forced, so this still stops at the first upgrade gate on the way up.
-			AddExp(HeroData.GetExpCap(this.maxLevel, this.type) + 1, false);
+			// Forced, so this passes every upgrade gate on the way up.
+			AddExp(HeroData.GetExpCap(this.maxLevel, this.type) + 1, true);
 		}
 
 		public bool CheckIfReachMaxLevel()
 		{
-			// Counts as maxed one level early, so UpgradeHero refuses at maxLevel - 1.
-			return level >= maxLevel - 1;
+			// Counts as maxed at maxLevel, so UpgradeHero refuses only there.
+			return level >= maxLevel;
 		}
 	}
 
