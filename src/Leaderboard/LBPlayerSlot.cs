@@ -239,7 +239,7 @@ namespace Leaderboard
 
         void GetImageCompletionHandler(string errorString, object responseObject)
         {
-            if (string.IsNullOrEmpty(errorString))
+            if (!string.IsNullOrEmpty(errorString))
             {
                 retryAmount--;
                 if (retryAmount > 0)
