@@ -162,6 +162,7 @@ namespace Leaderboard {
 
 		public void SimulateBeginTimeLabel() {
 			StopSimulateBeginTimeLabel();
+			StopSimulateTimeLabel();
 			// The next tournament is taken to begin 30 minutes after the start of the current
 			// server day. If that moment has already passed, remainingTime is zero or negative,
 			// and the first tick reloads the data.
@@ -190,6 +191,11 @@ namespace Leaderboard {
 		/// </summary>
 		public void SimulateTimeLabel() {
 			StopSimulateTimeLabel();
+			// Between tournaments the begins countdown owns remainingTime; the ends countdown
+			// starts with the load that finds the tournament running.
+			if (beginsTimerLabel.enabled) {
+				return;
+			}
 			// The countdown ends at the next server midnight. The day count in the label comes
 			// separately from dayUntilTournamentReset, so only hours, minutes and seconds come
 			// from this span.
