@@ -159,6 +159,7 @@ nodeUnlockWarrior.scaleAction.Easing(Vector3.zero, scaleRewardpopup, 0.25f, Easi
             MasterAudio.PlaySound("[SFX]-Blink Effect-01");
             xpBar.fillAmount = _levelupAnimate.currentXp;
         float currentLerp = 0;
+        currentLerpTime = 0;
         var perc = 0.0f;
 
         // currentLerp is still 0 here, so this always picks lerpTimeMinimum and a fill takes about
@@ -173,8 +174,8 @@ nodeUnlockWarrior.scaleAction.Easing(Vector3.zero, scaleRewardpopup, 0.25f, Easi
 
                     currentLerpTime += Time.deltaTime;
 
-                    // currentLerpTime is a field and is not reset in this method, so it carries
-                    // over between calls.
+                    // currentLerpTime is a field and is reset at the start of this method, so
+                    // each call starts from zero.
                     perc = currentLerpTime / currentLerp;
                     if (currentLerpTime > currentLerp) {
                         currentLerpTime = currentLerp;
