@@ -107,10 +107,9 @@ public class LobbyUIContent : UIContent
         // No free summon dot is shown while the tutorial is unfinished.
         if (Tutorial.TutorialModuleManager.isEndTutorial)
         {
-            // Duration() takes the absolute value of the gap, so the dot also shows when the
-            // server time is a day or more before the stored next free summon time.
-            TimeSpan timeSpan = (RestAPI.Module.RestAPIController.instance.GetCurrentServerTime() - BonSinglatonTemplate<PlayerData>.instance.GetNextFreeSummonTime()).Duration();
-            if (timeSpan.Days >= 1)
+            // The dot shows once the server time has reached the stored next free summon time.
+            TimeSpan timeSpan = RestAPI.Module.RestAPIController.instance.GetCurrentServerTime() - BonSinglatonTemplate<PlayerData>.instance.GetNextFreeSummonTime();
+            if (timeSpan >= TimeSpan.Zero)
             {
                 result = true;
             }
@@ -294,7 +293,13 @@ public class LobbyUIContent : UIContent
     /// </summary>
     public void OnPopupHideSetLabel()
     {
-        this.tabButtons[4].buttonClickedDelegate = new NGUI_Button.ButtonClickedDelegate(this.OnPlayButtonClicked);
+        this.tabButtons[4].buttonClickedDelegate = delegate
+        {
+            if (this.isActiveButton)
+            {
+                this.OnPlayButtonClicked();
+            }
+        };
         this.glowStartButton.gameObject.SetActive(false);
         this.startButtonText = BonMonoSinglaton<Nut_StringLocalize>.instance.GetString("GameMap_MenuBar_Play", string.Empty, false, null);
     }
