@@ -30,11 +30,13 @@ public class LootDataLoader : MonoBehaviour
                 float randomNum = UnityEngine.Random.Range(0, maxDropValue);
                 for (int j = 0; j < dropValues.Count; j++)
                 {
-                    // A hit on an entity of type None drops nothing, and the loop moves on to the
-                    // next entry rather than rolling again.
-                    if (randomNum < dropValues[j] && !entities[j].type.Equals(EntityType.None))
+                    // A hit on an entity of type None drops nothing for this roll.
+                    if (randomNum < dropValues[j])
                     {
-                        returnEntities.Add(entities[j]);
+                        if (!entities[j].type.Equals(EntityType.None))
+                        {
+                            returnEntities.Add(entities[j]);
+                        }
                         break;
                     }
                 }
