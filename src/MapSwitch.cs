@@ -23,6 +23,17 @@ public class MapSwitch : MonoBehaviour {
 	public UITexture[] mapBackgrounds;
 	public GameObject mapAssetRoot;
 
+	private int?[] mapBackgroundBaseDepths;
+
+	private int MapBackgroundDepth(int index)
+	{
+		if (mapBackgroundBaseDepths == null)
+			mapBackgroundBaseDepths = new int?[mapBackgrounds.Length];
+		if (mapBackgroundBaseDepths [index] == null)
+			mapBackgroundBaseDepths [index] = mapBackgrounds [index].depth;
+		return mapBackgroundBaseDepths [index].Value - 2;
+	}
+
 	public static string[] mapBackgroundTextureName = new string[] {
 		"DesertFinal",
 		"tundraFinal"
@@ -263,11 +274,10 @@ public class MapSwitch : MonoBehaviour {
             TimerAlarm.LazyTimer(0.2f, delegate {
                 Nut_SandSprite.instance.Initialize();
             }, false);
-			// Each call lowers the depth by 2 again, so repeated loads keep pushing the background
-			// further back.
-			mapBackgrounds [world - 1].depth = mapBackgrounds [world - 1].depth - 2;
+			// The depth is set to 2 below the background's original depth, however often this runs.
+			mapBackgrounds [world - 1].depth = MapBackgroundDepth (world - 1);
 		} else {
-			mapBackgrounds [world - 1].depth = mapBackgrounds [world - 1].depth - 2;		
+			mapBackgrounds [world - 1].depth = MapBackgroundDepth (world - 1);		
 		}
 
 		// The texture is loaded from Resources only once, and later calls reuse it.
