@@ -203,7 +203,9 @@ public class NG_FireworkParticles : MonoBehaviour {
 			}
 		}
 		
-		// Reached only when no star dust is active.
+		if(fairly.gameObject.activeSelf) return;
+		
+		// Reached only when no star dust and no fairy is active.
 		gameObject.SetActive(false);
 	}
 
