@@ -42,6 +42,7 @@ public class NG_InputAndroidBackButton : MonoBehaviour {
 		if(Input.GetKeyDown(KeyCode.Escape) && cooldown == false && Tutorial.TutorialModuleManager.isEndTutorial){
 						
 			if(instanceList.Count > 0){
+				UpdateInstanceList();
 				int highestDepthIndex = instanceList.Count - 1;
 
 				NGUI_Button uiButton = ((NG_InputAndroidBackButton)instanceList[highestDepthIndex]).transform.GetComponent<NGUI_Button>();
@@ -72,7 +73,9 @@ public class NG_InputAndroidBackButton : MonoBehaviour {
 	}
 	
 	public int GetDepth(){
-		return depth;		
+		// Read when the key is pressed: a popup made at the root is only moved onto its panel after OnEnable.
+		UIPanel parent	= NGUITools.FindInParents<UIPanel>(transform);
+		return parent != null ? parent.depth : depth;
 	}
 
 	void OnEnable(){
