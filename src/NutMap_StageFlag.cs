@@ -74,7 +74,10 @@ public class NutMap_StageFlag : MonoBehaviour {
             // no locators to collect.
             Destroy(flagLocator[i].gameObject);
 
-            UnlockedLevel(i);
+            if(i <= l)
+            {
+                UnlockedLevel(i);
+            }
             
         }
     }
@@ -138,8 +141,8 @@ public class NutMap_StageFlag : MonoBehaviour {
         myCamera.gameObject.transform.parent = null;
        
         CameraToMaxPlayerFlag();
-        // Reads flagBillBoard[myLevel] before incrementing. When myLevel reaches the flag count,
-        // the index goes out of range.
+        // Reads flagBillBoard[myLevel] before incrementing. This only runs when a next flag
+        // exists, so the index stays in range.
         pF.transform.parent = flagBillBoard[myLevel].playerFlagLocator;
         myLevel ++;
 
@@ -181,7 +184,14 @@ public class NutMap_StageFlag : MonoBehaviour {
         {
             // Chains the steps: the camera moves in, then the flag, then NextLevelProgress, then
             // the camera moves out.
-            StartCoroutine(lerpingFlag());
+            if(myLevel < flagBillBoard.Count)
+            {
+                StartCoroutine(lerpingFlag());
+            }
+            else
+            {
+                CameraToMaxPlayerFlag();
+            }
         }
     }
 
