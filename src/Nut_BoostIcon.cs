@@ -35,6 +35,7 @@ public class Nut_BoostIcon : MonoBehaviour {
         {
             this.afterCharmDeactivate = _delegate;
         }
+        AfterCharmDeactivate _callback = this.afterCharmDeactivate;
         switch(_type)
         {
             case CharmType.Earth:
@@ -42,7 +43,7 @@ public class Nut_BoostIcon : MonoBehaviour {
                 {
                     TimerAlarm.LazyTimer(DELEGATE_DELAY, delegate 
                     {
-                        this.afterCharmDeactivate();
+                        _callback();
                     });
                     InstantiateOrbDestroyFX(earthIcon, earth_OrbDestroyFX);
                 }
@@ -53,7 +54,7 @@ public class Nut_BoostIcon : MonoBehaviour {
                 {
                     TimerAlarm.LazyTimer(DELEGATE_DELAY, delegate 
                     {
-                        this.afterCharmDeactivate();
+                        _callback();
                     });
                     InstantiateOrbDestroyFX(fireIcon, fire_OrbDestroyFX);
                 }
@@ -64,7 +65,7 @@ public class Nut_BoostIcon : MonoBehaviour {
                 {
                     TimerAlarm.LazyTimer(DELEGATE_DELAY, delegate 
                     {
-                        this.afterCharmDeactivate();
+                        _callback();
                     });
                     InstantiateOrbDestroyFX(windIcon, wind_OrbDestroyFX);
                 }
@@ -75,7 +76,7 @@ public class Nut_BoostIcon : MonoBehaviour {
 				{
 					TimerAlarm.LazyTimer (DELEGATE_DELAY, delegate
 					{
-						this.afterCharmDeactivate ();
+						_callback ();
 					});
 					// Mable uses the wind destroy effect.
 					InstantiateOrbDestroyFX (mableIcon, wind_OrbDestroyFX);
