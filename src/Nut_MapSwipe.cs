@@ -332,10 +332,9 @@ public class Nut_MapSwipe : MonoBehaviour
 			GUI.Label (new Rect (10, 170, 180, 30), "mapZoomSpeed :");
 			mapZoomSpeed = StringConvertingToInt (GUI.TextField (new Rect (150, 170, 50, 25), mapZoomSpeed.ToString (), 40));
 			GUI.Label (new Rect (10, 200, 180, 30), "mapZoomMin :");
-			// Integer parse: a decimal entry such as 2.5 fails and becomes 0.
-			mapZoomMin = StringConvertingToInt (GUI.TextField (new Rect (150, 200, 50, 25), mapZoomMin.ToString (), 40));
+			mapZoomMin = StringConvertingToFloat (GUI.TextField (new Rect (150, 200, 50, 25), mapZoomMin.ToString (), 40));
 			GUI.Label (new Rect (10, 230, 180, 30), "mapZoomMax :");
-			mapZoomMax = StringConvertingToInt (GUI.TextField (new Rect (150, 230, 50, 25), mapZoomMax.ToString (), 40));
+			mapZoomMax = StringConvertingToFloat (GUI.TextField (new Rect (150, 230, 50, 25), mapZoomMax.ToString (), 40));
 			GUI.Label (new Rect (10, 260, 180, 30), "mapPanSpeed :");
 			mapPanSpeed = StringConvertingToInt (GUI.TextField (new Rect (150, 260, 50, 25), mapPanSpeed.ToString (), 40));
 			GUI.Label (new Rect (10, 290, 180, 30), "mapPanAngleMin :");
@@ -369,9 +368,9 @@ public class Nut_MapSwipe : MonoBehaviour
 			GUI.Label (new Rect (10, 170, 180, 30), "mapZoomSpeed2D :");
 			mapZoomSpeed2D = StringConvertingToInt (GUI.TextField (new Rect (180, 170, 50, 25), mapZoomSpeed2D.ToString (), 40));
 			GUI.Label (new Rect (10, 200, 180, 30), "mapZoomMin2D :");
-			mapZoomMin2D = StringConvertingToInt (GUI.TextField (new Rect (180, 200, 50, 25), mapZoomMin2D.ToString (), 40));
+			mapZoomMin2D = StringConvertingToFloat (GUI.TextField (new Rect (180, 200, 50, 25), mapZoomMin2D.ToString (), 40));
 			GUI.Label (new Rect (10, 230, 180, 30), "mapZoomMax2D :");
-			mapZoomMax2D = StringConvertingToInt (GUI.TextField (new Rect (180, 230, 50, 25), mapZoomMax2D.ToString (), 40));
+			mapZoomMax2D = StringConvertingToFloat (GUI.TextField (new Rect (180, 230, 50, 25), mapZoomMax2D.ToString (), 40));
 			GUI.Label (new Rect (10, 260, 180, 30), "mapPanSpeed2D :");
 			mapPanSpeed2D = StringConvertingToInt (GUI.TextField (new Rect (180, 260, 50, 25), mapPanSpeed2D.ToString (), 40));
 			GUI.Label (new Rect (10, 290, 180, 30), "mapPanAngleMin2D :");
