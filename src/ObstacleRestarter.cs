@@ -48,9 +48,10 @@ public class ObstacleRestarter : MonoBehaviour
 
 	void SetupEnemyData()
 	{
-		// This is the shared static instance, so each enemy's roll overwrites the theme that later
-		// enemies start from.
+		// This is the shared static instance, so its theme is put back after each enemy so that
+		// later enemies start from the same theme.
 		EnemyData _enemyData = GlobalEnemyData;
+		WorldTheme _baseTheme = _enemyData.WorldTheme;
 		foreach (Enemy _enemy in enemies)
 		{
 			_enemy.enabled = true;
@@ -86,6 +87,9 @@ public class ObstacleRestarter : MonoBehaviour
 				_enemyData.WorldTheme = themeList[_themeRandomNumber];
 			}
 
+			// Health is set from the current world and zone before the skin, which scales it for a
+			// Stronger minion, so the zone must be a valid index into minionhp.
+			_enemy._base_hp = _gamePlayMapManager.CurrentWorld.minionhp[_gamePlayMapManager.CurrentZone];
 			_enemy.ChangeSpriteSkin(_enemyData);
 
 			// setting element
@@ -110,9 +114,8 @@ public class ObstacleRestarter : MonoBehaviour
 			}
 			_enemy.ChangeElement(_element);
 
-			// Health is set from the current world and zone, so the zone must be a valid index
-			// into minionhp.
-			_enemy.hp = _enemy._base_hp = _gamePlayMapManager.CurrentWorld.minionhp[_gamePlayMapManager.CurrentZone];
+			_enemy.hp = _enemy._base_hp;
+			_enemyData.WorldTheme = _baseTheme;
 		}
 	}
 
