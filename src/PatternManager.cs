@@ -191,6 +191,9 @@ public class PatternManager : GarnoviaMonoBehaviour {
 				}
 
 				if (powerUpObj == null) {
+					if (!isCompanion && !isClone) {
+						spawnPickupQueue.RemoveAt(i);
+					}
 					continue;
 				}
 

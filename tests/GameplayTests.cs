@@ -94,12 +94,12 @@ namespace Tests
         [Fact]
         public void RevivedWithGemsTheHeroClearsTheZoneTheNextReviveCostsMoreThanHeHasTheResultListsTheLootAndTheMapDrawsThePath()
         {
-            // Seed 1: the hero clears two zones (the first zone's stars show at about 36-40 s) and falls in the third zone's run, and again soon after the revive; 10 gems, the first revive costs 5, the second 10; cancel then ends the run.
+            // Seed 1: the hero clears two zones (the first zone's stars show at about 40-42 s) and falls in the third zone's run; revived, he clears it and falls in the fourth; 10 gems, the first revive costs 5, the second 10; cancel then ends the run.
             // Past level 1 the zone's boss drops loot, which the result lists.
             using (HostRun host = new HostRun())
             {
                 File.WriteAllText(host.PrefsFile, "{\"ints\":{\"PlayerXPData_XP\":100}}");
-                string output = host.Run(ToRun.Concat(new[] { "wait 38", "wait 73", "click reviveButton", "wait 19", "click reviveButton", "wait 2",
+                string output = host.Run(ToRun.Concat(new[] { "wait 41.5", "wait 77.5", "click reviveButton", "wait 46", "click reviveButton", "wait 2",
                     "click Shop Content(Clone)/backButton", "wait 2", "click cancelButton", "wait 15", "click closeButton", "wait 5", "wait 5" }).ToArray());
                 Assert.Contains("+ " + Popups + "/priceLabel: \"5\"", output);
                 Assert.Contains("+ " + Stars, output);
@@ -152,8 +152,8 @@ namespace Tests
         [Fact]
         public void EarthShieldTakesTheHitThatWouldKillTheHero()
         {
-            // Seed 1: the second zone's boss rushes down the right lane at about 69 s; the hero steps into it with the shield up (without it, the rush kills him).
-            string output = PlayWithCharm(0, "wait 68.5", "swipe right", "click btn_shieldCharm", "wait 10");
+            // Seed 1: the second zone's boss rushes down the left lane at about 75 s; the hero steps into it with the shield up (without it, the rush kills him).
+            string output = PlayWithCharm(0, "wait 72.5", "swipe left", "click btn_shieldCharm", "wait 10");
             Assert.Contains("RUN_CLICK_SHIELDCHARM", output);
             Assert.Contains("- PlayerPivot/shieldFx", output);
             Assert.DoesNotContain(Popups, output);
@@ -243,14 +243,14 @@ namespace Tests
         [Fact]
         public void TheWorldStarRowStopsAtTheFirstEarlierZoneWithoutStars()
         {
-            // Saved: zones 1-3 and 5 have stars, zone 4 none; the run clears zone 1 (seed 1) and shows the row at about 39 s.
+            // Saved: zones 1-3 and 5 have stars, zone 4 none; the run clears zone 1 (seed 1) and shows the row at about 43 s.
             string stages = string.Join(",", Enumerable.Range(0, 30).Select(i => "{\"PREF_STAGE_STATUS\":" + (i < 5 ? 3 : i == 5 ? 1 : 0)
                 + ",\"PREF_STAGE_PROGRESS\":" + (i < 3 ? 2 : i == 4 ? 3 : 0) + ",\"PREF_STAGE_IS_MEGABOSS_KILLED\":false,\"PREF_CHEST_STATUS\":0}"));
             using (HostRun host = new HostRun())
             {
                 File.WriteAllText(host.PrefsFile,
                     "{\"strings\":{\"PREF_PLAYER_STATUS_DATA\":\"" + ("[" + stages + "]").Replace("\"", "\\\"") + "\"}}");
-                string output = host.Run(ToRun.Concat(new[] { "wait 38.8", "show" }).ToArray());
+                string output = host.Run(ToRun.Concat(new[] { "wait 43", "show" }).ToArray());
                 Assert.Contains(Stars + "/zone2/zoneNumber: \"3\"", output);
                 Assert.DoesNotContain(Stars + "/zone3/zoneNumber: ", output);
                 Assert.DoesNotContain(Stars + "/zone4/zoneNumber: ", output);

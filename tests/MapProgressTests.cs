@@ -68,7 +68,7 @@ namespace Tests
             int before = int.Parse(Regex.Matches(output, "amountLabels0: \"([\\d,]+)\"").Cast<Match>().Last().Groups[1].Value.Replace(",", ""));
             Assert.Equal(before + 100, coins);
             Assert.Single(Regex.Matches(output, "QUEST_CLICK_CLAIMREWARD \\{quest_id=Q0001"));
-            Assert.Contains("+ UI Root/_40 Popup/main/Widget - Quest Popup(Clone)/questSlot0/descriptionLabel: \"Collect 5 spirit orbs", output);
+            Assert.Contains("+ UI Root/_40 Popup/main/Widget - Quest Popup(Clone)/questSlot0/descriptionLabel: \"Complete 3 zones in one run", output);
             Assert.Contains("\"PROGRESS\":\"200\"", prefs);
         }
 
