@@ -214,9 +214,9 @@ public class PausePopup : BonUI_PopupContent
 
                 var currencyDict = BonSinglatonTemplate<VirtualPurse>.instance.GetPrefData();
                 var virtualPurseDict = currencyDict["VirtualPurse"] as Dictionary<string, object>;
-                // The upload carries the heart count already reduced by one, while the local heart
-                // is spent only after the gameplay scene reloads.
-                virtualPurseDict["Hearts"] = BonSinglatonTemplate<VirtualPurse>.instance.currencyDict["Hearts"].cash - 1;
+                // The upload carries the heart count already reduced by one unless "No Refill" is positive,
+                // while the local heart is spent only after the gameplay scene reloads.
+                virtualPurseDict["Hearts"] = BonSinglatonTemplate<VirtualPurse>.instance.currencyDict["Hearts"].cash - (BonSinglatonTemplate<VirtualPurse>.instance.currencyDict["No Refill"].cash <= 0 ? 1 : 0);
 
                 RestAPI.Module.RestAPIController.instance.UploadDataWithUI(delegate()
                 {
@@ -225,8 +225,8 @@ public class PausePopup : BonUI_PopupContent
                     SceneLoader.AsyncSceneLoader.instance.LoadLevel(SceneLoader.Scene.Gameplay, true, true, 0.7f, null
                                                                     , delegate
                     {
-                        // With a positive "No Refill" balance no heart is spent locally, though
-                        // the uploaded count was still reduced.
+                        // With a positive "No Refill" balance no heart is spent locally, matching
+                        // the uploaded count.
                         if (BonSinglatonTemplate<VirtualPurse>.instance.currencyDict["No Refill"].cash <= 0)
                         {
                             HeartController.instance.SpendHeart(1);
