@@ -199,7 +199,7 @@ public class PlayerController : MonoBehaviour
 		// Viewport coordinates run from 0 to 1, so they are scaled by 5.8 and the sensitivity
 		// multiplier to get local units. Example: with a multiplier of 1, a swipe across the full
 		// screen width moves the finger position by 5.8.
-		return (Vector3)this._camera.ScreenToViewportPoint(touchPosition) * TOUCH_ADJUST_MULTIPLIER * GlobalData.SENSITIVITY_MULTIPLIER;
+		return (Vector3)this._camera.ScreenToViewportPoint(touchPosition) * TOUCH_ADJUST_MULTIPLIER * globalSpeedMultipler;
 	}
 	
 	public static Vector2 FixTouchDelta (Touch aT)
