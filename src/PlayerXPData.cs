@@ -90,6 +90,7 @@ public class PlayerXPData : GarnoviaBehaviour
 		int _XP = cacheXp;
 
 		int levelIndex = 0;
+		_PERCENT = 0;
 		while(_XP != 0 && levelIndex < MAX_LEVEL_INDEX)
 		{
 			if(_XP >= GetXpRequiredToLevelUpArray(levelIndex))
