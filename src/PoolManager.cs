@@ -152,12 +152,14 @@ public class PoolManager : GarnoviaMonoBehaviour
 	
 	public GameObject SpawnByIndex(int index)
 	{
-		return SpawnObject(spawnAbleContents[index], Vector3.zero, Quaternion.identity);	
+		return SpawnByIndex(index, Vector3.zero, Quaternion.identity);	
 	}
 	
 	public GameObject SpawnByIndex(int index, Vector3 position, Quaternion rotation)
 	{
-		return SpawnObject(spawnAbleContents[index], position, rotation);	
+		if(_spawnPool[index].Count == 0)
+			InitObject(index);
+		return SpawnObject(_spawnPool[index].Peek(), position, rotation);	
 	}	
 	
 	/// <summary>
