@@ -610,7 +610,7 @@ public class QuestManager : GarnoviaMonoBehaviour{
 			Debug.LogError(questID);
 			Debug.LogError(_savedQuestDatas);
 			Debug.LogError(_savedQuestDatas.Count);
-			Debug.LogError(_savedQuestDatas[questID]);
+			Debug.LogError(_savedQuestDatas.ContainsKey(questID));
 		}
 		return isBegun;
 	}
@@ -688,7 +688,7 @@ public class QuestManager : GarnoviaMonoBehaviour{
 
 
 			foreach (var item in _savedQuestDatas){
-				if ( item.Value.IsBegun() && !item.Value.IsFinished()){
+				if ( item.Value.IsBegun() && !item.Value.IsFinished() && _questDatabase.ContainsKey(item.Key)){
 					_currentQuests[item.Value.questIndex] = ConvertToQuest(_questDatabase[item.Key], _savedQuestDatas[item.Key]);
 				}
 			}
