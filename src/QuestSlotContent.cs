@@ -51,11 +51,12 @@ public class QuestSlotContent : GarnoviaMonoBehaviour
 
     public void ClaimReward()
     {
-        // The flag is set only inside the upload callback, after the reward has been added.
+        // The flag is set as soon as a claim starts, before the quest is cleared.
         if (_isAlreadyClaim)
         {
             return;
         }
+        _isAlreadyClaim = true;
 
         // The quest is cleared first; the reward is added only when the upload callback runs.
         QuestManager.instance.ClearQuest(questSlotIndex);
