@@ -803,7 +803,11 @@ namespace RestAPI.Module
             {
                 {PARAM_KEY_AUTH_DATA, authData }
             };
-            this.apiModule.SendMessageToAPI(BestHTTP.HTTPMethods.Put, URL_USER, updateData,
+            this.apiModule.SendMessageToAPI(BestHTTP.HTTPMethods.Put, URL_USER + string.Format("/{0}", this.GetObjectID()), updateData,
+                new Dictionary<string, string>
+                {
+                    {"X-Parse-Session-Token", this.GetSessionKey()}
+                },
                 delegate(string s)
                 {
                     if (successfulCallback != null)
@@ -964,7 +968,7 @@ namespace RestAPI.Module
                 {
                     if (successfulCallback != null)
                     {
-                        successfulCallback(JSONObject.Parse(s).GetString(PARAM_KEY_DATA));
+                        successfulCallback(s);
                     }
                 }, delegate(string s)
                 {
