@@ -121,6 +121,11 @@ public class ResultPopup : BonUI_PopupContent {
 		}
 
 
+		for(int i = 0;i < lootsImages.Length;i ++ )
+		{
+			lootsImages[i].gameObject.SetActive(false);
+		}
+
 		for(int i = 0;i < lootList.Count;i ++ )
 		{
 			NGUI_Node node = lootsImages[i];
@@ -174,9 +179,11 @@ public class ResultPopup : BonUI_PopupContent {
 		// Any world other than 0 or 1 falls through to the tundra key, so this key and the title
 		// set by UpdateLevelName can disagree for an out-of-range world.
 		string worldParam				= currentWorld == 0 ? "HIGHSCORE_FOREST":currentWorld == 1 ? "HIGHSCORE_DESERT":"HIGHSCORE_TUNDRA";
-		// The best score is read from the previous-score table, so the comparison below is against
-		// the best score before this run.
+		// The run's score is already in the high-score table, so the best before this run is read
+		// from the previous-score table, which is then brought up to date at once: the next showing
+		// compares against this run's best even if this one is closed before its check.
 		popup.currentHighScore			= PlayerData.instance.previousPlayerHighScore[worldParam];
+		PlayerData.instance.UpdatePreviousScore();
 		popup.highScoreLabel.text		= popup.currentHighScore.ToString("#,##0");
 
 		popup.highScoreGroup.gameObject.SetActive(false);
@@ -343,7 +350,7 @@ public class ResultPopup : BonUI_PopupContent {
                                        
 										TimerAlarm.LazyTimer(popup._isMakeFastAnimation ? 0.0f : 0.6f,()=>
 										{
-                                            popup.ShowLootItems(loots);
+                                            popup.ShowLootItems(loots ?? new List<Entity>());
                                         },false);
 
                                         TimerAlarm.LazyTimer(popup._isMakeFastAnimation ? 0.0f : 1f,()=>{

@@ -177,10 +177,32 @@ namespace Tests
                 string map = output.Substring(output.LastIndexOf("scene: MapScene"));
                 Assert.Contains("PUT /users/", output.Substring(output.IndexOf("RESULTSCREEN_CLICK_CLOSE")));
                 Assert.Matches("Banner Popup\\(Clone\\)/highScoreValueLabel: \"[1-9][0-9]*\"", map);
+                Assert.Contains("+ UI Root/_100 Popup/main/Result Popup(Clone)/highScoreGroup\n", output);
                 Assert.Contains("heartGroup/heart3", map);
                 Assert.DoesNotContain("heartGroup/heart4", map);
                 Assert.Matches("HeartBar Content\\(Clone\\)/timeLabel: \"19:[0-5][0-9]\"", map);
                 Assert.Matches("appRateCounter[^0-9]+1", File.ReadAllText(host.PrefsFile));
+            }
+        }
+
+        [Fact]
+        public void ALowerRunAfterARecordClosedEarlyKeepsTheRecord()
+        {
+            using (HostRun host = new HostRun())
+            {
+                var commands = new System.Collections.Generic.List<string> { Skip, "wait 2", "click Tab4Play", "wait 2", "click Tab4Play",
+                    "wait 8", "tap", "wait 25", "click pauseButton", "wait 1", "click mainMenu" };
+                // The record's result is closed before its count-up reaches the record check.
+                for (int i = 0; i < 40; i++) { commands.Add("wait 0.2"); commands.Add("click Result Popup(Clone)/closeButton"); }
+                commands.AddRange(new[] { "wait 10", "click Tab4Play", "wait 2", "click Tab4Play", "wait 8", "tap", "wait 5",
+                    "click pauseButton", "wait 1", "click mainMenu", "wait 20", "click Result Popup(Clone)/closeButton", "wait 10",
+                    "click FlagButton", "wait 2", "show" });
+                string output = host.Run(Login("GuestLoginButton", commands.ToArray()));
+                string second = output.Substring(output.LastIndexOf("+ UI Root/_100 Popup/main/Result Popup(Clone)\n"));
+                string best = System.Text.RegularExpressions.Regex.Match(second, "Result Popup\\(Clone\\)/highScoreLabel: \"([0-9,]+)\"").Groups[1].Value;
+                Assert.DoesNotContain("Result Popup(Clone)/highScoreGroup", second);
+                Assert.Contains("Banner Popup(Clone)/highScoreValueLabel: \"" + best + "\"", second);
+                Assert.DoesNotContain("Result Popup(Clone)/scoreLabel: \"" + best + "\"", second);
             }
         }
 
