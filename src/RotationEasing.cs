@@ -12,6 +12,8 @@ public class RotationEasing : ParentEasing {
 	private Vector3 endEulerAngle = Vector3.zero;
 	//Start-Endの差
 	private Vector3 diffAngle = Vector3.zero;
+	//経過時間
+	private float elapsedTime = 0f;
 
 	/// <summary>
 	/// RotationEasingコンポーネント.
@@ -33,9 +35,9 @@ public class RotationEasing : ParentEasing {
 		easingType = _easingType;
 
 		diffAngle = new Vector3 (AdjustDiffValue(endEulerAngle.x - beginEulerAngle.x) , AdjustDiffValue(endEulerAngle.y - beginEulerAngle.y) , AdjustDiffValue(endEulerAngle.z - beginEulerAngle.z));
-		// The whole delta is scaled by this frame's deltaTime, so every frame rotates by the same
-		// step. With delta 90 and duration 2 at a deltaTime of 0.02, each step is 0.9 degrees.
-		diffAngle *= Time.deltaTime / duration;
+		// The whole delta is kept here; each frame scales it by that frame's deltaTime.
+		// With delta 90 and duration 2 at a deltaTime of 0.02, that step is 0.9 degrees.
+		elapsedTime = 0f;
 
 		DoEasing ();
 
@@ -47,7 +49,13 @@ public class RotationEasing : ParentEasing {
 	/// </summary>
 	private void RotationUpdate(){
 		// Rotate adds this step each frame rather than setting an absolute angle.
-		mTran.Rotate (diffAngle.x , diffAngle.y , diffAngle.z );
+		float step = Mathf.Min (deltaTime, duration - elapsedTime);
+		if (step <= 0f) {
+			return;
+		}
+		elapsedTime += step;
+		float rate = step / duration;
+		mTran.Rotate (diffAngle.x * rate , diffAngle.y * rate , diffAngle.z * rate );
 	}
 
 	/// <summary>
