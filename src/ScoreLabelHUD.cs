@@ -18,6 +18,7 @@ public class ScoreLabelHUD : UIContent {
     public UILabel m_score;
     public UILabel m_scoreNum;
 	public UILabel teamAttackPowerLabel;
+	private Coroutine teamAttackRoutine;
     /// <summary>
     /// Starts at -1 so the first SetValueAmount is never skipped as unchanged, before Awake copies
     /// in the start values.
@@ -59,7 +60,8 @@ public class ScoreLabelHUD : UIContent {
 
 	public void SetTeamAttackAmount(int amount)
 	{
-	    StartCoroutine(CountDownItems(teamAttackPowerLabel, amount));
+	    if (teamAttackRoutine != null) StopCoroutine(teamAttackRoutine);
+	    teamAttackRoutine = StartCoroutine(CountDownItems(teamAttackPowerLabel, amount));
     }
 
 	public IEnumerator CountDownItems(UILabel gui, int value)
