@@ -22,11 +22,13 @@ namespace SequenceSystem
 
 		private List<BossAction> Actions = new List<BossAction> ();
 
+		private List<System.EventHandler> stepHandlers = new List<System.EventHandler> ();
+
 		public void InitSequence ()
 		{
             actionIndex = 0;
-			// This shares the component's list, so the Clear in UnInitSequence also empties the
-			// BossActionList.
+			// This shares the component's list; UnInitSequence drops the reference without
+			// emptying the BossActionList.
 			Actions = GetComponent<BossActionList> ().BossActions;
 
 			if (Actions.Count == 0) {
@@ -48,24 +50,24 @@ namespace SequenceSystem
 					break;
 				}
 
-                Actions[i].OnEndActionEvent += (object sender, System.EventArgs args) =>
+                // The step check runs before the next action is started, so only one of them fires.
+                System.EventHandler stepHandler = (object sender, System.EventArgs args) =>
                 {
+                    if (checkConditionEveryStep)
+                    {
+                        sequenceCondition.UpgradeProgression();
+                        if (sequenceCondition.IsValid() && OnEndSequenceEvent != null)
+                        {
+                            StopSequence();
+                            OnEndSequenceEvent(sender, args);
+                            return;
+                        }
+                    }
                     actionIndex = index + 1;
                     Actions[actionIndex].StartAction(sender, args);
                 };
-					
-				// The step check runs after the lambda that already started the next action, so
-				// both can fire.
-				if (checkConditionEveryStep) {
-                    Actions[i].OnEndActionEvent += (object sender, System.EventArgs args) =>
-                    {
-                        sequenceCondition.UpgradeProgression();
-                        if (sequenceCondition.IsValid())
-                        {
-                            OnEndSequent(sender, args);
-                        }
-                    };
-				}
+                stepHandlers.Add(stepHandler);
+                Actions[i].OnEndActionEvent += stepHandler;
 			}
 		}
 
@@ -84,11 +86,11 @@ namespace SequenceSystem
 					Actions [i].OnEndActionEvent -= OnEndSequent;
 					break;
 				}
-                // These removals do not match the lambdas subscribed in InitSequence, so those
-                // handlers stay attached.
-                Actions[i].OnEndActionEvent -= Actions[i + 1].StartAction;
+                // These removals match the handlers subscribed in InitSequence.
+                Actions[i].OnEndActionEvent -= stepHandlers[i];
 			}
-			Actions.Clear();
+			stepHandlers.Clear();
+			Actions = new List<BossAction> ();
 		}
 			
 		protected virtual void OnEndSequent (object sender, System.EventArgs _args) {
@@ -119,6 +121,7 @@ namespace SequenceSystem
 		{
             if (Actions.Count > 0)
             {
+                actionIndex = 0;
                 Actions[0].StartAction(this, null);
             }
 		}
