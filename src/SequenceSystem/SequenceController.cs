@@ -106,7 +106,16 @@ namespace SequenceSystem
             {
                 // The StartAction null check here is not applied to the call below, which runs
                 // regardless.
-                StartAction.OnEndActionEvent += OnEndFirstAction;
+                System.EventHandler startHandler = null;
+                startHandler = (object sender, System.EventArgs args) =>
+                {
+                    StartAction.OnEndActionEvent -= startHandler;
+                    if (OnEndFirstAction != null)
+                    {
+                        OnEndFirstAction(sender, args);
+                    }
+                };
+                StartAction.OnEndActionEvent += startHandler;
             }
             StartAction.StartAction(this, eventArgs);
         }
