@@ -154,9 +154,10 @@ namespace SequenceSystem {
 				fireball.transform.parent = BossController.GetInstance().GetTransform().parent;
 				
 				
-				// This coroutine never calls the end event.
+				// The end event is called once every fireball has been released.
 				yield return new WaitForSeconds (fireballProperties.releaseDelay * (1 + (1 - BossController.speedMultiplier)));
 			}
+			DelayBeforeEndEvent ();
 		}
 		
 		private void DelayBeforeEndEvent ()
