@@ -1,8 +1,16 @@
 using UnityEngine;
 public class ShaderSwither : MonoBehaviour
 {
-	public Shader sh_unlitColor = Shader.Find ("Ralmemex/Unlit Colored");
-	public Shader sh_unlitAlpha = Shader.Find ("Prinoro/Unlit/UnlitAlphaWithFade");
+	public Shader sh_unlitColor;
+	public Shader sh_unlitAlpha;
+
+	void Awake ()
+	{
+		if (sh_unlitColor == null)
+			sh_unlitColor = Shader.Find ("Ralmemex/Unlit Colored");
+		if (sh_unlitAlpha == null)
+			sh_unlitAlpha = Shader.Find ("Prinoro/Unlit/UnlitAlphaWithFade");
+	}
 
 	public void ChangeShader (GameObject _gameObject)
 	{
