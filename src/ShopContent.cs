@@ -129,6 +129,7 @@ public class ShopContent : UIContent
 			content.SetupShopUI();
 		else 
 			content.SetDataToShopCell();
+		content.shopCenteringPoint = content.centeringGroup.GetSortedChildsTransformArray();
 		// Assigning replaces any delegate left from an earlier open; the back-click log is then
 		// added on top.
 		content.backButton.buttonClickedDelegate = backButtonDelegate ?? Hide;
@@ -173,8 +174,7 @@ public class ShopContent : UIContent
 	}
 
 	/// <summary>
-	/// Requires the shop to have been opened through the centering ShowShop overload, which fills
-	/// shopCenteringPoint.
+	/// Requires the shop to have been opened through ShowShop, which fills shopCenteringPoint.
 	/// </summary>
 	public static void CenteringShop(CenteringShopPoint _point)
 	{
