@@ -5,6 +5,17 @@ using System.Collections.Generic;
 public class StarFallAnimator : MonoBehaviour {
 
 	List<MapSelectContentNodeGenerator.StageNode> mStageNodeList;
+	int mRunningIndex = -1;
+	float[] mPendingAlpha;
+
+	void RestorePendingAlpha(){
+		if (mPendingAlpha == null) return;
+		NGUI_Node[] stars = mStageNodeList[mRunningIndex].stars;
+		for(int i = 0; i<stars.Length; i++){
+			stars[i].Alpha = mPendingAlpha[i];
+		}
+		mPendingAlpha = null;
+	}
 
 	public void Initialize(List<MapSelectContentNodeGenerator.StageNode> _stageNodeList)
 	{
@@ -15,7 +26,9 @@ public class StarFallAnimator : MonoBehaviour {
 	/// Stops any running fall first so two sequences never drive the same stars.
 	/// </summary>
 	public void AnimateStarFall(int index){
+		RestorePendingAlpha ();
 		StopAllCoroutines ();
+		mRunningIndex = index;
 		StartCoroutine (StarFall (index));
 	}
 
@@ -29,7 +42,9 @@ public class StarFallAnimator : MonoBehaviour {
 			initAlpha[i] = stars[i].Alpha;
 			stars[i].Alpha = 0;
 		}
+		mPendingAlpha = initAlpha;
 		yield return new WaitForSeconds (1.5f);
+		mPendingAlpha = null;
 		// The horizontal term is multiplied by zero, so stars start 64 units straight above their
 		// node.
 		Vector3 startPos = -(Vector3.right * 64 * 0) + Vector3.up * 64;
@@ -43,6 +58,7 @@ public class StarFallAnimator : MonoBehaviour {
 			stars[i].moveAction.Easing(startPos, Vector3.zero, 0.5f, EasingType.EaseOutQuad);
 			yield return new WaitForSeconds (0.2f);
 		}
+		mRunningIndex = -1;
 	}
 
 	/// <summary>
@@ -50,6 +66,11 @@ public class StarFallAnimator : MonoBehaviour {
 	/// and starsScale must hold one entry per star.
 	/// </summary>
 	public void StopAnimation(int index){
+		if (index == mRunningIndex) {
+			RestorePendingAlpha ();
+			StopAllCoroutines ();
+			mRunningIndex = -1;
+		}
 		NGUI_Node[] stars = mStageNodeList[index].stars;
 		for (int i = 0; i<stars.Length; i++) {
 			stars[i].scaleAction.StopEasing();
