@@ -120,20 +120,22 @@ public class StarsResultPopup : BonUI_PopupContent
     public void ShowWorldStarResult(IList<ZoneStarData> zoneStarDatas, Action onEndAnimate)
     {
         bool hasAnimation = false;
+        int pendingAnimations = 0;
         for (int i = 0; i < zoneStarDatas.Count; ++i)
         {
             zoneStarWidgets[i].InitStar(zoneStarDatas[i].zoneIndex+1, zoneStarDatas[i].pastStarAmount);
             var zone = zoneStarDatas[i];
-            // Only zones whose star count changed animate. Each of them schedules onEndAnimate, so
-            // with two changed zones it fires twice.
+            // Only zones whose star count changed animate. onEndAnimate fires once, after the last
+            // of them has finished.
             if (!zone.currentStarAmount.Equals(zoneStarDatas[i].pastStarAmount))
             {
                 hasAnimation = true;
+                pendingAnimations++;
                 zoneStarWidgets[i].StartAnimate(zoneStarDatas[i].pastStarAmount, zoneStarDatas[i].currentStarAmount, () =>
                 {
                     TimerAlarm.LazyTimer(1.0f, () =>
                     {
-                        if (onEndAnimate != null)
+                        if (--pendingAnimations == 0 && onEndAnimate != null)
                             onEndAnimate();
                     });
                 });
