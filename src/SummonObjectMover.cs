@@ -52,6 +52,7 @@ public class SummonObjectMover : GarnoviaMonoBehaviour {
 	}
 	public void EnabledColliderEnemy(int healthPoint){
 		boxCollider2D.enabled = true;
+		isStopMoving = false;
 		foreach(SummonedEnemy _enemy in listSummonEnemy){
 			_enemy.hp = healthPoint;
 			_enemy._base_hp = healthPoint;
