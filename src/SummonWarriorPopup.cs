@@ -142,9 +142,9 @@ public class SummonWarriorPopup : BonUI_PopupContent
             return isFree;
         }
 
-        remainingTime = (RestAPIController.instance.GetCurrentServerTime() - PlayerData.instance.GetNextFreeSummonTime()).Duration();
+        remainingTime = PlayerData.instance.GetNextFreeSummonTime() - RestAPIController.instance.GetCurrentServerTime();
 
-        if (remainingTime <= targetTimespan || remainingTime.Days >= 1)
+        if (remainingTime <= targetTimespan)
         {
             isFree = true;
             SetupFreeSummon(isFree);
