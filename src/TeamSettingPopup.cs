@@ -246,14 +246,14 @@ public class TeamSettingPopup : BonUI_PopupContent
     }
 
     /// <summary>
-    /// Integer division, so 8 warriors at 8 per page give one page, plus one more when slots can be
-    /// expanded.
+    /// Enough pages for every warrior (9 warriors at 8 per page give two pages); when slots can be
+    /// expanded, one slot more is counted for the plus slot, so 8 warriors give two pages.
     /// </summary>
     private int pageCount
     {
         get
         {
-            return (companionList.Count / numberOfWarriorPerPage) + (CombatDataCenter.instance.IsWarriorSlotsExpandable(1) ? 1 : 0);
+            return (companionList.Count + (CombatDataCenter.instance.IsWarriorSlotsExpandable(1) ? numberOfWarriorPerPage : numberOfWarriorPerPage - 1)) / numberOfWarriorPerPage;
         }
     }
 
@@ -596,7 +596,7 @@ public class TeamSettingPopup : BonUI_PopupContent
             // or -1 when coming from storage.
             for (int i = 0; i < companionList.Count; i++)
             {
-                if (companionList[i].positionInTeamIndex == dropIndex)
+                if (dropIndex >= 0 && companionList[i].positionInTeamIndex == dropIndex)
                 {
                     companionList[i].positionInTeamIndex = unitDrag.positionInTeamIndex;
                 }
