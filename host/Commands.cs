@@ -84,11 +84,11 @@ namespace Host
             return null;
         }
 
-        /// <summary>A finger moving a third of the screen across over a few frames.</summary>
+        /// <summary>A finger moving a little over a third of the screen across (4/11, past the swipe tutorial's 0.35) over a few frames.</summary>
         public static string Swipe(float direction)
         {
             Vector2 start = new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
-            Vector2 step = new Vector2(direction * UnityEngine.Screen.width / 12f, 0f);
+            Vector2 step = new Vector2(direction * UnityEngine.Screen.width / 11f, 0f);
             Input.SimulateTouch(start, TouchPhase.Began, 0);
             EngineHost.Step();
             for (int i = 1; i <= 4; i++)

@@ -83,6 +83,11 @@ namespace Tutorial.UI
             }
             else
             {
+                if (tArrays[0].phase == TouchPhase.Began)
+                {
+                    _touchStartPos = _camera.ScreenToViewportPoint(tArrays[0].position);
+                    _mouseLastFramePosition = _touchStartPos;
+                }
                 if (tArrays[0].phase == TouchPhase.Moved)
                 {
                     // Distance is in viewport units (0 to 1 across the screen), so 0.35 means
