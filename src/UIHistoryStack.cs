@@ -18,10 +18,10 @@ public class UIHistoryStack : BonMonoSinglaton<UIHistoryStack>
         {
             return false;
         }
-        // The callback runs before removal; if it pushes new history, RemoveAt drops that new
-        // entry instead.
-        stackList[stackList.Count - 1]();
+        // The entry is removed before its callback runs, so the callback may push or clear history.
+        CallBackDelegate top = stackList[stackList.Count - 1];
         stackList.RemoveAt(GetNumberOfHistory() - 1);
+        top();
         UpdateLog();
         return true;
     }
