@@ -383,16 +383,14 @@ public class QuestManager : GarnoviaMonoBehaviour{
 			if (!term.Equals(QuestManager.QuestTerm.Any)){
 				if (!item.Value.term.Equals(term)) continue;
 			}
-			// Despite its name, pass set to true means a prerequisite failed and the quest is
-			// skipped.
-			bool pass = false;
+			bool prerequisiteFailed = false;
 			for (int i=0; i< item.Value.prerequisites.Length; i++ ){
 				if (!_prerequisite.CheckPrerequisite(_questDatabase[item.Key].prerequisites[i])){
-					pass = true;
+					prerequisiteFailed = true;
 					break;
 				}
 			}
-			if (pass){continue;}
+			if (prerequisiteFailed){continue;}
 			if (_savedQuestDatas.ContainsKey(item.Key) && _savedQuestDatas[item.Key].IsFinished() && !item.Value.isRepeatable){
 				continue;
 			}
