@@ -303,17 +303,14 @@ namespace SequenceSystem
 
         }
 
-        /// <summary>
-        /// The _isOdd argument is passed isEven, so true means the y axis is eased.
-        /// </summary>
-        private float GetCubicDistance(Vector3 _start, Vector3 _target, bool _isOdd)
+        private float GetCubicDistance(Vector3 _start, Vector3 _target, bool _isEven)
         {
-            return (_isOdd ? _target.y - _start.y : _target.x - _start.x);
+            return (_isEven ? _target.y - _start.y : _target.x - _start.x);
         }
 
-        private float GetCubicMaxProgress(Vector3 _start, Vector3 _target, bool _isOdd)
+        private float GetCubicMaxProgress(Vector3 _start, Vector3 _target, bool _isEven)
         {
-            return (_isOdd ? Mathf.Abs(_target.x - _start.x) : Mathf.Abs(_target.y - _start.y));
+            return (_isEven ? Mathf.Abs(_target.x - _start.x) : Mathf.Abs(_target.y - _start.y));
         }
 
         float EaseInCubic(float _start, float _distance, float _elapsedTime, float _duration)
