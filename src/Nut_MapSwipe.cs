@@ -149,10 +149,7 @@ public class Nut_MapSwipe : MonoBehaviour
 		mapSmooth2D = Nut_MapSettingsData.instance.smooth2D;
 	}
 
-	/// <summary>
-	/// Despite its name, this sets showGUI to true after the delay.
-	/// </summary>
-	IEnumerator WaitAndDisableGUI (float time)
+	IEnumerator WaitAndShowGUI (float time)
 	{
 		yield return new WaitForSeconds (time);
 		showGUI = true;
