@@ -220,9 +220,9 @@ public class Heart : GarnoviaBehaviour
         int timestamp = this.heartTimestamp;
         int utcTimestamp = _timestamp;
         int currentTimestamp = UNIXTimestamp.GetUNIXTimestampInt(DateTime.UtcNow);
-        int _maxTime = Mathf.Min(timestamp, currentTimestamp);
+        int _startTime = Mathf.Min(timestamp, currentTimestamp);
         // This counts from the earlier of the stored time and now up to _timestamp.
-        int restTime = utcTimestamp - _maxTime;
+        int restTime = utcTimestamp - _startTime;
         int _max = Mathf.RoundToInt(float.Parse((restTime / hearthRegenTime).ToString()));
 
         for (int i = 0; i < _max; i++)
