@@ -32,7 +32,7 @@ public class FacebookController : MonoBehaviour
 			if (callback != null)
 			{
 				bool isSuccess = string.IsNullOrEmpty(result.Error);
-				callback(isSuccess, isSuccess ? (object)result.Text : result.Error);
+				callback(isSuccess, isSuccess ? result.Text : result.Error);
 			}
 		});
 	}

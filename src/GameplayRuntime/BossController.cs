@@ -370,8 +370,7 @@ public class BossController : Boss, IGetHitHandler, IGetCustomHitHandler {
 			}
 		}
 		if (location == BulletSpawnLocation.Front && _shootBullet != null) {
-			ShootBullet current = _shootBullet;
-			if (current.IterateShootEvent()) {
+			if (_shootBullet.IterateShootEvent()) {
 				StopShooting();
 			}
 		}

@@ -16,7 +16,7 @@ public class WarriorUnlockPopup : BonUI_PopupContent
 
 	public static void Show(WarriorType type, string posterDescKey, NGUI_Button.ButtonClickedDelegate unlockDelegate)
 	{
-		WarriorUnlockPopup popup = (WarriorUnlockPopup)BonUI_PopupContent.Show(DEPTH_POPUP, 5, STRING_KEY, true, TransitionType.PopIn);
+		WarriorUnlockPopup popup = (WarriorUnlockPopup)BonUI_PopupContent.Show(DEPTH_POPUP, UI_LAYER.POPUP, STRING_KEY, true, TransitionType.PopIn);
 
 		popup.posterImage.uiTexture.mainTexture = WarriorContent.GetStandWarriorTexture(type, 1);
 		popup.nameLabel.text = type.ToString();
