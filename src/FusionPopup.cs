@@ -870,7 +870,7 @@ public class FusionPopup : BonUI_PopupContent
 			{
                 // Skips unassigned units and slot 6, which holds the base (the animation places
                 // the base at locators[6]).
-                if (companionList[i].positionInFusionIndex == -1 || companionList[i].positionInFusionIndex == 6)
+                if (companionList[i].positionInFusionIndex == -1 || companionList[i].positionInFusionIndex == TeamSettingSlotController.BASE_WARRIOR)
                     continue;
 
 				CombatDataCenter.CompanionUnit _cUin = 
@@ -1249,7 +1249,7 @@ public class FusionPopup : BonUI_PopupContent
 
 		// Slot 6 is the base slot, so the base is placed at locators[6]. Each material is placed
 		// at the locator of its own fusion index.
-		fac.AddBaseWarrior(cachePredictUnit.type, cachePredictUnit.starLevel, teamSettingSlotController.locators[6].transform.position);
+		fac.AddBaseWarrior(cachePredictUnit.type, cachePredictUnit.starLevel, teamSettingSlotController.locators[TeamSettingSlotController.BASE_WARRIOR].transform.position);
 
 		for (int i = 0; i < companionList.Count; i++)
 		{
