@@ -150,7 +150,7 @@ public class PlayerController : MonoBehaviour
     	if(!isToggleSpeedOnlyCheating){
 			Enemy[] childrenEnemy = FindObjectsOfType<Enemy>();
 			for(int i = 0; i < childrenEnemy.Length; i++){
-				((Transform) childrenEnemy[i].transform).SendMessage("GetHit", new DamageData(9999999, Element.None, Debuff.None) , SendMessageOptions.DontRequireReceiver);
+				childrenEnemy[i].transform.SendMessage("GetHit", new DamageData(9999999, Element.None, Debuff.None) , SendMessageOptions.DontRequireReceiver);
 			}
 		}
 		

@@ -599,8 +599,7 @@ public class PlayerData : BonSinglatonTemplate<PlayerData>
 						this.stageProgressDatas [i].stageStatus = (Stage.EntityStatus)((int)System.Enum.Parse (typeof(Stage.EntityStatus), GetDictionaryValue<string, object> (childData, PARAM_STAGE_STATUS, "Locked")));
 						this.stageProgressDatas [i].isBossKilled = GetDictionaryValue<bool, object> (childData, PARAM_STAGE_IS_MEGABOSS_KILLED, false);
 	
-						string newpref = PARAM_CHEST_STATUS;
-						if (childData.ContainsKey (newpref)) {
+						if (childData.ContainsKey (PARAM_CHEST_STATUS)) {
 								this.stageProgressDatas [i].chestStatus = (Stage.ChestStatus)((int)System.Enum.Parse (typeof(Stage.ChestStatus), GetDictionaryValue<string, object> (childData, PARAM_CHEST_STATUS, "Locked")));
 						} else {
 								// Older saves have no chest status. In that case, a chest marked

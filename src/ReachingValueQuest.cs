@@ -100,7 +100,7 @@ public class ReachingValueQuest : Quest {
 		}
 		public float GetProgressFloat()
 		{
-			return (float)((float)currentProgress /(float)targetProgress);
+			return (float)currentProgress / targetProgress;
 		}
 		
 		public string GetProgressString()

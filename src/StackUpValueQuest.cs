@@ -94,7 +94,7 @@ public class StackUpValueQuest : Quest {
 		}
 		public float GetProgressFloat()
 		{
-			return (float)((float)currentProgress /(float)targetProgress);
+			return (float)currentProgress / targetProgress;
 		}
 		
 		public string GetProgressString()
