@@ -176,7 +176,7 @@ namespace Host
 
         private static void PopupContents()
         {
-            // The result popup is the won level's summary (ResultPopup.cs:7): the Victory captions.
+            // The result popup is the won level's summary (as ResultPopup's own summary says): the Victory captions.
             Popup("Result Popup", "ResultPopup", go =>
             {
                 MapWorldPrefabs.BackKey(Btn(go, "ResultPopup", "closeButton"));

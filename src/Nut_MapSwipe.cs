@@ -177,7 +177,7 @@ public class Nut_MapSwipe : MonoBehaviour
 		Vector3 panDirection = Vector3.zero;
 
 		float scroll = 0;
-		// Zoom speed is applied here and again on line 152, so the step grows with its square:
+		// Zoom speed is applied here and again below, so the step grows with its square:
 		// speed 10 and axis 0.1 at 60 fps give 0.1*10/60 ≈ 0.0167, and 10 times that is about
 		// 0.167 off orthographicSize.
 		scroll = Input.GetAxis ("Mouse ScrollWheel") * mapZoomSpeed2D * Time.deltaTime;
