@@ -320,9 +320,7 @@ public sealed class GamePlayMapManager : GarnoviaMonoBehaviour
 
         CurrentWorld = _levelDataCenter.WorldLevelDatas[currentWorld];
 
-        int forestLength = FOREST_WORLD_STAGE_INDEX;
-        int desertLength = DESERT_WORLD_STAGE_INDEX;
-        int worldLength = (BonSinglatonTemplate<PlayerData>.instance.GetWorldUnlock(UnlockAbleWorld.Tundra)) ? TUNDRA_WORLD_STAGE_INDEX :((BonSinglatonTemplate<PlayerData>.instance.GetWorldUnlock(UnlockAbleWorld.Desert))? desertLength : forestLength);
+        int worldLength = (BonSinglatonTemplate<PlayerData>.instance.GetWorldUnlock(UnlockAbleWorld.Tundra)) ? TUNDRA_WORLD_STAGE_INDEX :((BonSinglatonTemplate<PlayerData>.instance.GetWorldUnlock(UnlockAbleWorld.Desert))? DESERT_WORLD_STAGE_INDEX : FOREST_WORLD_STAGE_INDEX);
        
         GlobalData.METEOR_PROBABILITY = GlobalData.METEOR_PROBABILITY;
         GlobalData.ENEMY_BASE_HP_LIST = CurrentWorld.minionhp;

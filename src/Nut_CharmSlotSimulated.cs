@@ -91,9 +91,7 @@ public class Nut_CharmSlotSimulated : MonoBehaviour {
         for(int i = 0; i < this.NUMBER_OF_CHARM ; i ++)
         {
             this.simCharmData = new CharmData();
-            // Copying to a local keeps the index from sharing the loop variable.
-            int _t = i;
-            this.simCharmData.index = _t;
+            this.simCharmData.index = i;
             this.simCharmData.amount = 0;
             this.simCharmData.charmActive = false;
             this.myCharmData.Add(this.simCharmData);

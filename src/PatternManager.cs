@@ -383,8 +383,7 @@ public class PatternManager : GarnoviaMonoBehaviour {
 		
 		for(int i = spawnPickupQueue.Count - 1; i >= 0; i--)
 		{
-			PoolObject powerUpObj		= companionPrefab;
-			GameObject spawnedObject	= poolManager.SpawnObject(powerUpObj);
+			GameObject spawnedObject	= poolManager.SpawnObject(companionPrefab);
 			spawnPickupQueue[i].spawnPosition.Set(spawnPickupQueue[i].spawnPosition.x, spawnPickupQueue[i].spawnPosition.y, 0f);
 			spawnedObject.transform.position = spawnPickupQueue[i].spawnPosition;
 			// Prevent children pollution.
