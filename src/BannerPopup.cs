@@ -102,8 +102,7 @@ public class BannerPopup : BonUI_PopupContent
         bannerPopup.SetFont();
         bannerPopup.SetHighScore(score);
         bannerPopup.SetTeamPower(hero, teams);
-        bannerPopup.heroImage.spriteName = HeroContent.heroImageSpriteNames[HeroData.GetEvolutionLevel(hero.level) - 1];
-        bannerPopup.heroLabel.text = HeroData.GetEvolutionText(hero.level);
+        bannerPopup.SetupHeroImage(hero.level);
         // level is 1-based here and is shifted down by one before the lookup.
         bannerPopup.SetLockSlot(PlayerData.instance.playerXpData.GetCodeOfTeamSlotAvailable("11111", level - 1));
         bannerPopup.SetUpWarriosSlotUI(teams);
@@ -226,13 +225,17 @@ public class BannerPopup : BonUI_PopupContent
 
         string keyPair = worldIndex == 0 ? "HERO_LEVEL_FOREST" : worldIndex == 1 ? "HERO_LEVEL_DESERT" : "HERO_LEVEL_TUNDRA";
         int score = PlayerData.instance.playerHeroLevel[keyPair];
+        SetupHeroImage(score);
+    }
 
-        int curEvolutionLevel = HeroData.GetEvolutionLevel(score);
+    public void SetupHeroImage(int heroLevel)
+    {
+        int curEvolutionLevel = HeroData.GetEvolutionLevel(heroLevel);
         // Evolution levels are 1-based and the sprite names array is 0-based, so evolution 1 uses
         // sprite 0.
         int spriteIndex = curEvolutionLevel - 1;
         heroImage.spriteName = HeroContent.heroImageSpriteNames[spriteIndex];
-        heroLabel.text = HeroData.GetEvolutionText(score);
+        heroLabel.text = HeroData.GetEvolutionText(heroLevel);
     }
    
 	public void SetHighScore()
