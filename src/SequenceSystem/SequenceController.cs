@@ -88,36 +88,33 @@ namespace SequenceSystem
         public void StartSequence(System.EventArgs eventArgs, System.EventHandler OnEndFirstAction, System.EventHandler OnEndSequence)
         {
             isEndSequence = false;
-            System.EventHandler eventHandler = null;
-
-            // The handler removes itself, so each StartSequence call reports the end only once.
-            eventHandler = (object sender, System.EventArgs args) =>
-            {
-                EndAction.OnEndActionEvent -= eventHandler;
-                if (OnEndSequence != null)
-                {
-                    OnEndSequence(sender, args);
-                }
-            };
-
-            EndAction.OnEndActionEvent += eventHandler;
+            OnNextEnd(EndAction, OnEndSequence);
 
             if (StartAction != null)
             {
                 // The StartAction null check here is not applied to the call below, which runs
                 // regardless.
-                System.EventHandler startHandler = null;
-                startHandler = (object sender, System.EventArgs args) =>
-                {
-                    StartAction.OnEndActionEvent -= startHandler;
-                    if (OnEndFirstAction != null)
-                    {
-                        OnEndFirstAction(sender, args);
-                    }
-                };
-                StartAction.OnEndActionEvent += startHandler;
+                OnNextEnd(StartAction, OnEndFirstAction);
             }
             StartAction.StartAction(this, eventArgs);
+        }
+
+        /// <summary>
+        /// Calls callback (when given) the next time action ends. The handler removes itself, so
+        /// each StartSequence call reports each end only once.
+        /// </summary>
+        private static void OnNextEnd(BossAction action, System.EventHandler callback)
+        {
+            System.EventHandler handler = null;
+            handler = (object sender, System.EventArgs args) =>
+            {
+                action.OnEndActionEvent -= handler;
+                if (callback != null)
+                {
+                    callback(sender, args);
+                }
+            };
+            action.OnEndActionEvent += handler;
         }
 
         public void StopSequence()
