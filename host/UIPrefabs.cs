@@ -74,8 +74,8 @@ namespace Host
                 GameObject points = Obj("centeringGroup", go.transform);
                 for (int i = 0; i < 4; i++) Obj("point" + i, points.transform);
                 Set(go, "ShopContent", "centeringGroup", points.transform);
-            }), 45);
-            CloseKey(Content("Warrior Content", "WarriorContent", go => go.AddComponent(FindType("Nut_WarriorContentLabel"))), 105);
+            }));
+            CloseKey(Content("Warrior Content", "WarriorContent", go => go.AddComponent(FindType("Nut_WarriorContentLabel"))));
             Content("Summon Anim Content", "SummonAnimContent", go =>
             {
                 // Six warrior slots, each a locator with its button (slot 0 stays empty).
@@ -93,7 +93,7 @@ namespace Host
                 upgrade.SetActive(false);
                 Set(go, "HeroContent", "hero", Comp(Obj("hero", go.transform, "NGUI_Node", "Nut_FrontQueueRenderer"), "NGUI_Node"));
                 go.AddComponent(FindType("Nut_HeroContentLabel"));
-            }), 25);
+            }));
             Content("Debugger Content", "DebuggerContent");
             Content("ScoreLabel Content", "ScoreLabelHUD", go => { Arr(go, "ScoreLabelHUD", "labels", 2); go.AddComponent(FindType("Nut_HudScoreLabel")); });
             Content("CoinsLabel Content", "CoinsLabelHUD");
@@ -347,9 +347,9 @@ namespace Host
         }
 
         /// <summary>
-        /// Unless set up otherwise, the screen's close (else back) button is the one the back key presses. A content
-        /// holds its own panel at the depth it is shown on: it is made at the scene root and only then moved onto the
-        /// scene's panel, so the key (which takes its depth as it is switched on) would rank lowest from its first show.
+        /// Unless set up otherwise, the screen's close (else back) button is the one the back key presses. The key
+        /// ranks by the panel it is under when pressed; a content that stays at the scene root (Confirm Sell) holds
+        /// its own panel at the depth it is shown on.
         /// </summary>
         private static GameObject CloseKey(GameObject go, int depth = -1)
         {
