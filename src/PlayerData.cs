@@ -572,9 +572,12 @@ public class PlayerData : BonSinglatonTemplate<PlayerData>
 				// Stage Data
 				string playerStatusData = GarnoviaPrefs.GetString (PARAM_PLAYER_STATUS_DATA, @"[]");
 				// A missing or empty stage list is first written out from the freshly initialized
-				// defaults and then read back, so the parse below always sees a stored list.
+				// defaults (every stage as it stands, none overridden) and then read back, so the
+				// parse below always sees a stored list. Here and in the seeding below only that
+				// key is written: the fields loaded after it still hold empty defaults, which a
+				// full save would store over the saved ones.
 				if (string.IsNullOrEmpty (playerStatusData) || playerStatusData.Equals (@"[]")) {
-						SaveDataToPlayerPref ();
+						GarnoviaPrefs.SetString (PARAM_PLAYER_STATUS_DATA, Json.Serialize (GetReceiveRewardPref (-1, Stage.ChestStatus.None) [PARAM_PLAYER_STATUS_DATA]));
 						playerStatusData = GarnoviaPrefs.GetString (PARAM_PLAYER_STATUS_DATA, @"[]");
 
 				}
@@ -623,7 +626,7 @@ public class PlayerData : BonSinglatonTemplate<PlayerData>
 					{PARAM_PLAYER_KEY_MAXIMUMCOMBO_DESERT, 0},
 					{PARAM_PLAYER_KEY_MAXIMUMCOMBO_TUNDRA, 0}
 				};
-						SaveDataToPlayerPref();
+						GarnoviaPrefs.SetString (PARAM_PLAYER_MAXIMUMCOMBO, Json.Serialize (this.playerMaximumCombo));
 				}else{
 						this.playerMaximumCombo.Clear();
 						if (resultObjectMaxCombo != null) {
@@ -643,7 +646,7 @@ public class PlayerData : BonSinglatonTemplate<PlayerData>
 							{PARAM_PLAYER_KEY_HIGHSCORE_DESERT, 0},
 							{PARAM_PLAYER_KEY_HIGHSCORE_TUNDRA, 0}
 					};
-						SaveDataToPlayerPref ();
+						GarnoviaPrefs.SetString (PARAM_PLAYER_HIGHSCORE, Json.Serialize (this.playerHighScore));
 				} else {
 						this.playerHighScore.Clear ();
 						if (resultObjectHigh != null) {
@@ -663,7 +666,7 @@ public class PlayerData : BonSinglatonTemplate<PlayerData>
 							{PARAM_PLAYER_KEY_HERO_LEVEL_DESERT, 0},
 							{PARAM_PLAYER_KEY_HERO_LEVEL_TUNDRA, 0}
 					};
-		            SaveDataToPlayerPref();
+		            GarnoviaPrefs.SetString (PARAM_PLAYER_HERO_LEVEL, Json.Serialize (this.playerHeroLevel));
 		        }
 		        else
 		        {
@@ -685,7 +688,7 @@ public class PlayerData : BonSinglatonTemplate<PlayerData>
 							{PARAM_PLAYER_KEY_TEAM_POWER_DESERT, 0},
 							{PARAM_PLAYER_KEY_TEAM_POWER_TUNDRA, 0}
 					};
-					SaveDataToPlayerPref();
+					GarnoviaPrefs.SetString (PARAM_PLAYER_TEAM_POWER, Json.Serialize (this.playerTeamPower));
 				}
 				else
 				{

@@ -56,6 +56,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ASaveWithoutItsComboOrStageListKeepsItsHighScoreAndUnlockedWorld()
+        {
+            const string Score = "{\"HIGHSCORE_FOREST\":1234,\"HIGHSCORE_DESERT\":0,\"HIGHSCORE_TUNDRA\":0}", Worlds = "{\"Desert\":true,\"Tundra\":false}";
+            string prefs;
+            // No maximum combo (an older save), then no stage list: each is seeded alone on loading.
+            Seeded(null, new { PREF_PLAYER_STATUS_DATA = "[{\"PREF_STAGE_STATUS\":1}]", PREF_PLAYER_HIGHSCORE = Score, PREF_PLAYER_WORLD_UNLOCK = Worlds }, out prefs, Login);
+            Assert.Contains("\"PREF_PLAYER_HIGHSCORE\": \"" + Score + "\"", prefs);
+            Assert.Contains("\"PREF_PLAYER_WORLD_UNLOCK\": \"" + Worlds + "\"", prefs);
+            Seeded(null, new { PREF_PLAYER_MAXIMUM_COMBO = "{\"MAXIMUM_COMBO_FOREST\":7}", PREF_PLAYER_HIGHSCORE = Score, PREF_PLAYER_WORLD_UNLOCK = Worlds }, out prefs, Login);
+            Assert.Contains("\"PREF_PLAYER_HIGHSCORE\": \"" + Score + "\"", prefs);
+            Assert.Contains("\"PREF_PLAYER_WORLD_UNLOCK\": \"" + Worlds + "\"", prefs);
+        }
+
+        [Fact]
         public void QuestCompletedByTheRunsCoinsPaysItsRewardOnceAndANewQuestFollows()
         {
             // The first quest ("Collect 200 coins") stands at 195: the run's coins complete it.
