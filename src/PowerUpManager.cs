@@ -174,9 +174,6 @@ public class PowerUpManager : MonoBehaviour
 
 	public void TurnOnFireCharm()
 	{
-		MasterAudio.PlaySound(PARAM_FIRE_CHARM_SFX);
-		// The loop sound starts even when paused or out of charms; only TurnOffFireCharmDelay
-		// stops it.
 		if (GamePlayMapManager.GAME_PAUSED)
 		{
 			return;
@@ -184,6 +181,8 @@ public class PowerUpManager : MonoBehaviour
 
 		bool hasCharm = InventoryData.SpendCharm(InventoryData.CharmType.Fire);
 		if (!hasCharm) return;
+		// The loop sound starts only with the charm, since only TurnOffFireCharmDelay stops it.
+		MasterAudio.PlaySound(PARAM_FIRE_CHARM_SFX);
 		if (SettingPopup.isVibrationEnable)
 		{
 			Handheld.Vibrate();
