@@ -89,10 +89,7 @@ public class SequenceManager : GarnoviaMonoBehaviour
             _sequenceIndex = 0;
         }
 
-        ExtraSequenceControllers[_sequenceIndex].Init(isBlockingBoss, delegate ()
-        {
-            isPlayingSequence = false;
-        });
+        ExtraSequenceControllers[_sequenceIndex].Init(isBlockingBoss, null);
         ExtraSequenceControllers[_sequenceIndex].StartSequence(new System.EventArgs(), _afterFirstAction, _eventHandler);
     }
 
