@@ -26,11 +26,11 @@ public class ConfirmSellPopup : UIContent {
 		// appended.
 		popup.closeButton.buttonClickedDelegate = Hide;
 		popup.closeButton.buttonClickedDelegate += closeButtonDelegate;
+		// Yes copies the close chain, so it hides and runs the close delegate before its own
+		// delegate; the copy also drops handlers from earlier calls.
+		popup.yesButton.buttonClickedDelegate = popup.closeButton.buttonClickedDelegate;
 		if(yesButtonDelegate != null)
 		{
-			// Yes copies the close chain, so it hides and runs the close delegate before its own
-			// delegate.
-			popup.yesButton.buttonClickedDelegate = popup.closeButton.buttonClickedDelegate;
 			popup.yesButton.buttonClickedDelegate += yesButtonDelegate;
 		}
 	}
