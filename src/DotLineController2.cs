@@ -102,8 +102,8 @@ public class DotLineController2 : MonoBehaviour
 		// Inside AnimateNodeFade stopping coroutines would kill the caller, hence the flag.
 		if(!isRunInCoroutine)StopAllCoroutines();
 		int beginNodeIndex = numberOfNodePerLevel[beginLevel];
-		// The -1 leaves the last dot of the range untouched.
-		int endNodeIndex = numberOfNodePerLevel[endLevel] - 1;
+		// The end is exclusive, as in ShowDot.
+		int endNodeIndex = numberOfNodePerLevel[endLevel];
 
 		for(int i = beginNodeIndex ; i < endNodeIndex ; i ++){
 			dots[i].Alpha = 0;
