@@ -3,8 +3,8 @@ using SequenceSystem;
 
 namespace SequenceSystem {
     /// <summary>
-    /// Raises the end event from StartAction after DoAction has already raised it, so listeners get
-    /// it twice per start.
+    /// Raises the end event from StartAction. BossController does not call DoAction back for this
+    /// action, so listeners get it once per start.
     /// </summary>
     public class SummonStop : BossAction {
 
