@@ -94,6 +94,8 @@ public class DailyBonusPopup : BonUI_PopupContent {
 	
 	public void Hide()
 	{
+		// Show starts the countdown again.
+		StopSimulateTimeLabel();
 		if(TeamPreviewPopup.instance != null) TeamPreviewPopup.instance.ShowSpriteWarriors();
 		Flurry.FlurryController.instance.LogEvent("DAILYLOGIN_CLICK_CLOSE");
 		BonUI_PopupContent.Hide(PARAM_DEPTH, true, TransitionType.VerticalMove);
