@@ -40,13 +40,14 @@ public partial class BonUI_PopupContent : MonoBehaviour
 
 	public static BonUI_PopupContent Show(int channel = 10, int backgroundIndex = 0, string prefabName = "", bool useVignette = false, TransitionType transitionType = TransitionType.PopIn, BonUI_StandardPopup.CallBackDelegate finishTransitionDelegate = null)
 	{		
-		// This returns null when no popup is registered for the channel, and callers must check
-		// for that.
+		// This returns null when no popup is registered for the channel, or no content for the
+		// prefab name, and callers must check for that.
 		if ( BonUI_StandardPopup.standPopupDict(channel) == null ) return null;
 		
 		BonUI_StandardPopup standardPopup = BonUI_StandardPopup.standPopupDict(channel);
 		
 		Transform _content = standardPopup.DisplayContent(backgroundIndex, prefabName);
+		if ( _content == null ) return null;
 		
 		if ( useVignette )
 		{

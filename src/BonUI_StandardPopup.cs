@@ -447,6 +447,8 @@ public class BonUI_StandardPopup : MonoBehaviour
 
 	public Transform DisplayContent(int backgroundIndex, string contentKey)
 	{
+		// A key with no prefab shows nothing and leaves the current content as it is.
+		if ( GetContentTransform(contentKey) == null ) return null;
 		gameObject.SetActive(true);
 
 		// When the key changes, the old content is deactivated but stays cached for later reuse.
@@ -463,7 +465,6 @@ public class BonUI_StandardPopup : MonoBehaviour
 			mContent = GetContentTransform(contentKey);
 		}
 		
-		// This throws if GetContentTransform returned null for an unknown key.
 		contentPopupComponent.standardPopup = this;
 		
 		// show popup
