@@ -74,8 +74,9 @@ public class MapSelectContent : UIContent {
     }
 
     public static string GetUnlockLabel(int index) {
-        // isNewLabelVersion is static and is never set back to true, so one call with an index
-        // outside 0..4 switches every later call to the formula below, even for indices 0..4.
+        // A copy of the static flag, so an index outside 0..4 switches only this call to the
+        // formula below.
+        bool isNewLabelVersion = MapSelectContent.isNewLabelVersion;
         if (index < 0 || index > 4) {
             isNewLabelVersion = false;
         }
@@ -204,7 +205,7 @@ public class MapSelectContent : UIContent {
             ConfirmSellPopup.Show(
                 95, 
                 delegate { // the "no" button
-                    SetChestStatus(stageIndex, Stage.ChestStatus.Unlock, true);
+                    SetChestStatus(stageIndex, Stage.ChestStatus.Complete, true);
                     ConfirmSellPopup.Hide();
                 }, 
                 delegate { // the "sell" button
@@ -235,8 +236,8 @@ public class MapSelectContent : UIContent {
             companionUnit, 
             onSell, 
             delegate { // the callback called upon finishing the popup
-                // Closing the popup without selling ends the chest as Complete. The sell popup's
-                // "no" button puts it back to Unlock instead.
+                // Closing the popup without selling ends the chest as Complete, as the sell popup's
+                // "no" button does, matching the status saved when the chest was opened.
                 SetChestStatus(stageIndex, Stage.ChestStatus.Complete, true);
                 TutorialModuleManager.instance.CheckTutorialTrigger(TutorialModuleManager.TutorialTrigger.CloseChestReward);
             },

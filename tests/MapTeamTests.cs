@@ -179,6 +179,15 @@ namespace Tests
                 Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "\\+ .*Display Warrior Popup\\(Clone\\)/warriorNameLabel"));
                 Assert.Contains("no active object named Sprite - Chest(Clone)", output);
             }
+            // Saying no to selling the chest's warrior leaves the chest opened too.
+            using (HostRun host = new HostRun())
+            {
+                ChestSave(host, 5, "");
+                string output = host.Run("wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2", "click Sprite - Chest(Clone)",
+                    "wait 3", "click sellButton", "wait 1", "click Confirm Sell Popup(Clone)/closeButton", "wait 1", "click Sprite - Chest(Clone)", "wait 3");
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "\\+ .*Display Warrior Popup\\(Clone\\)/warriorNameLabel"));
+                Assert.Contains("no active object named Sprite - Chest(Clone)", output);
+            }
         }
 
         [Fact]
