@@ -59,6 +59,17 @@ namespace Tests
             }
         }
 
+        /// <summary>Sets a number of the save, in the preferences file and in the server stand-in's copy of the player (its base64 data).</summary>
+        public void SetSavedNumber(string key, long value)
+        {
+            Func<string, string> set = t => System.Text.RegularExpressions.Regex.Replace(t, "(\"" + key + "\"\\s*:\\s*)\\d+", "${1}" + value);
+            File.WriteAllText(PrefsFile, set(File.ReadAllText(PrefsFile)));
+            string server = Path.Combine(Folder, "server.json");
+            File.WriteAllText(server, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(server), "\"data\":\"([^\"]+)\"",
+                m => "\"data\":\"" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(
+                    set(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(m.Groups[1].Value))))) + "\""));
+        }
+
         public void Dispose()
         {
             try { Directory.Delete(Folder, true); } catch (IOException) { }

@@ -64,13 +64,7 @@ namespace Tests
             {
                 host.Run("wait 3", "click GuestLoginButton", "wait 15", "click SkipTutorialButton", "wait 2", "click Tab0Summon", "wait 1", "click SummonOne", "wait 3");
                 // The next free time, in the save and on the server, moved to three hours ago.
-                long past = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3 * 3600;
-                System.Func<string, string> Past = t => Regex.Replace(t, "(\"PREF_NEXT_FREE_SUMMON\"\\s*:\\s*)\\d+", "${1}" + past);
-                System.IO.File.WriteAllText(host.PrefsFile, Past(System.IO.File.ReadAllText(host.PrefsFile)));
-                string server = System.IO.Path.Combine(host.Folder, "server.json");
-                System.IO.File.WriteAllText(server, Regex.Replace(System.IO.File.ReadAllText(server), "\"data\":\"([^\"]+)\"",
-                    m => "\"data\":\"" + System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(
-                        Past(System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(m.Groups[1].Value))))) + "\""));
+                host.SetSavedNumber("PREF_NEXT_FREE_SUMMON", System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3 * 3600);
                 string output = host.Run("wait 3", "click GuestLoginButton", "wait 15", "click Tab0Summon", "wait 1");
                 Assert.Contains("summonButtonPriceLabels0: \"Free Summon\"", output);
                 Assert.DoesNotContain("freeSummonTimeLabel: \"Free Summon Time ", output);

@@ -60,19 +60,7 @@ namespace Tests
             using (HostRun host = new HostRun())
             {
                 host.Run(Login("GuestLoginButton", new[] { Skip, "wait 2" }));
-                int soon = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 60;
-                var prefs = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(host.PrefsFile));
-                prefs["ints"]["PREF_NEXT_FREE_DAILY"] = soon;
-                File.WriteAllText(host.PrefsFile, prefs.ToJsonString());
-                string serverFile = Path.Combine(host.Folder, "server.json");
-                var server = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(serverFile));
-                foreach (var row in server["classes"]["_User"].AsObject())
-                {
-                    var data = System.Text.Json.Nodes.JsonNode.Parse(System.Convert.FromBase64String((string)row.Value["data"]));
-                    data["PREF_NEXT_FREE_DAILY"] = soon;
-                    row.Value["data"] = System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(data.ToJsonString()));
-                }
-                File.WriteAllText(serverFile, server.ToJsonString());
+                host.SetSavedNumber("PREF_NEXT_FREE_DAILY", System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 60);
                 string output = host.Run(Login("GuestLoginButton", new[] { "wait 4", "click dailyBonusButton", "wait 2",
                     "click Widget - DailyBonus Popup(Clone)/closeButton", "wait 80" }));
                 Assert.Contains("DailyBonus Popup(Clone)/labelTimer: \"Next Reward: 00:00:", output);
